@@ -1575,6 +1575,14 @@ namespace UnityEngine
             return Unity3DUtility.GetOrAddComponent<T>(go, null);
         }
 
+        /// <summary>
+        /// 获取或添加组件，并对其调用 add。
+        /// </summary>
+        public static T GetOrAddComponent<T>(this GameObject go, Action<T> add) where T : Component
+        {
+            return Unity3DUtility.GetOrAddComponent<T>(go, add);
+        }
+
 
         #region Collection
         /// <summary>

@@ -65,6 +65,8 @@ namespace GarreBex.Unity
                 // Moves a fraction of the way each frame: at 60 fps that is about 0.17, so the
                 // turn eases in instead of snapping.
                 transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, 10f * Time.deltaTime);
+
+                transform.eulerAngles = new Vector3(transform.eulerAngles.x, 0, transform.eulerAngles.z);
             }
         }
     }

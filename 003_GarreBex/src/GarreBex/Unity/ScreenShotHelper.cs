@@ -8,7 +8,7 @@ namespace GarreBex.Unity
     /// <summary>
     /// 截图帮助类
     /// </summary>
-    public static class ScreenShotHelper
+    public static partial class ScreenShotHelper
     {
         /// <summary>
         /// 摄像机截图
@@ -74,7 +74,7 @@ namespace GarreBex.Unity
         /// <summary>
         /// 截图类
         /// </summary>
-        private class ScreenShotBehaviour : MonoBehaviour
+        private partial class ScreenShotBehaviour : MonoBehaviour
         {
             private static ScreenShotBehaviour instance;
 

@@ -375,11 +375,11 @@ namespace GarreBex.Unity
 
 			// Only transform-based kinds are removed here. Fade and text-clear tweens on this
 			// element keep running.
-			UGUITween.Instance.tweens.Remove (x => x is TranslateTween && ((TranslateTween)x).rectTransform == rectTransform);
-			UGUITween.Instance.tweens.Remove (x => x is AngleTween && ((AngleTween)x).rectTransform == rectTransform);
-			UGUITween.Instance.tweens.Remove (x => x is RotationTween && ((RotationTween)x).rectTransform == rectTransform);
-			UGUITween.Instance.tweens.Remove (x => x is ScaleTween && ((ScaleTween)x).rectTransform == rectTransform);
-			UGUITween.Instance.tweens.Remove (x => x is SizeTween && ((SizeTween)x).rectTransform == rectTransform);
+			UGUITween.Instance.tweens.RemoveAll (x => x is TranslateTween && ((TranslateTween)x).rectTransform == rectTransform);
+			UGUITween.Instance.tweens.RemoveAll (x => x is AngleTween && ((AngleTween)x).rectTransform == rectTransform);
+			UGUITween.Instance.tweens.RemoveAll (x => x is RotationTween && ((RotationTween)x).rectTransform == rectTransform);
+			UGUITween.Instance.tweens.RemoveAll (x => x is ScaleTween && ((ScaleTween)x).rectTransform == rectTransform);
+			UGUITween.Instance.tweens.RemoveAll (x => x is SizeTween && ((SizeTween)x).rectTransform == rectTransform);
 		}
 
 
@@ -394,7 +394,7 @@ namespace GarreBex.Unity
 			}
 
 			// Only colour tweens on this graphic are removed.
-			UGUITween.Instance.tweens.Remove (x => x is ColorTween && ((ColorTween)x).graphic == graphic);
+			UGUITween.Instance.tweens.RemoveAll (x => x is ColorTween && ((ColorTween)x).graphic == graphic);
 		}
 
 		public static void RemoveAllTweens ()
@@ -435,7 +435,7 @@ namespace GarreBex.Unity
 			// onComplete.
 			if (forceMove) {
 				//强制执行移除之前的
-				tweens.Remove (x => x is UGUITween.TranslateTween && ((UGUITween.TranslateTween)x).rectTransform == rectTransform);
+				tweens.RemoveAll (x => x is UGUITween.TranslateTween && ((UGUITween.TranslateTween)x).rectTransform == rectTransform);
 			} else {
 				// When not forced and the element is already at the target, nothing starts, null
 				// is returned and onComplete is never called.
@@ -483,7 +483,7 @@ namespace GarreBex.Unity
 
 			if (forceAngle) {
 				//强制执行则先移除之前的
-				tweens.Remove (x => x is UGUITween.AngleTween && ((UGUITween.AngleTween)x).rectTransform == rectTransform);
+				tweens.RemoveAll (x => x is UGUITween.AngleTween && ((UGUITween.AngleTween)x).rectTransform == rectTransform);
 			} else {
 				// This compares Euler angles exactly, so an equivalent angle written differently,
 				// such as 360 and 0, is not treated as already reached.
@@ -518,7 +518,7 @@ namespace GarreBex.Unity
 
 			if (forceLocalRptation) {
 				//强制执行则先移除之前的
-				tweens.Remove (x => x is UGUITween.RotationTween && ((UGUITween.RotationTween)x).rectTransform == rectTransform);
+				tweens.RemoveAll (x => x is UGUITween.RotationTween && ((UGUITween.RotationTween)x).rectTransform == rectTransform);
 			} else {
 				if (rectTransform.localRotation == desLocalRotation) {
 					return null;
@@ -553,7 +553,7 @@ namespace GarreBex.Unity
 
 			if (forceScale) {
 				//强制执行则先移除之前的
-				tweens.Remove (x => x is UGUITween.ScaleTween && ((UGUITween.ScaleTween)x).rectTransform == rectTransform);
+				tweens.RemoveAll (x => x is UGUITween.ScaleTween && ((UGUITween.ScaleTween)x).rectTransform == rectTransform);
 			} else {
 				if (rectTransform.localScale == desScale) {
 					return null;
@@ -594,7 +594,7 @@ namespace GarreBex.Unity
 
 			if (forceColor) {
 				//强制执行则先移除之前的
-				tweens.Remove (x => x is UGUITween.ColorTween && ((UGUITween.ColorTween)x).graphic == graphic);
+				tweens.RemoveAll (x => x is UGUITween.ColorTween && ((UGUITween.ColorTween)x).graphic == graphic);
 			} else {
 				if (graphic.color == desColor) {
 					return null;
@@ -627,7 +627,7 @@ namespace GarreBex.Unity
 
 			if (forceSize) {
 				//强制执行则先移除之前的
-				tweens.Remove (x => x is UGUITween.SizeTween && ((UGUITween.SizeTween)x).rectTransform == rectTransform);
+				tweens.RemoveAll (x => x is UGUITween.SizeTween && ((UGUITween.SizeTween)x).rectTransform == rectTransform);
 			} else {
 				// This compares sizeDelta, while the tween sets size with the current anchors.
 				// Both match only when the anchors do not stretch.
@@ -680,7 +680,7 @@ namespace GarreBex.Unity
 
 			if (forceFade) {
 				//强制执行则先移除之前的
-				tweens.Remove (x => x is UGUITween.FadeTween && ((UGUITween.FadeTween)x).canvasGroup == canvasGroup);
+				tweens.RemoveAll (x => x is UGUITween.FadeTween && ((UGUITween.FadeTween)x).canvasGroup == canvasGroup);
 			} else {
 				// The alpha was just set to srcAlpha, so this returns early only when the source
 				// and target alphas are equal.
@@ -739,7 +739,7 @@ namespace GarreBex.Unity
 
 			if (force) {
 				//强制执行则先移除之前的
-				tweens.Remove (x => x is UGUITween.TextClearTween && ((UGUITween.TextClearTween)x).text == text);
+				tweens.RemoveAll (x => x is UGUITween.TextClearTween && ((UGUITween.TextClearTween)x).text == text);
 			} else if (tweens.Exists (x => x is TextClearTween && ((TextClearTween)x).text == text)) {
 				// The duplicate is reported only in the editor. In a build it is refused silently.
 				if (Application.isEditor) {

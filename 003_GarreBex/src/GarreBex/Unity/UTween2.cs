@@ -667,7 +667,9 @@ namespace GarreBex.Unity
         public enum MoveType
         {
             Liner,
-            Sin
+            Sin,
+            QuadInOut,
+            Linear = Liner
         }
         public class UTween2Path
         {
@@ -708,6 +710,9 @@ namespace GarreBex.Unity
                             return normalizedTime;
                         case MoveType.Sin:
                             return Mathf.Sin(Mathf.Lerp(0f, 90f, normalizedTime * Mathf.PI / 180f));
+                        case MoveType.QuadInOut:
+                            float t = Mathf.Clamp01(normalizedTime);
+                            return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                     }
                     return 1;
                 }

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The 002 IEnumerable extension families.</summary>
+    public class CollectionExtensionsTests
+    {
+        private static readonly int[] numbers = { 1, 2, 3, 2 };
+        private static readonly Dictionary<string, int> ages = new Dictionary<string, int> { { "a", 1 }, { "b", 2 } };
+
+        [Fact]
+        public void EmptinessAndContainment()
+        {
+            Assert.True(((int[])null).IsNullOrEmpty());
+            Assert.False(new int[0].IsNotNullOrEmpty());
+            Assert.True(numbers.Contains(new[] { 3, 1 }));
+            Assert.False(numbers.Contains(new[] { 4 }));
+            Assert.True(ages.ContainsKey<string, int>("b"));
+            Assert.True(ages.ContainsValue<string, int>(2));
+        }
+
+        [Fact]
+        public void FindAndCount()
+        {
+            Assert.Equal(2, numbers.Find(x => x > 1));
+            Assert.Equal(2, numbers.FindIndex(x => x == 3));
+            Assert.Equal(new[] { 2, 3, 2 }, numbers.FindAll(x => x > 1).ToArray());
+            Assert.Equal(2, numbers.WhereCount(x => x == 2));
+            Assert.Equal("b", ages.FindKey<string, int>(k => k == "b"));
+            Assert.True(numbers.Exists(x => x == 3));
+        }
+
+        [Fact]
+        public void ForEachVisitsOnlyMatches()
+        {
+            var seen = new List<int>();
+            numbers.ForEach(x => x == 2, x => seen.Add(x));
+            Assert.Equal(new[] { 2, 2 }, seen);
+        }
+
+        [Fact]
+        public void AddAlternateRemoveConvert()
+        {
+            Assert.Equal(new[] { 0, 1, 2, 3, 2, 9 }, numbers.AddFirst(0).AddLast(9).ToArray());
+            Assert.Equal(new[] { 1, 7, 2, 8, 3, 2 }, numbers.Alternate(new[] { 7, 8 }).ToArray());
+            Assert.Equal(new[] { 1, 3, 2 }, numbers.Remove(2).ToArray());
+            Assert.Equal(new[] { 1, 3 }, numbers.RemoveAll(x => x == 2).ToArray());
+            Assert.Equal(new[] { "1", "2", "3", "2" }, numbers.ConvertAll(x => x.ToString()).ToArray());
+        }
+
+        [Fact]
+        public void ToDictionaryAndConcat()
+        {
+            IEnumerable<KeyValuePair<string, int>> pairs = ages;
+            Assert.Equal(2, IEnumerableExtensions.ToDictionary(pairs)["b"]);
+            Assert.Equal("1,2,3,2", numbers.AsEnumerable().ConcatToString(","));
+        }
+
+        [Fact]
+        public void NullArgumentsAreReported()
+        {
+            Assert.Throws<ArgumentNullException>(() => ((int[])null).Contains(new[] { 1 }));
+            Assert.Throws<ArgumentNullException>(() => numbers.Contains((int[])null));
+        }
+    }
+}
