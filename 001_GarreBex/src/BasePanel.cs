@@ -70,6 +70,16 @@ public class BasePanel : MonoBehaviour
     {
     }
 
+    protected T Find<T>(string name) where T : Component
+    {
+        return ComponentExtensions.Find<T>(this, name);
+    }
+
+    protected GameObject FindGo(string name)
+    {
+        return ComponentExtensions.FindGo(this, name);
+    }
+
     private void Start()
     {
         if (btn_close)

@@ -64,7 +64,7 @@ public class BlackMask : MonoBehaviour
     /// <summary>
     /// 隐藏黑色遮罩
     /// </summary>
-    public static void HideMask(Action onHideComplete)
+    public static void HideMask(Action onHideComplete = null)
     {
         // Needs an earlier show call, since Instance is only created there.
         UGUITween.DoColor(

@@ -4,12 +4,12 @@ using UnityEngine;
 
 public class CameraLocalizer : MonoBehaviour
 {
-    public static void MainCameraAnime(Transform desTrans, Action onComplete)
+    public static void MainCameraAnime(Transform desTrans, Action onComplete = null)
     {
         MainCameraAnime(desTrans.position, desTrans.rotation, onComplete);
     }
 
-    public static void MainCameraAnime(Transform desTrans, float animeTime, Action onComplete)
+    public static void MainCameraAnime(Transform desTrans, float animeTime, Action onComplete = null)
     {
         MainCameraAnime(desTrans.position, desTrans.rotation, animeTime, onComplete);
     }

@@ -62,7 +62,7 @@ public class TweenBase : MonoBehaviour
     {
     }
 
-    public void StartTween(Action onComplete)
+    public void StartTween(Action onComplete = null)
     {
         // A call made while playing is dropped, and its onComplete never runs.
         if (isPlaying)
@@ -111,7 +111,7 @@ public class TweenBase : MonoBehaviour
     {
     }
 
-    public void StartTweenReserve(Action onComplete)
+    public void StartTweenReserve(Action onComplete = null)
     {
         if (isPlaying)
             return; // 如果正在播放，便取消本次播放

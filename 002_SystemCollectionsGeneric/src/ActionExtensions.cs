@@ -29,5 +29,13 @@ namespace System
 			action(arg0, arg1);
 			return true;
 		}
+
+		public static bool InvokeGracefully<T0, T1, T2, T3>(this Action<T0, T1, T2, T3> action, T0 arg0, T1 arg1, T2 arg2, T3 arg3)
+		{
+			if (action == null)
+				return false;
+			action(arg0, arg1, arg2, arg3);
+			return true;
+		}
 	}
 }

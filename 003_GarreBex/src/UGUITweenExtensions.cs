@@ -126,7 +126,7 @@ public static class UGUITweenExtensions
         return UGUITween.ForceDoColor(graphic, desColor, time, onComplete);
     }
 
-    public static UGUITween.Tween DoFade(this Graphic graphic, float desAlpha, float time, Action onComplete)
+    public static UGUITween.Tween DoFade(this Graphic graphic, float desAlpha, float time, Action onComplete = null)
     {
         return UGUITween.DoFade(graphic, desAlpha, time, onComplete);
     }

@@ -30,7 +30,7 @@ public static class UTween2Extensions
         return UTween2.DoMove(target, desPosition, time, moveType, useLocal, onComplete);
     }
 
-    public static UTween2.UTween2Path DoMove(this GameObject target, Vector3 desPosition, float time, UTween2.MoveType moveType, bool useLocal, System.Action onComplete = null)
+    public static UTween2.UTween2Path DoMove(this GameObject target, Vector3 desPosition, float time, UTween2.MoveType moveType, bool useLocal = false, System.Action onComplete = null)
     {
         return UTween2.DoMove(target, desPosition, time, moveType, useLocal, onComplete);
     }
@@ -99,7 +99,7 @@ public static class UTween2Extensions
     /// The start scale is read when the call is made, so a later change to the scale before the
     /// tween runs is not seen.
     /// </summary>
-    public static UTween2.UTween2Path DoScale(this Transform target, Vector3 desLocalScale, float time, UTween2.MoveType moveType, Action onComplete = null)
+    public static UTween2.UTween2Path DoScale(this Transform target, Vector3 desLocalScale, float time, UTween2.MoveType moveType = UTween2.MoveType.Linear, Action onComplete = null)
     {
         // Example: a current local scale of (1,1,1) with desLocalScale (2,2,2) tweens from (1,1,1)
         // to (2,2,2).
@@ -111,7 +111,7 @@ public static class UTween2Extensions
         return UTween2.DoScale(target, srcLocalScale, desLocalScale, time, moveType, onComplete);
     }
 
-    public static UTween2.UTween2Path DoScale(this GameObject target, Vector3 desLocalScale, float time, UTween2.MoveType moveType, Action onComplete = null)
+    public static UTween2.UTween2Path DoScale(this GameObject target, Vector3 desLocalScale, float time, UTween2.MoveType moveType = UTween2.MoveType.Linear, Action onComplete = null)
     {
         return UTween2.DoScale(target, target.GetLocalScale(), desLocalScale, time, moveType, onComplete);
     }

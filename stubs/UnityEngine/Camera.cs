@@ -4,6 +4,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    [System.Flags]
+    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
@@ -29,6 +32,11 @@ namespace UnityEngine
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
         public RenderTexture targetTexture { get; set; }
+
+        public DepthTextureMode depthTextureMode { get; set; }
+
+        /// <summary>Camera space looks down -z, as the engine's is.</summary>
+        public Matrix4x4 cameraToWorldMatrix => Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1, 1, -1));
 
         internal static void ResetAll() { }
 

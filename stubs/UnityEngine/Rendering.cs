@@ -75,6 +75,8 @@ namespace UnityEngine
 
         public void SetVector(string name, Vector4 value) => m_Properties[name] = value;
 
+        public void SetMatrix(string name, Matrix4x4 value) => m_Properties[name] = value;
+
         public void SetTexture(string name, Texture value) => m_Properties[name] = value;
 
         public Texture GetTexture(string name) => Get<Texture>(name, null);

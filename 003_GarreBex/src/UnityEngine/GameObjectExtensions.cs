@@ -1193,6 +1193,14 @@ namespace UnityEngine
             // the object ends up matching the target in world space under its own parent.
             go.SetParent(originParent);
         }
+
+        /// <summary>
+        /// 复制对象状态（见 VisualTransform.CopyState）。
+        /// </summary>
+        public static Transform CopyState(this GameObject go)
+        {
+            return VisualTransform.CopyState(go);
+        }
         #endregion
 
         #region  Destroy

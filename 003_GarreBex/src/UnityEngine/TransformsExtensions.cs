@@ -866,6 +866,11 @@ namespace UnityEngine
         /// </summary>
         /// <param name="transform">This transform.</param>
         /// <remarks>关于克隆请看：<seealso cref="GameObjectExtensions.Clone"/></remarks>
+        public static Transform CopyState(this Transform transform)
+        {
+            return VisualTransform.CopyState(transform);
+        }
+
         public static Transform Clone(this Transform transform)
         {
             // Null gives null with no warning, unlike the Gracefully methods.

@@ -65,7 +65,7 @@ namespace GarreBex.Unity
             return uTween2.DoMovePrivate(target, desPosition, time, moveType, useLocal, onComplete);
         }
 
-        public static UTween2Path DoMove(GameObject target, Vector3 desPosition, float time, MoveType moveType, bool useLocal, Action onComplete = null)
+        public static UTween2Path DoMove(GameObject target, Vector3 desPosition, float time, MoveType moveType = MoveType.Linear, bool useLocal = false, Action onComplete = null)
         {
             if (target == null)
             {
@@ -147,7 +147,7 @@ namespace GarreBex.Unity
             return uTween2.DoRotatePrivate(target, desQuaternion, time, moveType, useLocal, onComplete);
         }
 
-        public static UTween2Path DoRotate(GameObject target, Quaternion desQuaternion, float time, MoveType moveType, bool useLocal, Action onComplete = null)
+        public static UTween2Path DoRotate(GameObject target, Quaternion desQuaternion, float time, MoveType moveType = MoveType.Linear, bool useLocal = false, Action onComplete = null)
         {
             if (target == null)
             {
