@@ -1,0 +1,226 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Video;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The game's classes that the first commit called but no file held, through the code that calls them.</summary>
+    public class GameClassesTests : EngineTest
+    {
+        [Fact]
+        public void TrainDoorOpensAndClosesThroughDllWraper()
+        {
+            var open = new GameObject("open").transform;
+            open.position = new Vector3(2, 0, 0);
+            open.eulerAngles = new Vector3(0, 90, 0);
+            var door = new GameObject("door").AddComponent<TrainDoor>();
+            EngineHost.SetField(door, "state_open", open);
+            EngineHost.Frame();
+            bool opened = false;
+            door.onComplete = () => opened = true;
+            door.Open();
+            Assert.True(EngineHost.RunUntil(() => opened, 2f));
+            AssertNear(new Vector3(2, 0, 0), door.transform.position);
+            AssertNear(new Vector3(0, 90, 0), door.transform.eulerAngles);
+            bool closed = false;
+            door.onComplete = () => closed = true;
+            door.Close();
+            Assert.True(EngineHost.RunUntil(() => closed, 2f));
+            AssertNear(Vector3.zero, door.transform.position);
+        }
+
+        [Fact]
+        public void StatesAreWalkedInOrderWithChildrenMatchedByName()
+        {
+            var go = new GameObject("body");
+            var arm = new GameObject("arm").transform;
+            arm.SetParent(go.transform);
+            var states = new Transform[2];
+            for (int i = 0; i < 2; i++)
+            {
+                states[i] = new GameObject("state" + i).transform;
+                states[i].position = new Vector3(i + 1, 0, 0);
+                var stateArm = new GameObject("arm").transform;
+                stateArm.SetParent(states[i], false);
+                stateArm.localPosition = new Vector3(0, i + 1, 0);
+            }
+            var passed = new System.Collections.Generic.List<float>();
+            bool done = false;
+            DllWraper.SyncStatesAnimeWithChildren(go, states, 0.4f, () => done = true);
+            EngineHost.RunUntil(() => { if (go.transform.position.x >= 0.999f && passed.Count == 0) passed.Add(arm.localPosition.y); return done; }, 2f);
+            Assert.True(done);
+            AssertNear(new Vector3(2, 0, 0), go.transform.position);
+            AssertNear(new Vector3(0, 2, 0), arm.localPosition);
+            Assert.InRange(passed[0], 0.9f, 1.2f);
+        }
+
+        [Fact]
+        public void VideoEndThenClickFadesIntoTheNextScene()
+        {
+            int loaded = -1;
+            EngineHost.RegisterScene(0, "Intro", () =>
+            {
+                NewCanvas();
+                var text = NewUI<Text>("Hint", UnityEngine.Object.FindObjectOfType<Canvas>().transform);
+                var fade = text.gameObject.AddComponent<UIFadeTween>();
+                var intro = new GameObject("Intro");
+                var player = intro.AddComponent<VideoPlayer>();
+                var show = intro.AddComponent<ShowBgPic>();
+                EngineHost.SetField(show, "videoPlayer", player);
+                EngineHost.SetField(show, "tweenBase", fade);
+            });
+            EngineHost.RegisterScene(1, "Train", () => { NewCanvas(); loaded = 1; });
+            EngineHost.LoadScene(0);
+            EngineHost.RunFor(0.5f);
+            var hint = GameObject.Find("Hint").GetComponent<Text>();
+            Assert.Equal(1f, hint.color.a, 3);
+            ClickAt(new Vector2(10, 10));
+            Assert.True(EngineHost.RunUntil(() => loaded == 1, 3f));
+            Assert.True(EngineHost.RunUntil(() => BlackMask.Instance != null && BlackMask.Instance.transform.localScale == Vector3.zero, 3f));
+        }
+
+        [Fact]
+        public void HomeButtonConfirmLoadsTheStartScene()
+        {
+            EngineHost.RegisterResource("Prefabs/Modal Window", EngineHost.BuildAsset(() =>
+            {
+                var window = new GameObject("Modal Window", typeof(RectTransform));
+                window.AddComponent<ModalWindow>();
+                NewUI<Text>("Message", window.transform);
+                NewButton("Yes", window.transform).transform.localPosition = new Vector3(-100, -50, 0);
+                NewButton("No", window.transform).transform.localPosition = new Vector3(100, -50, 0);
+                return window;
+            }));
+            bool home = false;
+            EngineHost.RegisterScene(0, "Start", () => home = true);
+            EngineHost.RegisterScene(3, "Inn", () =>
+            {
+                var canvas = NewCanvas();
+                NewButton("Home", canvas.transform).gameObject.AddComponent<HomeBtn>();
+            });
+            EngineHost.LoadScene(3);
+            EngineHost.RunFor(0.1f);
+            ClickAt(Center((RectTransform)GameObject.Find("Home").transform));
+            EngineHost.RunFor(0.3f);
+            Assert.Equal("是否返回开始界面？", GameObject.Find("Message").GetComponent<Text>().text);
+            ClickAt(Center((RectTransform)GameObject.Find("Yes").transform));
+            Assert.True(EngineHost.RunUntil(() => home, 1f));
+        }
+
+        [Fact]
+        public void OkWindowHidesTheNoButtonAndClosesOnChoice()
+        {
+            var canvas = NewCanvas();
+            var window = NewUI<RectTransform>("Modal Window", canvas.transform, 400, 300).gameObject;
+            NewUI<Text>("Message", window.transform);
+            NewButton("Yes", window.transform);
+            NewButton("No", window.transform);
+            window.AddComponent<ModalWindow>();
+            ModalWindow.Ok("这是镊子");
+            EngineHost.RunFor(0.3f);
+            Assert.False(GameObject.Find("Modal Window/No") != null && GameObject.Find("No").activeInHierarchy);
+            ClickAt(Center((RectTransform)GameObject.Find("Yes").transform));
+            EngineHost.RunFor(0.3f);
+            Assert.Equal(Vector3.zero, window.transform.localScale);
+        }
+
+        [Fact]
+        public void ClosingAnOpenDoorByClickReportsOnClose()
+        {
+            var cam = NewMainCamera();
+            var open = new GameObject("open").transform;
+            open.position = new Vector3(1, 0, 5);
+            var door = new GameObject("door", typeof(BoxCollider)).AddComponent<OpenDoor>();
+            door.transform.position = new Vector3(0, 0, 5);
+            EngineHost.SetField(door, "state_open", open);
+            EngineHost.SetField(door, "time", 0.2f);
+            EngineHost.Frame();
+            door.Open();
+            EngineHost.RunFor(0.4f);
+            bool closed = false;
+            door.onClose = () => closed = true;
+            var screen = cam.WorldToScreenPoint(door.transform.position);
+            ClickAt(screen);
+            EngineHost.RunFor(0.4f);
+            Assert.False(closed);
+            door.checkClick = true;
+            ClickAt(cam.WorldToScreenPoint(door.transform.position));
+            Assert.True(EngineHost.RunUntil(() => closed, 1f));
+            Assert.False(door.IsOpen);
+            AssertNear(new Vector3(0, 0, 5), door.transform.position);
+        }
+
+        [Fact]
+        public void ObjectLeavingTheViewIsHiddenAndReported()
+        {
+            NewMainCamera();
+            var walker = new GameObject("walker");
+            walker.transform.position = new Vector3(0, 0, 5);
+            var inView = walker.AddComponent<ObjectInView>();
+            bool hidden = false;
+            inView.onHide = () => hidden = true;
+            inView.isCheck = true;
+            EngineHost.RunFor(0.1f);
+            Assert.False(hidden);
+            walker.transform.position = new Vector3(0, 0, -5);
+            EngineHost.RunFor(0.1f);
+            Assert.True(hidden);
+            Assert.False(walker.activeSelf);
+        }
+
+        [Fact]
+        public void UpdateCenterCallsRegisteredUpdatesUntilUnregistered()
+        {
+            var owner = new GameObject("owner").AddComponent<HuffEffect>();
+            int calls = 0;
+            UpdateCenter.Register(owner, () => calls++);
+            EngineHost.Frame();
+            EngineHost.Frame();
+            Assert.Equal(2, calls);
+            UpdateCenter.Unregister(owner);
+            EngineHost.Frame();
+            Assert.Equal(2, calls);
+        }
+
+        [Fact]
+        public void FirstPersonControllerWalksTurnsAndLerps()
+        {
+            var player = new GameObject("Player", typeof(CharacterController));
+            var cam = new GameObject("Camera", typeof(Camera));
+            cam.transform.SetParent(player.transform, false);
+            player.AddComponent<FirstPersonController>();
+            Input.PressKey(KeyCode.W);
+            EngineHost.RunFor(0.5f);
+            Input.ReleaseKey(KeyCode.W);
+            EngineHost.Frame();
+            Assert.InRange(player.transform.position.z, 0.8f, 1.2f);
+            Input.SetMousePosition(100, 100);
+            Input.PressMouse(0);
+            EngineHost.Frame();
+            Input.SetMousePosition(200, 100);
+            EngineHost.Frame();
+            Input.ReleaseMouse(0);
+            EngineHost.Frame();
+            Assert.InRange(player.transform.eulerAngles.y, 1f, 359f);
+            var target = new GameObject("seat").transform;
+            target.position = new Vector3(3, 0, 3);
+            target.eulerAngles = new Vector3(20, 180, 0);
+            bool arrived = false;
+            FirstPersonController.Instance.LerpToBy(target, () => arrived = true);
+            Assert.True(EngineHost.RunUntil(() => arrived, 2f));
+            AssertNear(target.position, player.transform.position);
+            Assert.Equal(180f, player.transform.eulerAngles.y, 1);
+        }
+
+        [Fact]
+        public void BlendShapeAnimatesItsWeight()
+        {
+            var corpse = new GameObject("corpse", typeof(SkinnedMeshRenderer));
+            corpse.AddComponent<BlendShape>().StartAnim();
+            EngineHost.RunFor(1.7f);
+            Assert.Equal(100f, corpse.GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0));
+        }
+    }
+}
