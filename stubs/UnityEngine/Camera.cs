@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Camera: perspective and orthographic projection between world, viewport and screen,
 // Camera.main by tag, target textures. Nothing is drawn.
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -111,6 +112,22 @@ namespace UnityEngine
         }
 
         public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewportPoint(position));
+
+        /// <summary>Each enabled camera "renders": image effects on it get OnRenderImage with its source and destination.</summary>
+        internal static void RenderAll()
+        {
+            foreach (var cam in allCameras)
+            {
+                var src = new RenderTexture(cam.pixelWidth, cam.pixelHeight, 24) { m_Clear = cam.backgroundColor };
+                foreach (var b in cam.GetComponents<MonoBehaviour>())
+                {
+                    var m = b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+                    if (m == null || !b.isActiveAndEnabled) continue;
+                    try { m.Invoke(b, new object[] { src, cam.targetTexture }); }
+                    catch (TargetInvocationException e) { EngineHost.LogException(e.InnerException); }
+                }
+            }
+        }
 
         /// <summary>Renders into the target texture: with nothing drawn, that is the clear colour.</summary>
         public void Render()
