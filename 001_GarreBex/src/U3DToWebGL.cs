@@ -83,6 +83,7 @@ public class U3DToWebGL : MonoBehaviour
 
     // Windows环境下的Host地址，从Jsons/PostUrl.json中读取
     private static string url_Prefix_exe = string.Empty;
+    private static event Action onHostKnown;
 
     // WebGL环境
     private static string url_Prefix
@@ -195,6 +196,13 @@ public class U3DToWebGL : MonoBehaviour
     // 从服务器获取当前连接名
     public static void GetUserName(Action<string> onGetComplete)
     {
+        // On Windows the host address is read from PostUrl.json after Awake; the fetch waits for it.
+        if (string.IsNullOrEmpty(url_Prefix))
+        {
+            onHostKnown += () => GetUserName(onGetComplete);
+            GetInstance();
+            return;
+        }
         var postURL = url_Prefix + "/GetUser.ashx";
 
         SimpleWebRequest.Instance.Get(postURL, delegate (string stringValue)
@@ -688,6 +696,9 @@ public class U3DToWebGL : MonoBehaviour
 
                 var webDataGroup = JsonUtility.FromJson<WebDataGroup>(value);
                 url_Prefix_exe = webDataGroup.webDatas[0].data;
+                var hostKnown = onHostKnown;
+                onHostKnown = null;
+                hostKnown.InvokeGracefully();
             });
         }
     }

@@ -40,7 +40,7 @@ public static class Program
             if (answer == null) { context.Response.StatusCode = 404; return; }
             await context.Response.WriteAsync(answer);
         });
-        Console.WriteLine("[lab] listening on http://127.0.0.1:" + port + " with " + users.Count + " user(s)");
+        app.Lifetime.ApplicationStarted.Register(() => Console.WriteLine("[lab] listening on http://127.0.0.1:" + port + " with " + users.Count + " user(s)"));
         app.Run();
     }
 }

@@ -89,6 +89,7 @@ namespace UnityEngine
         {
             OpenedUrls.Clear();
             isQuitting = false;
+            Configure(RuntimePlatform.WindowsPlayer, null, null);
         }
     }
 

@@ -64,6 +64,7 @@ namespace Game.Tests
             {
                 NewCanvas();
                 var text = NewUI<Text>("Hint", UnityEngine.Object.FindObjectOfType<Canvas>().transform);
+                text.color = new Color(1, 1, 1, 0);
                 var fade = text.gameObject.AddComponent<UIFadeTween>();
                 var intro = new GameObject("Intro");
                 var player = intro.AddComponent<VideoPlayer>();
@@ -73,9 +74,12 @@ namespace Game.Tests
             });
             EngineHost.RegisterScene(1, "Train", () => { NewCanvas(); loaded = 1; });
             EngineHost.LoadScene(0);
-            EngineHost.RunFor(0.5f);
+            EngineHost.RunFor(1f);
             var hint = GameObject.Find("Hint").GetComponent<Text>();
-            Assert.Equal(1f, hint.color.a, 3);
+            ClickAt(new Vector2(10, 10));
+            Assert.Equal(0f, hint.color.a);
+            Assert.True(EngineHost.RunUntil(() => hint.color.a == 1f, 4f));
+            EngineHost.Frame();
             ClickAt(new Vector2(10, 10));
             Assert.True(EngineHost.RunUntil(() => loaded == 1, 3f));
             Assert.True(EngineHost.RunUntil(() => BlackMask.Instance != null && BlackMask.Instance.transform.localScale == Vector3.zero, 3f));
