@@ -79,7 +79,7 @@ public class CharacterDialog : MonoBehaviour {
 	}
 
 	private void SetHead(RectTransform rect,string characterName){
-		rect.GetComponentInChildren<Text> ().text = characterName;
+		rect.GetComponentInChildren<Text> (true).text = characterName;
 		// A null name hides that portrait, so only the speaking side is shown.
 		rect.gameObject.SetActive (characterName != null);
 	}

@@ -65,6 +65,40 @@ namespace Game.Tests
             EngineHost.Frame();
         }
 
+        /// <summary>The question panel prefab: topic, kind, four options in a toggle group, an answer field, submit and continue.</summary>
+        protected static GameObject QuestionPanel()
+        {
+            var panel = new GameObject("Question Panel", typeof(RectTransform), typeof(Image));
+            ((RectTransform)panel.transform).sizeDelta = new Vector2(800, 700);
+            NewUI<Text>("Topic", panel.transform).transform.localPosition = new Vector3(0, 300, 0);
+            NewUI<Text>("Title", panel.transform).transform.localPosition = new Vector3(0, 250, 0);
+            var choose = NewUI<ToggleGroup>("Choose", panel.transform, 600, 300);
+            for (int i = 0; i < 4; i++)
+            {
+                var toggle = NewUI<Image>("Option" + i, choose.transform, 500, 50).gameObject.AddComponent<Toggle>();
+                toggle.transform.localPosition = new Vector3(0, 120 - i * 70, 0);
+                NewUI<Text>("Label", toggle.transform);
+            }
+            var answer = NewUI<Image>("Answer", panel.transform, 500, 50).gameObject.AddComponent<InputField>();
+            answer.textComponent = NewUI<Text>("Text", answer.transform);
+            NewButton("Submit", panel.transform).transform.localPosition = new Vector3(-150, -250, 0);
+            NewButton("Continue", panel.transform).transform.localPosition = new Vector3(150, -250, 0);
+            NewUI<Text>("RightAnswers", panel.transform).transform.localPosition = new Vector3(0, -310, 0);
+            panel.AddComponent<UIFadeTween>();
+            panel.AddComponent<ChoiceQuestion>();
+            return panel;
+        }
+
+        /// <summary>The full-screen "CommonUI" layer that shared panels are made under.</summary>
+        protected static RectTransform CommonUI(Canvas canvas)
+        {
+            var common = NewUI<RectTransform>("CommonUI", canvas.transform);
+            common.anchorMin = Vector2.zero;
+            common.anchorMax = Vector2.one;
+            common.sizeDelta = Vector2.zero;
+            return common;
+        }
+
         /// <summary>A camera tagged MainCamera at the origin, looking along +z.</summary>
         protected static Camera NewMainCamera()
         {

@@ -226,5 +226,86 @@ namespace Game.Tests
             EngineHost.RunFor(1.7f);
             Assert.Equal(100f, corpse.GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0));
         }
+        [Fact]
+        public void StreetSpeechShowsTheSpeakersHuffThenFirecrackersThenQuestionSix()
+        {
+            EngineHost.RegisterResource("Prefabs/Question Panel", EngineHost.BuildAsset(QuestionPanel));
+            EngineHost.RegisterResource("Prefabs/Dialog Panel", EngineHost.BuildAsset(() =>
+            {
+                var panel = new GameObject("Dialog Panel", typeof(RectTransform), typeof(Image));
+                var sides = new RectTransform[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    sides[i] = NewUI<RectTransform>(i == 0 ? "Left" : "Right", panel.transform);
+                    NewUI<RawImage>("Head", sides[i]).texture = new RenderTexture(64, 64, 0);
+                    NewUI<Text>("Name", sides[i]);
+                }
+                var dialog = panel.AddComponent<CharacterDialog>();
+                EngineHost.SetField(dialog, "left", sides[0]);
+                EngineHost.SetField(dialog, "right", sides[1]);
+                EngineHost.SetField(dialog, "text_content", NewUI<Text>("Content", panel.transform));
+                return panel;
+            }));
+            bool next = false;
+            GameObject huff = null;
+            EngineHost.RegisterScene(6, "Street", () =>
+            {
+                NewMainCamera();
+                CommonUI(NewCanvas());
+                var characters = new GameObject[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    characters[i] = new GameObject(i == 0 ? "伍连德" : "百姓");
+                    characters[i].transform.position = new Vector3(i * 2 - 1, 0, 5);
+                    var effect = new GameObject("Huff", typeof(HuffEffect));
+                    effect.transform.SetParent(characters[i].transform);
+                    effect.SetActive(false);
+                    new GameObject("Portrait", typeof(Camera)).transform.SetParent(characters[i].transform);
+                }
+                huff = characters[0].transform.Find("Huff").gameObject;
+                var crackers = new GameObject("Firecrackers");
+                for (int i = 0; i < 5; i++)
+                {
+                    var cracker = new GameObject("Cracker" + i);
+                    cracker.transform.SetParent(crackers.transform);
+                    cracker.SetActive(false);
+                }
+                var street = new GameObject("Street").AddComponent<StreetTalking>();
+                EngineHost.SetField(street, "state_cam_talk", new GameObject("talk view").transform);
+                EngineHost.SetField(street, "state_cam_firecrackers", new GameObject("firecracker view").transform);
+                EngineHost.SetField(street, "textAsset_talk", new TextAsset("伍连德：鼠疫已经过去了。\r\n百姓：谢谢伍博士！\r"));
+                EngineHost.SetField(street, "clips_talk", new AudioClip[0]);
+                EngineHost.SetField(street, "characters_dialog", characters);
+                EngineHost.SetField(street, "go_firecrackers", crackers);
+                EngineHost.SetField(street, "clip_firecrackers", AudioClip.Create("firecrackers", 44100, 1, 44100, false));
+            });
+            EngineHost.RegisterScene(7, "End", () => next = true);
+            EngineHost.LoadScene(6);
+            Assert.True(EngineHost.RunUntil(() => huff.activeSelf, 5f));
+            var content = GameObject.Find("Content").GetComponent<Text>();
+            Assert.True(EngineHost.RunUntil(() => content.text.EndsWith("鼠疫已经过去了。"), 5f));
+            EngineHost.RunFor(0.2f);
+            ClickAt(new Vector2(5, 5));
+            Assert.True(EngineHost.RunUntil(() => content.text.Contains("谢谢伍博士！"), 5f));
+            Assert.False(huff.activeSelf);
+            EngineHost.RunFor(0.2f);
+            ClickAt(new Vector2(5, 5));
+            var crackers = GameObject.Find("Firecrackers").transform;
+            int most = 0;
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                int shown = 0;
+                foreach (Transform c in crackers) if (c.gameObject.activeSelf) shown++;
+                most = Mathf.Max(most, shown);
+                return GameObject.Find("Title") != null && GameObject.Find("Title").GetComponent<Text>().text == "简答题";
+            }, 8f));
+            Assert.True(most >= 1);
+            EngineHost.RunFor(0.5f);
+            ClickAt(Center((RectTransform)GameObject.Find("Answer").transform));
+            Input.Type("不畏艰险");
+            EngineHost.Frame();
+            ClickAt(Center((RectTransform)GameObject.Find("Submit").transform));
+            Assert.True(EngineHost.RunUntil(() => next, 2f));
+        }
     }
 }

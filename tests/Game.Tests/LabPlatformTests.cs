@@ -214,39 +214,11 @@ namespace Game.Tests
             Assert.False(music.isPlaying);
         }
 
-        /// <summary>The question panel prefab: topic, kind, four options in a toggle group, an answer field, submit and continue.</summary>
-        private static GameObject QuestionPanel()
-        {
-            var panel = new GameObject("Question Panel", typeof(RectTransform), typeof(Image));
-            ((RectTransform)panel.transform).sizeDelta = new Vector2(800, 700);
-            NewUI<Text>("Topic", panel.transform).transform.localPosition = new Vector3(0, 300, 0);
-            NewUI<Text>("Title", panel.transform).transform.localPosition = new Vector3(0, 250, 0);
-            var choose = NewUI<ToggleGroup>("Choose", panel.transform, 600, 300);
-            for (int i = 0; i < 4; i++)
-            {
-                var toggle = NewUI<Image>("Option" + i, choose.transform, 500, 50).gameObject.AddComponent<Toggle>();
-                toggle.transform.localPosition = new Vector3(0, 120 - i * 70, 0);
-                NewUI<Text>("Label", toggle.transform);
-            }
-            var answer = NewUI<Image>("Answer", panel.transform, 500, 50).gameObject.AddComponent<InputField>();
-            answer.textComponent = NewUI<Text>("Text", answer.transform);
-            NewButton("Submit", panel.transform).transform.localPosition = new Vector3(-150, -250, 0);
-            NewButton("Continue", panel.transform).transform.localPosition = new Vector3(150, -250, 0);
-            NewUI<Text>("RightAnswers", panel.transform).transform.localPosition = new Vector3(0, -310, 0);
-            panel.AddComponent<UIFadeTween>();
-            panel.AddComponent<ChoiceQuestion>();
-            return panel;
-        }
-
         [Fact]
         public void AnsweredQuestionIsJudgedAndWrittenAsExpData()
         {
             EngineHost.RegisterResource("Prefabs/Question Panel", EngineHost.BuildAsset(QuestionPanel));
-            var canvas = NewCanvas();
-            var common = NewUI<RectTransform>("CommonUI", canvas.transform);
-            common.anchorMin = Vector2.zero;
-            common.anchorMax = Vector2.one;
-            common.sizeDelta = Vector2.zero;
+            CommonUI(NewCanvas());
             ChoiceLoader.Init();
             Assert.True(EngineHost.RunUntil(() => ChoiceLoader.QuestionCount == 5, 5f));
 
@@ -277,6 +249,14 @@ namespace Game.Tests
             Assert.True(passed);
             Assert.True(submitted);
             Assert.Equal(10, U3DToWebGL.Score);
+        }
+        [Fact]
+        public void EmptyQuestionFileLeavesAnEmptyQuestionSet()
+        {
+            File.WriteAllText(Path.Combine(lab.StreamingAssets, "Jsons", "ChoiceQuestion.json"), "");
+            ChoiceLoader.Init();
+            Assert.True(EngineHost.RunUntil(() => ChoiceLoader.QuestionGroup != null, 5f));
+            Assert.Equal(0, ChoiceLoader.QuestionCount);
         }
     }
 }
