@@ -254,9 +254,10 @@ namespace Game.Tests
         public void EmptyQuestionFileLeavesAnEmptyQuestionSet()
         {
             File.WriteAllText(Path.Combine(lab.StreamingAssets, "Jsons", "ChoiceQuestion.json"), "");
-            ChoiceLoader.Init();
-            Assert.True(EngineHost.RunUntil(() => ChoiceLoader.QuestionGroup != null, 5f));
-            Assert.Equal(0, ChoiceLoader.QuestionCount);
+            QuestionDataGroup questions = null;
+            U3DToWebGL.LoadChoiceQuestions(group => questions = group);
+            Assert.True(EngineHost.RunUntil(() => questions != null, 5f));
+            Assert.Null(questions.questionDatas);
         }
     }
 }
