@@ -165,6 +165,13 @@ namespace Example
                 var v = cam != null ? cam.WorldToViewportPoint(c.bounds.center) : Vector3.zero;
                 if (v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1) Console.WriteLine("  object  " + c.name);
             }
+            var es = UnityEngine.EventSystems.EventSystem.current;
+            if (es != null)
+            {
+                var hits = new List<UnityEngine.EventSystems.RaycastResult>();
+                es.RaycastAll(new UnityEngine.EventSystems.PointerEventData(es) { position = Input.mousePosition }, hits);
+                Console.WriteLine("  mouse   at " + (Vector2)Input.mousePosition + (hits.Count > 0 ? " over " + hits[0].gameObject.name : ""));
+            }
             if (cam != null) Console.WriteLine("  camera  " + cam.name + " at " + cam.transform.position + " facing " + cam.transform.eulerAngles);
         }
 

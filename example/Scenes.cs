@@ -16,6 +16,15 @@ namespace Example
             EngineHost.RegisterScene(1, "背景介绍", Intro);
             EngineHost.RegisterScene(2, "上火车", GetOnTheTrain);
             EngineHost.RegisterScene(3, "下火车", GetOffTheTrain);
+            EngineHost.RegisterScene(4, "进入客栈", EnterTheInn);
+            EngineHost.RegisterScene(5, "解剖尸体", DissectCorpse);
+            EngineHost.RegisterScene(6, "观察血液", ObserveBlood);
+            EngineHost.RegisterScene(7, "解剖老鼠", DissectMouse);
+            EngineHost.RegisterScene(8, "发电报", SendTelegraph);
+            EngineHost.RegisterScene(9, "焚烧尸体", BurnBodies);
+            EngineHost.RegisterScene(10, "解除隔离", ReleaseIsolation);
+            EngineHost.RegisterScene(11, "街头庆祝", Street);
+            EngineHost.RegisterScene(12, "尾声", StoryEnd);
         }
 
         private static void StartScreen()
@@ -50,24 +59,26 @@ namespace Example
         }
 
         /// <summary>The first-person player and the free camera, switched by CameraModeMgr.</summary>
-        private static void CameraModes()
+        private static void CameraModes(bool firstPerson = false)
         {
             var player = new GameObject("Player", typeof(CharacterController));
             player.transform.position = new Vector3(0, 1, -5);
             var eye = new GameObject("FPS Camera", typeof(Camera)) { tag = "MainCamera" };
             eye.transform.SetParent(player.transform, false);
             player.AddComponent<FirstPersonController>();
-            player.SetActive(false);
-            new GameObject("CameraModeMgr").AddComponent<CameraModeMgr>().Set("go_freeCamera", GameObject.Find("Main Camera")).Set("go_fps", player);
+            player.SetActive(firstPerson);
+            var free = GameObject.Find("Main Camera");
+            free.SetActive(!firstPerson);
+            new GameObject("CameraModeMgr").AddComponent<CameraModeMgr>().Set("go_freeCamera", free).Set("go_fps", player);
         }
 
-        /// <summary>A zone the player walks into, in front of where first person starts.</summary>
+        /// <summary>A zone on the floor that the player walks onto, in front of where first person starts; it does not catch clicks aimed past it.</summary>
         private static SceneStartTrigger Trigger(string name, UnityAction onEnter, float z = -2)
         {
             var zone = new GameObject(name, typeof(BoxCollider));
-            zone.transform.position = new Vector3(0, 1, z);
+            zone.transform.position = new Vector3(0, 0.25f, z);
             zone.GetComponent<BoxCollider>().isTrigger = true;
-            zone.GetComponent<BoxCollider>().size = new Vector3(4, 2, 1);
+            zone.GetComponent<BoxCollider>().size = new Vector3(4, 0.5f, 1);
             var trigger = zone.AddComponent<SceneStartTrigger>();
             var onTrigger = new UnityEvent();
             onTrigger.AddPersistentListener(onEnter);
@@ -100,6 +111,167 @@ namespace Example
             var scene = new GameObject("GetoffTheTrain").AddComponent<GetoffTheTrain>().Set("tweenBase_wasd", Hint("WASD", "按 W A S D 移动（点击屏幕开始）"));
             Fill(scene);
             Trigger("站台", scene.DialogWithAssistant);
+        }
+   
+        /// <summary>A low barrier that blocks the walk, but not the view, until the game turns its collider off.</summary>
+        private static BoxCollider Block(string name, float z)
+        {
+            var wall = new GameObject(name, typeof(BoxCollider));
+            wall.transform.position = new Vector3(0, 0.25f, z);
+            var box = wall.GetComponent<BoxCollider>();
+            box.size = new Vector3(6, 0.5f, 0.3f);
+            return box;
+        }
+
+        private static OpenDoor Door(string name)
+        {
+            var door = Box(name);
+            var open = new GameObject(name + "开").transform;
+            open.position = door.transform.position + Vector3.back * 0.5f;
+            open.eulerAngles = new Vector3(0, 90, 0);
+            return door.AddComponent<OpenDoor>().Set("state_open", open).Set("time", 0.5f).Set("clip_open", Clip("开门")).Set("clip_close", Clip("关门"));
+        }
+
+        private static void EnterTheInn()
+        {
+            Common();
+            CameraModes();
+            Door("屋门1");
+            Door("屋门2");
+            var outdoor = Box("门外的伍连德");
+            outdoor.AddComponent<Animator>();
+            outdoor.AddComponent<ObjectInView>();
+            outdoor.SetActive(false);
+            var inn = new GameObject("EntertheInn").AddComponent<EntertheInn>()
+                .Set("go_wuliande_outdoor_anim", outdoor).Set("time_walkin", 2f).Set("time_turnAround", 1f).Set("block", Block("挡板", -3.5f));
+            Fill(inn);
+            Fill(new GameObject("ExpIntro").AddComponent<ExpIntro>());
+            Trigger("柜台", inn.DialogWithEpidemicPrevention);
+        }
+
+        private static void DissectCorpse()
+        {
+            Common();
+            CameraModes(true);
+            var corpse = Box("女尸");
+            var skin = new GameObject("身体", typeof(SkinnedMeshRenderer), typeof(BlendShape));
+            skin.transform.SetParent(corpse.transform, false);
+            var ribs = Fill(new GameObject("TakeoutRibs").AddComponent<TakeoutRibs>().Set("go_femaleCorpse", corpse).Set("time_ribs_up", 1f).Set("time_lung_up", 1f));
+            var select = Fill(new GameObject("SelectAnatomicalTools").AddComponent<SelectAnatomicalTools>()
+                .Set("tools", new[] { Box("手术刀"), Box("镊子"), Box("剪刀") }).Set("rightTool", "手术刀").Set("takeoutRibs", ribs));
+            Trigger("解剖台", select.StartSelectTool);
+        }
+
+        private static void ObserveBlood()
+        {
+            Common();
+            CameraModes(true);
+            var lab = new GameObject("Blood").transform;
+            var ui = UI<RectTransform>("显微镜下", MainCanvas.transform, 800, 400);
+            var view = Label("镜下所见", ui, "显微镜下可见大量鼠疫杆菌（点击屏幕继续）", Vector2.zero);
+            view.color = new Color(1, 1, 1, 0);
+            view.gameObject.AddComponent<UIFadeTween>();
+            var slide = new GameObject("Slide", typeof(BoxCollider)).AddComponent<Slide>().Set("time_puton", 1f);
+            slide.transform.SetParent(lab);
+            Fill(slide);
+            var take = new GameObject("TakeBlood").AddComponent<TakeBlood>();
+            take.transform.SetParent(lab);
+            Fill(take);
+            var observe = new GameObject("ObserveBlood").AddComponent<ObserveBlood>().Set("slide", slide).Set("rectTrans_ui", ui);
+            observe.transform.SetParent(lab);
+            Fill(observe);
+            var after = new GameObject("DialogAfterObserve").AddComponent<DialogAfterObserve>();
+            after.transform.SetParent(lab);
+            Fill(after);
+            Trigger("显微镜", take.TakeBlood_);
+        }
+
+        private static void DissectMouse()
+        {
+            Common();
+            CameraModes(true);
+            var mouse = Fill(new GameObject("DissectMouse").AddComponent<DissectMouse>());
+            Trigger("实验台", mouse.DialogWithAssistant);
+        }
+
+        private static void SendTelegraph()
+        {
+            Common();
+            CameraModes(true);
+            var black = UI<Image>("黑屏", MainCanvas.transform, 1920, 1080);
+            black.color = Color.black;
+            Label("黑屏文字", black.transform, "伍连德决定向朝廷发电报（点击屏幕继续）", Vector2.zero);
+            var thought = UI<RectTransform>("心理活动", MainCanvas.transform, 800, 300);
+            var thinking = Label("想法", thought, "疫尸冻土难埋，只有焚烧才能断绝病源……（点击屏幕继续）", Vector2.zero);
+            thinking.color = new Color(1, 1, 1, 0);
+            thought.gameObject.AddComponent<UIFadeTween>();
+            var panel = UI<Image>("电报", MainCanvas.transform, 900, 500);
+            var tip = Label("提示", panel.transform, "按空格键发送电报", new Vector2(0, -180));
+            var content = Label("电文", panel.transform, "奏请准予焚烧疫尸以绝病源", Vector2.zero, 800, 200);
+            panel.gameObject.AddComponent<SendTelegraphUI>().Set("text_tip", tip).Set("text_content", content).Set("clip", Clip("发报"));
+            panel.transform.localScale = Vector3.zero;
+            var telegraph = Fill(new GameObject("SendTelegraph").AddComponent<SendTelegraph>().Set("image", black).Set("rectTrans_mentalActivity", thought));
+            Trigger("电报机", telegraph.StartMentalActivity);
+        }
+
+        private static void BurnBodies()
+        {
+            Common();
+            var open = Button("口罩", MainCanvas.transform, new Vector2(-700, -400), 150, 60);
+            var panel = UI<Image>("防护口罩", MainCanvas.transform, 600, 400);
+            Button("戴上口罩", panel.transform, new Vector2(0, -120), 200, 60);
+            panel.transform.localScale = Vector3.zero;
+            Fill(panel.gameObject.AddComponent<WearMasks>().Set("btn_maskOpenPanel", open));
+            var burn = new GameObject("BurnBodies").AddComponent<BurnBodies>().Set("audioSource", new GameObject("人声", typeof(AudioSource)).GetComponent<AudioSource>());
+            var pour = new GameObject("PourKerosene").AddComponent<PourKerosene>().Set("time_left", 1f).Set("time_right", 1f);
+            pour.transform.SetParent(burn.transform);
+            Fill(pour);
+            var worker = Box("点火工人");
+            worker.AddComponent<Animator>();
+            var torch = new GameObject("ThrowTorch").AddComponent<ThrowTorch>().Set("go_worker", worker)
+                .Set("time_worker_0", 1f).Set("time_worker_1", 1f).Set("time_worker_getoff", 1f).Set("time_rightHandIk", 0.5f).Set("time_smallFire", 1f).Set("time_bigFire", 1f)
+                .Set("desSize_smallFire", new Vector2(2, 3));
+            torch.transform.SetParent(burn.transform);
+            Fill(torch);
+            Fill(burn);
+        }
+
+        private static void ReleaseIsolation()
+        {
+            Common();
+            var notice = Label("告示", MainCanvas.transform, "解除隔离（点击屏幕继续）", Vector2.zero, 1200, 200);
+            notice.color = new Color(1, 1, 1, 0);
+            notice.gameObject.AddComponent<UIFadeTween>().Set("time", 1f);
+            new GameObject("ReleaseIsolation").AddComponent<ReleaseIsolation>().Set("text", notice);
+        }
+
+        private static void Street()
+        {
+            Common();
+            var crackers = Box("鞭炮");
+            for (int i = 0; i < 6; i++)
+            {
+                var cracker = new GameObject("鞭炮" + (i + 1));
+                cracker.transform.SetParent(crackers.transform, false);
+                cracker.SetActive(false);
+            }
+            Fill(new GameObject("StreetTalking").AddComponent<StreetTalking>().Set("go_firecrackers", crackers));
+        }
+
+        private static void StoryEnd()
+        {
+            Common();
+            var restart = Button("重新开始", MainCanvas.transform, new Vector2(0, -400), 200, 60);
+            restart.gameObject.AddComponent<UIFadeTween>().Set("fromAlpha", 0f);
+            var to2003 = Button("到2003年", MainCanvas.transform, new Vector2(-300, -300), 200, 60);
+            var to2020 = Button("到2020年", MainCanvas.transform, new Vector2(300, -300), 200, 60);
+            to2003.transform.localScale = to2020.transform.localScale = Vector3.zero;
+            var year2003 = Label("年份1", MainCanvas.transform, "", new Vector2(0, 300), 300, 100);
+            var year2020 = Label("年份2", MainCanvas.transform, "", new Vector2(0, 300), 300, 100);
+            year2003.transform.localScale = year2020.transform.localScale = Vector3.zero;
+            var book = new GameObject("书", typeof(AutoFlip)).GetComponent<AutoFlip>();
+            Fill(new GameObject("StoryEnd").AddComponent<StoryEnd>().Set("btn_to2003", to2003).Set("btn_to2020", to2020).Set("btn_restart", restart)
+                .Set("text_year2003", year2003).Set("text_year2020", year2020).Set("autoFlip", book).Set("time_restartShow", 1f));
         }
     }
 }

@@ -50,12 +50,12 @@ public class CharacterDialog : MonoBehaviour {
 
 	public RenderTexture LeftRt{
 		get{ 
-			return left.GetComponentInChildren<RawImage> ().texture as RenderTexture;
+			return left.GetComponentInChildren<RawImage> (true).texture as RenderTexture;
 		}
 	}
 	public RenderTexture RightRt{
 		get{ 
-			return right.GetComponentInChildren<RawImage> ().texture as RenderTexture;
+			return right.GetComponentInChildren<RawImage> (true).texture as RenderTexture;
 		}
 	}
 	#endregion

@@ -81,7 +81,8 @@ namespace UnityEngine
         {
             hitInfo = default(RaycastHit);
             var b = bounds;
-            if (!Live || !b.IntersectRay(ray, out float d) || d > maxDistance) return false;
+            // As in the engine, a ray that starts inside a collider does not hit it.
+            if (!Live || b.Contains(ray.origin) || !b.IntersectRay(ray, out float d) || d > maxDistance) return false;
             var p = ray.GetPoint(d);
             var n = p - b.center;
             var e = b.extents;
