@@ -129,7 +129,8 @@ namespace Example
         public static T Fill<T>(T component, int depth = 0) where T : Component
         {
             var fields = new List<FieldInfo>();
-            for (var t = component.GetType(); t != null && IsGameType(t); t = t.BaseType)
+            // A panel's close button and opening button are optional: scenes leave them empty.
+            for (var t = component.GetType(); t != null && IsGameType(t) && t != typeof(BasePanel); t = t.BaseType)
                 fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
             // Characters first, so dialog lines can name them.

@@ -200,11 +200,12 @@ namespace Example
             CameraModes(true);
             var black = UI<Image>("黑屏", MainCanvas.transform, 1920, 1080);
             black.color = Color.black;
+            black.transform.SetAsFirstSibling();
             Label("黑屏文字", black.transform, "伍连德决定向朝廷发电报（点击屏幕继续）", Vector2.zero);
-            var thought = UI<RectTransform>("心理活动", MainCanvas.transform, 800, 300);
-            var thinking = Label("想法", thought, "疫尸冻土难埋，只有焚烧才能断绝病源……（点击屏幕继续）", Vector2.zero);
+            var thinking = Label("心理活动", MainCanvas.transform, "疫尸冻土难埋，只有焚烧才能断绝病源……（点击屏幕继续）", Vector2.zero, 900, 200);
             thinking.color = new Color(1, 1, 1, 0);
-            thought.gameObject.AddComponent<UIFadeTween>();
+            thinking.gameObject.AddComponent<UIFadeTween>();
+            var thought = (RectTransform)thinking.transform;
             var panel = UI<Image>("电报", MainCanvas.transform, 900, 500);
             var tip = Label("提示", panel.transform, "按空格键发送电报", new Vector2(0, -180));
             var content = Label("电文", panel.transform, "奏请准予焚烧疫尸以绝病源", Vector2.zero, 800, 200);
@@ -262,7 +263,8 @@ namespace Example
         {
             Common();
             var restart = Button("重新开始", MainCanvas.transform, new Vector2(0, -400), 200, 60);
-            restart.gameObject.AddComponent<UIFadeTween>().Set("fromAlpha", 0f);
+            restart.GetComponent<Image>().color = new Color(1, 1, 1, 0);
+            restart.gameObject.AddComponent<UIFadeTween>();
             var to2003 = Button("到2003年", MainCanvas.transform, new Vector2(-300, -300), 200, 60);
             var to2020 = Button("到2020年", MainCanvas.transform, new Vector2(300, -300), 200, 60);
             to2003.transform.localScale = to2020.transform.localScale = Vector3.zero;
