@@ -8,15 +8,11 @@ namespace UnityEngine
     [System.Flags]
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
 
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
 
         public float nearClipPlane { get; set; } = 0.3f;
-
-        public float farClipPlane { get; set; } = 1000f;
 
         public bool orthographic { get; set; }
 
@@ -29,8 +25,6 @@ namespace UnityEngine
         public float depth { get; set; }
 
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 
         public RenderTexture targetTexture { get; set; }
 
@@ -45,8 +39,6 @@ namespace UnityEngine
         public static Camera main => Object.FindObjectsOfType<Camera>().Where(c => c.enabled && c.CompareTag("MainCamera")).OrderBy(c => c.depth).FirstOrDefault();
 
         public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
-
-        public static int allCamerasCount => allCameras.Length;
 
         /// <summary>What the screen shows where nothing is drawn: the main camera's background.</summary>
         internal static Color ScreenColor { get { var c = main; return c != null ? c.backgroundColor : Color.black; } }

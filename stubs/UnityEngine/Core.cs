@@ -10,7 +10,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
 
         private static void Write(LogType type, object message)
         {
@@ -21,7 +20,6 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
@@ -57,8 +55,6 @@ namespace UnityEngine
         public static bool isEditor => platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor;
         public static bool isPlaying => true;
         public static bool isQuitting { get; private set; }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
 
         public static string dataPath => m_DataPath ?? Path.Combine(AppContext.BaseDirectory, "Data");
         public static string streamingAssetsPath => m_StreamingAssetsPath ?? Path.Combine(dataPath, "StreamingAssets");
@@ -104,7 +100,6 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; }
-        public static float dpi => 96;
         public static Resolution currentResolution => resolutions[resolutions.Length - 1];
         public static Resolution[] resolutions { get; private set; } = defaultModes;
 
@@ -127,14 +122,11 @@ namespace UnityEngine
 
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
 
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
-
     public static class Cursor
     {
         public static Texture2D current { get; private set; }
         public static Vector2 hotspot { get; private set; }
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {

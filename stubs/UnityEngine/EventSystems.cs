@@ -39,7 +39,6 @@ namespace UnityEngine.EventSystems
         public bool used { get; private set; }
         public void Use() => used = true;
         public void Reset() => used = false;
-        public GameObject selectedObject { get => eventSystem?.currentSelectedGameObject; set => eventSystem?.SetSelectedGameObject(value, this); }
     }
 
     public struct RaycastResult
@@ -51,7 +50,6 @@ namespace UnityEngine.EventSystems
         public int sortingOrder;
         public Vector3 worldPosition;
         public Vector2 screenPosition;
-        public bool isValid => gameObject != null;
     }
 
     public class PointerEventData : BaseEventData
@@ -76,9 +74,7 @@ namespace UnityEngine.EventSystems
         public int clickCount { get; set; }
         public float clickTime { get; set; }
         public List<GameObject> hovered { get; } = new List<GameObject>();
-        public Camera enterEventCamera => pointerCurrentRaycast.module?.eventCamera;
         public Camera pressEventCamera => pointerPressRaycast.module?.eventCamera;
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
     }
 
     public abstract class BaseRaycaster : UIBehaviour
@@ -128,8 +124,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
 
         public int pixelDragThreshold { get; set; } = 10;
-
-        public GameObject currentSelectedGameObject => m_Selected;
 
         internal static void ResetAll() { systems.Clear(); current = null; }
 

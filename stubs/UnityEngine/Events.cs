@@ -22,8 +22,6 @@ namespace UnityEngine.Events
         /// <summary>For the host: wires a listener as a scene file would.</summary>
         public void AddPersistentListener(Delegate call) => m_PersistentCalls.Add(new KeyValuePair<object, MethodInfo>(call.Target, call.Method));
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-
         protected void AddCall(Delegate call) { if (call != null) m_Calls.Add(call); }
 
         protected void RemoveCall(Delegate call) => m_Calls.Remove(call);

@@ -170,11 +170,6 @@ namespace UnityEngine
             return EngineHost.FindObjects(typeof(GameObject), false).Cast<GameObject>().FirstOrDefault(g => g.name == name);
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.FindObjects(typeof(GameObject), false).Cast<GameObject>().Where(g => g.CompareTag(tag)).ToArray();
     }
 
     public class Component : Object
@@ -264,15 +259,12 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, -1);
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
-
         public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
 
         public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
 
         public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

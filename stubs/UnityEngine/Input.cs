@@ -28,7 +28,6 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         private static readonly List<KeyValuePair<KeyCode, bool>> queued = new List<KeyValuePair<KeyCode, bool>>();
-        private static readonly Dictionary<string, float> axesSet = new Dictionary<string, float>();
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static Vector3 mouse, mouseAtFrameStart, pendingMouse;
         private static string typed = "", pendingTyped = "";
@@ -36,10 +35,7 @@ namespace UnityEngine
         public static Vector3 mousePosition => mouse;
         public static bool touchSupported => false;
         public static int touchCount => 0;
-        public static bool mousePresent => true;
         public static string inputString => typed;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
 
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
 
@@ -48,7 +44,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 
         /// <summary>The default input manager's axes: Horizontal/Vertical from WASD and the arrows, Mouse X/Y from the pointer's movement.</summary>
         public static float GetAxis(string axisName)
@@ -57,8 +52,6 @@ namespace UnityEngine
             if (axisName == "Horizontal" || axisName == "Vertical" || axisName.StartsWith("Mouse ")) return 0;
             throw new ArgumentException("Input Axis " + axisName + " is not setup.");
         }
-
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         // ----------------------------------------------------------------- host side
 
@@ -75,12 +68,6 @@ namespace UnityEngine
         /// <summary>Characters typed for the next frame, as inputString reports them.</summary>
         public static void Type(string text) => pendingTyped += text;
 
-        /// <summary>Overrides an axis value until cleared with null.</summary>
-        public static void SetAxis(string axisName, float? value)
-        {
-            if (value.HasValue) axesSet[axisName] = value.Value;
-            else axesSet.Remove(axisName);
-        }
 
         internal static void BeginFrame()
         {
@@ -102,7 +89,6 @@ namespace UnityEngine
             axes["Mouse X"] = (mouse.x - mouseAtFrameStart.x) * 0.1f;
             axes["Mouse Y"] = (mouse.y - mouseAtFrameStart.y) * 0.1f;
             axes["Mouse ScrollWheel"] = 0;
-            foreach (var a in axesSet) axes[a.Key] = a.Value;
         }
 
         private static float Key(KeyCode a, KeyCode b) => held.Contains(a) || held.Contains(b) ? 1 : 0;
@@ -115,7 +101,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held.Clear(); down.Clear(); up.Clear(); queued.Clear(); axesSet.Clear(); axes.Clear();
+            held.Clear(); down.Clear(); up.Clear(); queued.Clear(); axes.Clear();
             mouse = mouseAtFrameStart = pendingMouse = Vector3.zero;
             typed = pendingTyped = "";
         }

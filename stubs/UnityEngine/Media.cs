@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public bool mute { get; set; }
-
         public bool playOnAwake { get; set; } = true;
 
         private void Awake() { if (playOnAwake && clip != null) Play(); }
@@ -66,8 +64,6 @@ namespace UnityEngine
             Debug.Log("[audio] " + name + " plays " + clip.name);
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => Debug.Log("[audio] " + name + " plays once " + (clip != null ? clip.name : "null"));
-
         public void Stop() { m_StartedAt = -1; m_PausedAt = -1; }
 
         public void Pause() { if (m_StartedAt >= 0 && m_PausedAt < 0) m_PausedAt = Time.time; }
@@ -89,22 +85,13 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => m_Parameters[name] = value;
 
-        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && v is bool b && b;
-
         public void SetFloat(string name, float value) => m_Parameters[name] = value;
 
         public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
 
-        public void SetInteger(string name, int value) => m_Parameters[name] = value;
-
-        public int GetInteger(string name) => m_Parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-
         public void SetTrigger(string name) => m_Parameters[name] = "trigger";
 
         public void ResetTrigger(string name) => m_Parameters.Remove(name);
-
-        /// <summary>For the host: whether a trigger is set and not yet consumed or reset.</summary>
-        public bool IsTriggerSet(string name) => m_Parameters.TryGetValue(name, out var v) && "trigger".Equals(v);
 
         public void Play(string stateName) => m_Parameters["state:" + stateName] = Time.time;
     }
@@ -276,10 +263,6 @@ namespace UnityEngine.Video
 
 namespace UnityEngine.Profiling
 {
-    public static class Profiler
-    {
-        public static void BeginSample(string name) { }
-
-        public static void EndSample() { }
-    }
+    /// <summary>The namespace the project's files import; none of its members is called.</summary>
+    public static class Profiler { }
 }

@@ -23,9 +23,6 @@ namespace UnityEngine
             names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
         }
 
-        /// <summary>For the host: names a user layer, as the project's tag manager does.</summary>
-        public static void SetLayerName(int layer, string name) => names[layer] = name;
-
         public int value { get => m_Mask; set => m_Mask = value; }
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
@@ -51,7 +48,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public class Collider : Component
@@ -128,7 +124,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : base.LocalBounds;
     }
 
@@ -137,7 +132,6 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float stepOffset { get; set; } = 0.3f;
         public Vector3 velocity { get; private set; }
         public bool isGrounded { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
@@ -168,19 +162,11 @@ namespace UnityEngine
             return flags;
         }
 
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(new Vector3(speed.x, 0, speed.z) * Time.deltaTime);
-            return isGrounded;
-        }
     }
 
     public class Rigidbody : Component
     {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public Vector3 velocity { get; set; }
-        public float mass { get; set; } = 1f;
     }
 
     public static class Physics

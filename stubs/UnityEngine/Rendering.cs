@@ -11,8 +11,6 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
-
     public enum TextureWrapMode { Repeat, Clamp }
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
@@ -61,8 +59,6 @@ namespace UnityEngine
 
         public Vector2 mainTextureOffset { get => Get("_MainTex_ST_Offset", Vector2.zero); set => SetTextureOffset("_MainTex", value); }
 
-        public int renderQueue { get; set; } = 2000;
-
         public void SetColor(string name, Color value) => m_Properties[name] = value;
 
         public Color GetColor(string name) => Get(name, Color.white);
@@ -70,10 +66,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Properties[name] = value;
 
         public float GetFloat(string name) => Get(name, 0f);
-
-        public void SetInt(string name, int value) => m_Properties[name] = (float)value;
-
-        public void SetVector(string name, Vector4 value) => m_Properties[name] = value;
 
         public void SetMatrix(string name, Matrix4x4 value) => m_Properties[name] = value;
 
@@ -85,9 +77,6 @@ namespace UnityEngine
 
         public void SetTextureScale(string name, Vector2 value) => m_Properties[name + "_ST_Scale"] = value;
 
-        public Vector2 GetTextureScale(string name) => Get(name + "_ST_Scale", Vector2.one);
-
-        public Vector2 GetTextureOffset(string name) => Get(name + "_ST_Offset", Vector2.zero);
     }
 
     public class Renderer : Component
@@ -96,8 +85,6 @@ namespace UnityEngine
         private bool m_Instanced;
 
         public bool enabled { get; set; } = true;
-
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         /// <summary>Reading material or materials gives this renderer its own copies, as the engine does.</summary>
         public Material[] materials
@@ -170,15 +157,11 @@ namespace UnityEngine
 
         public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
 
-        public int blendShapeCount { get; set; }
-
         public Vector3[] vertices
         {
             get => (Vector3[])m_Vertices.Clone();
             set { m_Vertices = (Vector3[])value.Clone(); RecalculateBounds(); }
         }
-
-        public int[] triangles { get; set; } = new int[0];
 
         public void RecalculateBounds()
         {
@@ -199,12 +182,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         private Vector3[] m_Positions = new Vector3[0];
-
-        public bool useWorldSpace { get; set; } = true;
-
-        public float startWidth { get; set; } = 1f;
-
-        public float endWidth { get; set; } = 1f;
 
         public Color startColor { get; set; } = Color.white;
 
@@ -232,8 +209,6 @@ namespace UnityEngine
 
         public virtual int height { get; set; }
 
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
         public TextureWrapMode wrapMode { get; set; }
     }
 
@@ -253,8 +228,6 @@ namespace UnityEngine
             m_Pixels = Enumerable.Repeat(new Color32(205, 205, 205, 205), width * height).ToArray();
         }
 
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { m_Pixels = Enumerable.Repeat(new Color32(255, 255, 255, 255), 16).ToArray() };
-
         private int Index(int x, int y)
         {
             x = wrapMode == TextureWrapMode.Clamp ? Mathf.Clamp(x, 0, width - 1) : ((x % width) + width) % width;
@@ -265,10 +238,6 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color) => m_Pixels[Index(x, y)] = color;
 
         public Color GetPixel(int x, int y) => m_Pixels[Index(x, y)];
-
-        public void SetPixels(Color[] colors) { for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++) m_Pixels[i] = colors[i]; }
-
-        public Color[] GetPixels() => m_Pixels.Select(p => (Color)p).ToArray();
 
         public void Apply() { }
 
@@ -334,8 +303,6 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
 
         public Rect rect { get; private set; }
-
-        public Rect textureRect => rect;
 
         public Vector2 pivot { get; private set; }
 

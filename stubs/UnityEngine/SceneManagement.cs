@@ -14,18 +14,13 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; }
         public string name { get; }
         public bool isLoaded => buildIndex >= 0 && buildIndex == EngineHost.ActiveSceneIndex;
-        public bool IsValid() => buildIndex >= 0;
-        public int rootCount => GetRootGameObjects().Length;
 
         /// <summary>The active scene's root objects; objects kept by DontDestroyOnLoad are not part of it.</summary>
         public GameObject[] GetRootGameObjects() => isLoaded ? EngineHost.SceneRoots().Where(g => !g.m_DontDestroy).ToArray() : new GameObject[0];
     }
 
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
-
     public static class SceneManager
     {
-        public static int sceneCountInBuildSettings => EngineHost.SceneCount;
 
         public static Scene GetActiveScene() => new Scene(EngineHost.ActiveSceneIndex, EngineHost.ActiveSceneName);
 

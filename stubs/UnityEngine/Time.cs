@@ -15,16 +15,12 @@ namespace UnityEngine
         /// <summary>Inside FixedUpdate this is the fixed-step time, as in the engine.</summary>
         public static float time => m_InFixedStep ? m_FixedTime : m_Time;
         public static float deltaTime => m_InFixedStep ? fixedDeltaTime : m_DeltaTime;
-        public static float fixedTime => m_FixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float unscaledTime => m_UnscaledTime;
-        public static float unscaledDeltaTime => m_UnscaledDeltaTime;
-        public static float smoothDeltaTime => m_DeltaTime;
         public static float timeScale { get; set; } = 1f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount => m_FrameCount;
         public static float realtimeSinceStartup => (float)m_Clock.Elapsed.TotalSeconds;
-        public static float timeSinceLevelLoad => m_Time - EngineHost.LevelLoadTime;
     }
 
     public class YieldInstruction { }

@@ -129,8 +129,6 @@ namespace UnityEngine
 
         internal List<Transform> Siblings => m_Parent != null ? m_Parent.m_Children : EngineHost.RootList(this);
 
-        public int GetSiblingIndex() => Siblings.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             var list = Siblings;
@@ -173,12 +171,8 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
-        public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
         public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
-        public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 
@@ -229,7 +223,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 
         [SerializeField] internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         [SerializeField] internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);

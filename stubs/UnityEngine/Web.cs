@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Networking (UnityWebRequest and its handlers over .NET's HttpClient and file:// URLs),
-// WWW and JsonUtility (System.Text.Json over the fields the engine serializes).
+// WWW and JsonUtility (reading JSON with System.Text.Json into the fields the engine serializes).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -133,7 +133,6 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT";
         private static readonly HttpClient client = new HttpClient();
-        private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         private Task<Tuple<long, byte[], string>> m_Task;
         private bool m_Done;
 
@@ -150,7 +149,6 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError => responseCode >= 400;
-        public float uploadProgress => isDone ? 1f : 0f;
         public float downloadProgress => isDone ? 1f : 0f;
 
         /// <summary>Done once the transfer finished; results are applied on the main thread when this is first seen true.</summary>
@@ -175,7 +173,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        public void SetRequestHeader(string name, string value) => headers[name] = value;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET) { downloadHandler = new DownloadHandlerBuffer() };
 
@@ -232,8 +229,6 @@ namespace UnityEngine.Networking
                     message.Content = new ByteArrayContent(uploadHandler.m_Data);
                     message.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType ?? "application/octet-stream");
                 }
-                foreach (var h in headers)
-                    if (!message.Headers.TryAddWithoutValidation(h.Key, h.Value)) message.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 using (var cts = new System.Threading.CancellationTokenSource(timeout > 0 ? timeout * 1000 : 100000))
                 using (var response = await client.SendAsync(message, cts.Token))
                     return Tuple.Create((long)response.StatusCode, await response.Content.ReadAsByteArrayAsync(), (string)null);
@@ -306,62 +301,6 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        public static string ToJson(object obj, bool prettyPrint = false)
-        {
-            if (obj == null) return "";
-            var stream = new MemoryStream();
-            using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = prettyPrint, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
-                WriteObject(w, obj);
-            return Encoding.UTF8.GetString(stream.ToArray());
-        }
-
-        private static void WriteObject(Utf8JsonWriter w, object obj)
-        {
-            w.WriteStartObject();
-            foreach (var f in Serializer.SerializedFields(obj.GetType()).Where(f => Serializer.IsSerializableType(f.FieldType)))
-            {
-                w.WritePropertyName(f.Name);
-                WriteValue(w, f.GetValue(obj), f.FieldType);
-            }
-            w.WriteEndObject();
-        }
-
-        private static void WriteValue(Utf8JsonWriter w, object v, Type type)
-        {
-            if (v == null)
-            {
-                if (type == typeof(string)) w.WriteStringValue("");
-                else if (typeof(System.Collections.IEnumerable).IsAssignableFrom(type)) { w.WriteStartArray(); w.WriteEndArray(); }
-                else { w.WriteStartObject(); w.WriteEndObject(); }
-                return;
-            }
-            switch (v)
-            {
-                case string s: w.WriteStringValue(s); return;
-                case bool b: w.WriteBooleanValue(b); return;
-                case Enum e: w.WriteNumberValue(Convert.ToInt64(e)); return;
-                case float f: w.WriteNumberValue(f); return;
-                case double d: w.WriteNumberValue(d); return;
-                case Object o: w.StartObjectWithId(o); return;
-            }
-            if (v.GetType().IsPrimitive) { w.WriteNumberValue(Convert.ToDecimal(v)); return; }
-            if (v is System.Collections.IEnumerable list)
-            {
-                w.WriteStartArray();
-                foreach (var item in list) WriteValue(w, item, item?.GetType() ?? typeof(object));
-                w.WriteEndArray();
-                return;
-            }
-            WriteObject(w, v);
-        }
-
-        private static void StartObjectWithId(this Utf8JsonWriter w, Object o)
-        {
-            w.WriteStartObject();
-            w.WriteNumber("instanceID", o ? o.GetInstanceID() : 0);
-            w.WriteEndObject();
-        }
-
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 
         public static object FromJson(string json, Type type)
