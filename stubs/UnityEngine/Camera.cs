@@ -110,11 +110,12 @@ namespace UnityEngine
         {
             foreach (var cam in allCameras)
             {
-                var src = new RenderTexture(cam.pixelWidth, cam.pixelHeight, 24) { m_Clear = cam.backgroundColor };
+                RenderTexture src = null;
                 foreach (var b in cam.GetComponents<MonoBehaviour>())
                 {
                     var m = b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
                     if (m == null || !b.isActiveAndEnabled) continue;
+                    if (src == null) src = new RenderTexture(cam.pixelWidth, cam.pixelHeight, 24) { m_Clear = cam.backgroundColor };
                     try { m.Invoke(b, new object[] { src, cam.targetTexture }); }
                     catch (TargetInvocationException e) { EngineHost.LogException(e.InnerException); }
                 }

@@ -227,15 +227,17 @@ namespace UnityEngine
         internal static void StepTriggers()
         {
             var live = Live().ToList();
+            var bounds = live.Select(c => c.bounds).ToArray();
+            var moves = live.Select(Moves).ToArray();
             var now = new HashSet<KeyValuePair<Collider, Collider>>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider a = live[i], b = live[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    if (!Moves(a) && !Moves(b)) continue;
+                    if (!moves[i] && !moves[j]) continue;
                     if (a.transform.root == b.transform.root && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (a.bounds.Intersects(b.bounds)) now.Add(Pair(a, b));
+                    if (bounds[i].Intersects(bounds[j])) now.Add(Pair(a, b));
                 }
             foreach (var p in now)
                 Send(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
