@@ -80,6 +80,26 @@ public class BasePanel : MonoBehaviour
         return ComponentExtensions.FindGo(this, name);
     }
 
+    /// <summary>
+    /// Reuses a panel of type T already in the scene, otherwise builds one from the Resources prefab
+    /// under the main overlay canvas, centred at unit scale, the way ScreenText does.
+    /// </summary>
+    protected static T FindOrLoad<T>(string prefabPath) where T : BasePanel
+    {
+        T panel = FindObjectOfType<T>();
+        if (panel != null)
+        {
+            return panel;
+        }
+
+        GameObject prefab = Resources.Load<GameObject>(prefabPath);
+        GameObject go = Instantiate(prefab, ScreenText.GetMainCanavs.transform);
+        go.SyncTransform(prefab);
+        go.GetRectTransform().anchoredPosition = Vector2.zero;
+        go.transform.localScale = Vector3.one;
+        return go.GetComponent<T>();
+    }
+
     private void Start()
     {
         if (btn_close)

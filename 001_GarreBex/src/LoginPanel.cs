@@ -15,17 +15,7 @@ public class LoginPanel : BasePanel
         {
             if (instance == null)
             {
-                instance = FindObjectOfType<LoginPanel>();
-            }
-
-            if (instance == null)
-            {
-                GameObject prefab = Resources.Load<GameObject>("Prefabs/Login Panel");
-                GameObject go = Instantiate(prefab, ScreenText.GetMainCanavs.transform);
-                go.SyncTransform(prefab);
-                go.GetRectTransform().anchoredPosition = Vector2.zero;
-                go.transform.localScale = Vector3.one;
-                instance = go.GetComponent<LoginPanel>();
+                instance = FindOrLoad<LoginPanel>("Prefabs/Login Panel");
             }
 
             return instance;

@@ -10,27 +10,13 @@ public class ModalWindow : BasePanel
 {
     private static ModalWindow instance;
 
-    /// <summary>
-    /// Reuses a window already in the scene, otherwise builds one from the prefab under the main
-    /// overlay canvas, the way ScreenText does.
-    /// </summary>
     public static ModalWindow Instance
     {
         get
         {
             if (instance == null)
             {
-                instance = FindObjectOfType<ModalWindow>();
-            }
-
-            if (instance == null)
-            {
-                GameObject prefab = Resources.Load<GameObject>("Prefabs/Modal Window");
-                GameObject go = Instantiate(prefab, ScreenText.GetMainCanavs.transform);
-                go.SyncTransform(prefab);
-                go.GetRectTransform().anchoredPosition = Vector2.zero;
-                go.transform.localScale = Vector3.one;
-                instance = go.GetComponent<ModalWindow>();
+                instance = FindOrLoad<ModalWindow>("Prefabs/Modal Window");
             }
 
             return instance;
