@@ -257,7 +257,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines() => EngineHost.StopCoroutines(this, c => true);
 
-        public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, -1);
+        public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
 
         public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
 

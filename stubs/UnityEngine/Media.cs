@@ -242,7 +242,7 @@ namespace UnityEngine.Video
         {
             try
             {
-                var bytes = File.ReadAllBytes(path.StartsWith("file://") ? new Uri(path).LocalPath : path);
+                var bytes = File.ReadAllBytes(UnityEngine.Networking.UnityWebRequest.LocalPath(path) ?? path);
                 for (int i = 4; i + 24 < bytes.Length; i++)
                 {
                     if (bytes[i] != 'm' || bytes[i + 1] != 'v' || bytes[i + 2] != 'h' || bytes[i + 3] != 'd') continue;
