@@ -10,8 +10,8 @@ namespace Example
 {
     /// <summary>
     /// The start: builds the game's scenes and prefabs, runs the frame loop in real time and turns typed lines into
-    /// input. Commands: scene N · look · click NAME · press · key KEY · hold KEY SECONDS · type NAME TEXT ·
-    /// wait SECONDS · quit.
+    /// input. Commands: scene N · look · click NAME · press · drag NAME DX DY · key KEY · hold KEY SECONDS ·
+    /// type NAME TEXT · wait SECONDS · quit. The program ends when the game quits.
     /// </summary>
     public static class Program
     {
@@ -35,7 +35,7 @@ namespace Example
                 while ((line = Console.ReadLine()) != null) lines.Add(line);
                 lines.Add("quit");
             }) { IsBackground = true }.Start();
-            Console.WriteLine("commands: scene N · look · click NAME · press · key KEY · hold KEY SECONDS · type NAME TEXT · wait SECONDS · quit");
+            Console.WriteLine("commands: scene N · look · click NAME · press · drag NAME DX DY · key KEY · hold KEY SECONDS · type NAME TEXT · wait SECONDS · quit");
             while (true)
             {
                 if (lines.TryTake(out var line))
@@ -51,6 +51,9 @@ namespace Example
         {
             EngineHost.RunFor(1f / 60f);
             Watch();
+            if (!Application.isQuitting) return;
+            Console.WriteLine("== the game quit");
+            Environment.Exit(0);
         }
 
         private static void Frames(int count) { for (int i = 0; i < count; i++) Frame(); }
@@ -72,6 +75,14 @@ namespace Example
                         {
                             var point = ScreenPoint(string.Join(" ", parts.Skip(1)));
                             if (point.HasValue) Click(point.Value); else Console.WriteLine("nothing called " + string.Join(" ", parts.Skip(1)) + " can be clicked");
+                        }
+                        break;
+                    case "drag":
+                        {
+                            var name = string.Join(" ", parts.Skip(1)).Split(' ');
+                            var point = ScreenPoint(string.Join(" ", name.Take(name.Length - 2)));
+                            if (point.HasValue) Drag(point.Value, new Vector2(float.Parse(name[name.Length - 2]), float.Parse(name[name.Length - 1])));
+                            else Console.WriteLine("nothing called " + string.Join(" ", name.Take(name.Length - 2)) + " can be dragged");
                         }
                         break;
                     case "key": { var key = Key(parts[1]); Input.PressKey(key); Frame(); Input.ReleaseKey(key); Frames(2); } break;
@@ -117,7 +128,24 @@ namespace Example
             Frames(2);
         }
 
-        private static bool Visible(Transform t)
+        /// <summary>Press on the point, move the mouse by the offset over ten frames, release.</summary>
+        private static void Drag(Vector2 point, Vector2 offset)
+        {
+            Input.SetMousePosition(point.x, point.y);
+            Frame();
+            Input.PressMouse(0);
+            Frame();
+            for (int i = 1; i <= 10; i++)
+            {
+                var p = point + offset * i / 10f;
+                Input.SetMousePosition(p.x, p.y);
+                Frame();
+            }
+            Input.ReleaseMouse(0);
+            Frames(2);
+        }
+
+        public static bool Visible(Transform t)
         {
             if (!t.gameObject.activeInHierarchy) return false;
             for (; t != null; t = t.parent)
@@ -130,7 +158,7 @@ namespace Example
         }
 
         /// <summary>The screen point of a visible UI element or 3D object of that name, as the mouse would reach it.</summary>
-        private static Vector2? ScreenPoint(string name)
+        public static Vector2? ScreenPoint(string name)
         {
             var ui = UnityEngine.Object.FindObjectsOfType<RectTransform>().Where(r => r.name == name && Visible(r)).OrderByDescending(r => r.GetComponent<Selectable>() != null).FirstOrDefault();
             if (ui != null)
@@ -158,13 +186,27 @@ namespace Example
                 else if (s is InputField field) Console.WriteLine("  input   " + s.name + ": " + field.text);
                 else Console.WriteLine("  button  " + s.name + (label != "" && label != s.name ? " (" + label + ")" : "") + (s.IsInteractable() ? "" : " (disabled)"));
             }
+            foreach (var panel in UnityEngine.Object.FindObjectsOfType<RectTransform>().Where(r => r.GetComponent<UnityEngine.EventSystems.IDragHandler>() != null && Visible(r)))
+                Console.WriteLine("  panel   " + panel.name + " at " + panel.position + " (can be dragged)");
+            foreach (var line in UnityEngine.Object.FindObjectsOfType<DrawLine>())
+            {
+                var points = typeof(DrawLine).GetField("line", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(line) as Vectrosity.VectorLine;
+                if (points != null && points.drawnPoints.Length > 0) Console.WriteLine("  line    " + line.name + " from " + points.drawnPoints[0] + " to " + points.drawnPoints[points.drawnPoints.Length - 1]);
+            }
             var cam = Camera.main;
             foreach (var c in UnityEngine.Object.FindObjectsOfType<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy))
             {
                 if (c.isTrigger) { Console.WriteLine("  trigger " + c.name + " at " + c.transform.position); continue; }
                 var v = cam != null ? cam.WorldToViewportPoint(c.bounds.center) : Vector3.zero;
-                if (v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1) Console.WriteLine("  object  " + c.name);
+                if (v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1) Console.WriteLine("  object  " + c.name + " at " + c.transform.position + " facing " + c.transform.eulerAngles);
             }
+            foreach (var anim in UnityEngine.Object.FindObjectsOfType<Animator>())
+            {
+                var set = anim.parameters.Where(p => anim.GetBool(p.name)).Select(p => p.name).ToArray();
+                if (set.Length > 0) Console.WriteLine("  anim    " + anim.name + ": " + string.Join(", ", set));
+            }
+            if (BlackMask.Instance != null && Visible(BlackMask.Instance.transform))
+                Console.WriteLine("  mask    black, alpha " + BlackMask.Instance.GetComponent<Image>().color.a.ToString("0.00"));
             var es = UnityEngine.EventSystems.EventSystem.current;
             if (es != null)
             {
@@ -172,7 +214,11 @@ namespace Example
                 es.RaycastAll(new UnityEngine.EventSystems.PointerEventData(es) { position = Input.mousePosition }, hits);
                 Console.WriteLine("  mouse   at " + (Vector2)Input.mousePosition + (hits.Count > 0 ? " over " + hits[0].gameObject.name : ""));
             }
-            if (cam != null) Console.WriteLine("  camera  " + cam.name + " at " + cam.transform.position + " facing " + cam.transform.eulerAngles);
+            if (cam != null)
+            {
+                var effects = cam.GetComponents<PostEffectsBase>().Where(e => e.enabled).Select(e => e.GetType().Name).ToArray();
+                Console.WriteLine("  camera  " + cam.name + " at " + cam.transform.position + " facing " + cam.transform.eulerAngles + (effects.Length > 0 ? " with " + string.Join(", ", effects) : ""));
+            }
         }
 
         /// <summary>Prints what a player would notice: scene loads, texts once they settle, panels shown and hidden.</summary>

@@ -123,6 +123,17 @@ namespace Example
             return target;
         }
 
+        /// <summary>A serialized field's value, as the scene file holds it.</summary>
+        public static T Get<T>(this Component target, string field)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) return (T)f.GetValue(target);
+            }
+            throw new MissingFieldException(target.GetType().FullName, field);
+        }
+
         private static bool IsGameType(Type t) => t.Assembly.GetName().Name == "Game";
 
         /// <summary>Placeholders for the serialized fields the scene left empty, then for those of the parts they bring.</summary>

@@ -1,6 +1,8 @@
 using System;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using static Example.SceneKit;
@@ -30,7 +32,6 @@ namespace Example
         private static void StartScreen()
         {
             Common();
-            Label("Title", MainCanvas.transform, "伍连德东北抗疫", new Vector2(0, 250), 800, 100);
             Button("开始实验", MainCanvas.transform, new Vector2(0, -200), 300, 80).gameObject.AddComponent<ExpStartBtn>().Set("audioClip", Clip("click", 0.2f));
         }
 
@@ -42,6 +43,7 @@ namespace Example
             var fade = hint.gameObject.AddComponent<UIFadeTween>();
             var video = new GameObject("Video", typeof(VideoPlayer));
             new GameObject("ShowBgPic").AddComponent<ShowBgPic>().Set("videoPlayer", video.GetComponent<VideoPlayer>()).Set("tweenBase", fade);
+            new GameObject("Starter").AddComponent<Starter>();
         }
 
         /// <summary>A train with doors that open to the side.</summary>
@@ -95,7 +97,17 @@ namespace Example
         private static void GetOnTheTrain()
         {
             Common();
-            Fill(Train(typeof(TrainDeparture)).GetComponent<TrainDeparture>().Set("speed", 0.02f));
+            var train = Train(typeof(TrainDeparture));
+            Fill(train.GetComponent<TrainDeparture>().Set("speed", 0.02f));
+            var passenger = Box("乘客", train.transform);
+            passenger.AddComponent<Animator>();
+            passenger.AddComponent<SitOnTrain>().Set("type", SitOnTrain.SitType.SittingIdle);
+            for (int i = 0; i < 2; i++)
+            {
+                var friend = Box("送行的人" + (i + 1));
+                friend.AddComponent<Animator>();
+                friend.AddComponent<GetonTrainAnim>().Set("type", i == 0 ? GetonTrainAnim.AnimType.Talking : GetonTrainAnim.AnimType.LengthyHeadNod);
+            }
             Fill(new GameObject("GetonTheTrain").AddComponent<GetonTheTrain>().Set("time_toZoomin", 2f).Set("timeAfterTrainLeft", 2f));
         }
 
@@ -111,6 +123,48 @@ namespace Example
             var scene = new GameObject("GetoffTheTrain").AddComponent<GetoffTheTrain>().Set("tweenBase_wasd", Hint("WASD", "按 W A S D 移动（点击屏幕开始）"));
             Fill(scene);
             Trigger("站台", scene.DialogWithAssistant);
+            var turn = Pose("助手转身");
+            turn.eulerAngles = new Vector3(0, 180, 0);
+            scene.Get<NavFinding[]>("navFindings_wuliande")[1].gameObject.AddComponent<AssistantRotate>().Set("state", turn);
+            var guard = scene.Get<NavFinding>("navFinding_epidemicPrevention").gameObject;
+            guard.AddComponent<Animator>();
+            guard.AddComponent<ObstructAnim>().Set("type", ObstructAnim.AnimType.ReachingOut);
+            var snow = GameObject.Find("Main Camera").AddComponent<SnowImageEffectScript_Simple>();
+            snow.shader = Shader.Register("Custom/SnowCover");
+            snow.snowTex = new Texture2D(4, 4) { name = "snowTex" };
+            snow.bumpTex = new Texture2D(4, 4) { name = "bumpTex" };
+            TravellersTalk();
+        }
+
+        /// <summary>Two travellers beside the platform: walking up to them fixes the view, a click on the first plays their bubbles, then they leave.</summary>
+        private static void TravellersTalk()
+        {
+            string[] lines = { "听说哈尔滨那边闹瘟疫了。", "是啊，死了好多人，我们快些走吧。" };
+            var dialogs = new BubbleDialog[2];
+            for (int i = 0; i < 2; i++)
+            {
+                var traveller = Box("旅客" + (i + 1));
+                traveller.transform.position = new Vector3(2.5f + i, 0.3f, -2);
+                var bubble = new GameObject("气泡", typeof(RectTransform), typeof(Canvas));
+                bubble.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+                bubble.transform.SetParent(traveller.transform, false);
+                bubble.transform.localPosition = Vector3.up;
+                UI<Text>("Text", bubble.transform, 300, 60);
+                var exit = new GameObject("出口" + (i + 1));
+                exit.transform.position = new Vector3(8, 0.3f, -2 + i);
+                traveller.AddComponent<NavMeshAgent>();
+                traveller.AddComponent<NavFinding>().Set("target", exit);
+                dialogs[i] = traveller.AddComponent<BubbleDialog>().Set("content", lines[i]).Set("audioClip", Clip("旅客" + (i + 1) + "说话", 1.5f));
+            }
+            var hint = Label("听旅客说话", MainCanvas.transform, "点击旅客，听听他们在说什么", new Vector2(0, -300));
+            hint.gameObject.SetActive(false);
+            var zone = new GameObject("旅客身旁", typeof(BoxCollider));
+            zone.transform.position = new Vector3(3, 0.25f, -5);
+            zone.GetComponent<BoxCollider>().isTrigger = true;
+            zone.GetComponent<BoxCollider>().size = new Vector3(2, 0.5f, 2);
+            var view = Pose("看旅客");
+            view.position = new Vector3(3, 1, -5);
+            zone.AddComponent<TriggerDialog>().Set("go", dialogs[0].gameObject).Set("dialogs", dialogs).Set("text", hint).Set("state_fps_dialog", view);
         }
    
         /// <summary>A low barrier that blocks the walk, but not the view, until the game turns its collider off.</summary>
@@ -220,9 +274,14 @@ namespace Example
             Common();
             var open = Button("口罩", MainCanvas.transform, new Vector2(-700, -400), 150, 60);
             var panel = UI<Image>("防护口罩", MainCanvas.transform, 600, 400);
-            Button("戴上口罩", panel.transform, new Vector2(0, -120), 200, 60);
+            var wear = Button("戴上口罩", panel.transform, new Vector2(0, -120), 200, 60);
             panel.transform.localScale = Vector3.zero;
             Fill(panel.gameObject.AddComponent<WearMasks>().Set("btn_maskOpenPanel", open));
+            var maskBox = Box("口罩箱");
+            maskBox.AddComponent<Animator>();
+            var lid = maskBox.AddComponent<BotAnimationControl>();
+            open.onClick.AddPersistentListener(new UnityAction(lid.Open));
+            wear.onClick.AddPersistentListener(new UnityAction(lid.Close));
             var burn = new GameObject("BurnBodies").AddComponent<BurnBodies>().Set("audioSource", new GameObject("人声", typeof(AudioSource)).GetComponent<AudioSource>());
             var pour = new GameObject("PourKerosene").AddComponent<PourKerosene>().Set("time_left", 1f).Set("time_right", 1f);
             pour.transform.SetParent(burn.transform);
@@ -268,10 +327,31 @@ namespace Example
             var to2003 = Button("到2003年", MainCanvas.transform, new Vector2(-300, -300), 200, 60);
             var to2020 = Button("到2020年", MainCanvas.transform, new Vector2(300, -300), 200, 60);
             to2003.transform.localScale = to2020.transform.localScale = Vector3.zero;
-            var year2003 = Label("年份1", MainCanvas.transform, "", new Vector2(0, 300), 300, 100);
-            var year2020 = Label("年份2", MainCanvas.transform, "", new Vector2(0, 300), 300, 100);
+            var years = UI<Image>("年份", MainCanvas.transform, 400, 120);
+            ((RectTransform)years.transform).anchoredPosition = new Vector2(0, 300);
+            years.gameObject.layer = LayerMask.NameToLayer("UI");
+            years.gameObject.AddComponent<UIDragSelf>();
+            var year2003 = Label("年份1", years.transform, "", Vector2.zero, 300, 100);
+            var year2020 = Label("年份2", years.transform, "", Vector2.zero, 300, 100);
             year2003.transform.localScale = year2020.transform.localScale = Vector3.zero;
-            var book = new GameObject("书", typeof(AutoFlip)).GetComponent<AutoFlip>();
+            // The book can be dragged about: the camera's physics raycaster hands it the pointer's drag.
+            GameObject.Find("Main Camera").AddComponent<PhysicsRaycaster>();
+            var bookModel = Box("书");
+            bookModel.transform.position = new Vector3(0, 0.5f, 0);
+            bookModel.AddComponent<ModelDragSelf>();
+            var book = bookModel.AddComponent<AutoFlip>();
+            var line = new GameObject("连线").AddComponent<DrawLine>();
+            line.anchorPoint = EngineHost.BuildAsset(() =>
+            {
+                var marker = UI<Image>("锚点", null, 20, 20);
+                marker.raycastTarget = false;
+                marker.gameObject.layer = LayerMask.NameToLayer("UI");
+                return marker.gameObject.AddComponent<LineControlPoint>().gameObject;
+            });
+            line.canvas = MainCanvas.transform;
+            line.startP = years.transform;
+            line.endP = bookModel.transform;
+            line.newLineOnAwake = true;
             Fill(new GameObject("StoryEnd").AddComponent<StoryEnd>().Set("btn_to2003", to2003).Set("btn_to2020", to2020).Set("btn_restart", restart)
                 .Set("text_year2003", year2003).Set("text_year2020", year2020).Set("autoFlip", book).Set("time_restartShow", 1f));
         }

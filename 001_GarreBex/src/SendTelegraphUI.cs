@@ -23,8 +23,8 @@ public class SendTelegraphUI : BasePanel
 
     private bool isSendEnd = true;
     /// <summary>
-    /// Starts at 1 so the first reveal shows one character; Substring(0, index) never shows the
-    /// full text inside the loop.
+    /// Starts at 1 so the first reveal shows one character; each burst ends showing the text up to
+    /// index, the whole text after the last.
     /// </summary>
     private int index = 1;
     private int sendLength = 2;
@@ -108,6 +108,7 @@ public class SendTelegraphUI : BasePanel
             yield return new WaitForEndOfFrame();
             index++;
         }
+        text_content.text = text.Substring(0, index);
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 

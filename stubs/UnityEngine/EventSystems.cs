@@ -276,6 +276,22 @@ namespace UnityEngine.EventSystems
         }
     }
 
+    /// <summary>Finds the colliders under the pointer through its camera, nearest first, below every overlay canvas.</summary>
+    [RequireComponent(typeof(Camera))]
+    public class PhysicsRaycaster : BaseRaycaster
+    {
+        public override Camera eventCamera => GetComponent<Camera>();
+
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            var cam = eventCamera;
+            if (cam == null || !cam.isActiveAndEnabled) return;
+            var hits = Physics.RaycastAll(cam.ScreenPointToRay(eventData.position), float.PositiveInfinity, cam.cullingMask).OrderBy(h => h.distance).ToArray();
+            for (int i = 0; i < hits.Length; i++)
+                resultAppendList.Add(new RaycastResult { gameObject = hits[i].collider.gameObject, module = this, distance = hits[i].distance, depth = -i, sortingOrder = int.MinValue, worldPosition = hits[i].point, screenPosition = eventData.position });
+        }
+    }
+
     /// <summary>The module the engine needs beside an EventSystem; the pointer work is done by EventSystem here.</summary>
     public class StandaloneInputModule : UIBehaviour { }
 }

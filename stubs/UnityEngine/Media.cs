@@ -93,7 +93,25 @@ namespace UnityEngine
 
         public void ResetTrigger(string name) => m_Parameters.Remove(name);
 
+        /// <summary>A bool's value, or whether a trigger is set and not yet reset.</summary>
+        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && (v is bool b ? b : v as string == "trigger");
+
+        /// <summary>The parameters set so far, as a controller would declare them.</summary>
+        public AnimatorControllerParameter[] parameters => m_Parameters.Where(p => !p.Key.StartsWith("state:")).Select(p => new AnimatorControllerParameter
+        {
+            name = p.Key,
+            type = p.Value is bool ? AnimatorControllerParameterType.Bool : p.Value is float ? AnimatorControllerParameterType.Float : AnimatorControllerParameterType.Trigger
+        }).ToArray();
+
         public void Play(string stateName) => m_Parameters["state:" + stateName] = Time.time;
+    }
+
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+    public class AnimatorControllerParameter
+    {
+        public string name { get; set; }
+        public AnimatorControllerParameterType type { get; set; }
     }
 
     public class ParticleSystem : Component

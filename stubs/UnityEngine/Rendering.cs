@@ -247,12 +247,13 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
         {
             var rt = RenderTexture.active;
+            Color32 screen = Camera.ScreenColor;
             for (int y = 0; y < (int)source.height; y++)
                 for (int x = 0; x < (int)source.width; x++)
                 {
                     int dx = destX + x, dy = destY + y;
                     if (dx < 0 || dy < 0 || dx >= width || dy >= height) continue;
-                    m_Pixels[dy * width + dx] = rt != null ? rt.Pixel((int)source.x + x, (int)source.y + y) : (Color32)Camera.ScreenColor;
+                    m_Pixels[dy * width + dx] = rt != null ? rt.Pixel((int)source.x + x, (int)source.y + y) : screen;
                 }
         }
 
@@ -389,16 +390,17 @@ namespace UnityEngine
         {
             int channels = alpha ? 4 : 3;
             var raw = new MemoryStream();
+            var row = new byte[1 + width * channels];
             using (var z = new ZLibStream(raw, CompressionLevel.Optimal, true))
                 for (int y = height - 1; y >= 0; y--) // PNG rows run top-down; texture rows bottom-up
                 {
-                    z.WriteByte(0);
-                    for (int x = 0; x < width; x++)
+                    for (int x = 0, i = 1; x < width; x++)
                     {
                         var p = pixels[y * width + x];
-                        z.WriteByte(p.r); z.WriteByte(p.g); z.WriteByte(p.b);
-                        if (alpha) z.WriteByte(p.a);
+                        row[i++] = p.r; row[i++] = p.g; row[i++] = p.b;
+                        if (alpha) row[i++] = p.a;
                     }
+                    z.Write(row, 0, row.Length);
                 }
             var png = new MemoryStream();
             png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);

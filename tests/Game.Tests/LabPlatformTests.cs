@@ -117,9 +117,12 @@ namespace Game.Tests
             Assert.True(EngineHost.RunUntil(() => GameObject.Find("Tip").GetComponent<Text>().text != "", 5f));
             Assert.Equal("", U3DToWebGL.UserName);
 
-            var password = GameObject.Find("Password").GetComponent<InputField>();
-            password.text = "";
-            type("Password", "1910");
+            ClickAt(Center((RectTransform)GameObject.Find("Password").transform));
+            EngineHost.Frame();
+            Input.PressKey(KeyCode.Backspace);
+            EngineHost.Frame();
+            Input.ReleaseKey(KeyCode.Backspace);
+            type("Password", "0");
             ClickAt(Center((RectTransform)GameObject.Find("Login").transform));
             Assert.True(EngineHost.RunUntil(() => U3DToWebGL.UserName == "wu", 5f));
             Assert.Single(lab.Received("CheckUser.ashx username=wu password=1910"));
