@@ -32,6 +32,7 @@ namespace UnityEngine
             m_Transform = new Transform();
             Attach(m_Transform);
             EngineHost.Register(this);
+            EngineHost.Register(m_Transform);
             foreach (var type in components) AddComponent(type);
         }
 

@@ -84,7 +84,7 @@ namespace UnityEngine
         [SerializeField] internal Material[] m_Materials = new Material[0];
         private bool m_Instanced;
 
-        public bool enabled { get; set; } = true;
+        [field: SerializeField] public bool enabled { get; set; } = true;
 
         /// <summary>Reading material or materials gives this renderer its own copies, as the engine does.</summary>
         public Material[] materials
@@ -142,7 +142,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<int, float> m_BlendShapeWeights = new Dictionary<int, float>();
 
-        public Mesh sharedMesh { get; set; }
+        [field: SerializeField] public Mesh sharedMesh { get; set; }
 
         internal override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
 
@@ -174,7 +174,7 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        public Mesh sharedMesh { get; set; }
+        [field: SerializeField] public Mesh sharedMesh { get; set; }
 
         public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
     }

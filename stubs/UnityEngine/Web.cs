@@ -206,7 +206,8 @@ namespace UnityEngine.Networking
 
         internal static string LocalPath(string url)
         {
-            if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return new Uri(url).LocalPath;
+            // However many slashes follow the scheme, the path is rooted at this machine's root.
+            if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return "/" + Uri.UnescapeDataString(url.Substring(7)).TrimStart('/');
             return Path.IsPathRooted(url) && !url.Contains("://") ? url : null;
         }
 

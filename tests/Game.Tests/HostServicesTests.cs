@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Text;
-using System.Threading.Tasks;
 using GarreBex.Unity;
 using UnityEngine;
 using UnityEngine.Events;
@@ -84,39 +81,18 @@ namespace Game.Tests
         [Fact]
         public void SimpleWebRequestGetsAndPostsOverHttp()
         {
-            var listener = new HttpListener();
-            int port = new System.Random().Next(20000, 40000);
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            var received = new List<string>();
-            Task.Run(() =>
-            {
-                while (listener.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = listener.GetContext(); } catch (HttpListenerException) { return; }
-                    string body = new System.IO.StreamReader(ctx.Request.InputStream).ReadToEnd();
-                    lock (received) received.Add(ctx.Request.HttpMethod + " " + ctx.Request.Url.AbsolutePath + " " + body);
-                    ctx.Response.StatusCode = ctx.Request.Url.AbsolutePath == "/missing" ? 404 : 200;
-                    var bytes = Encoding.UTF8.GetBytes("answer:" + ctx.Request.Url.AbsolutePath);
-                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    ctx.Response.Close();
-                }
-            });
-            try
+            using (var server = new LocalHttp((path, body) => new KeyValuePair<int, string>(path == "/missing" ? 404 : 200, "answer:" + path)))
             {
                 string got = null, posted = null, missing = null;
-                string url = "http://127.0.0.1:" + port;
-                SimpleWebRequest.Instance.Get(url + "/a", s => got = s);
-                SimpleWebRequest.Instance.Get(url + "/missing", s => missing = s);
-                SimpleWebRequest.Instance.Post(url + "/b", new List<IMultipartFormSection> { new MultipartFormDataSection("username", "伍连德") }, s => posted = s);
+                SimpleWebRequest.Instance.Get(server.Url + "/a", s => got = s);
+                SimpleWebRequest.Instance.Get(server.Url + "/missing", s => missing = s);
+                SimpleWebRequest.Instance.Post(server.Url + "/b", new List<IMultipartFormSection> { new MultipartFormDataSection("username", "伍连德") }, s => posted = s);
                 Assert.True(EngineHost.RunUntil(() => got != null && posted != null && missing != null, 5f));
                 Assert.Equal("answer:/a", got);
                 Assert.Equal("answer:/b", posted);
                 Assert.Equal("", missing);
-                lock (received) Assert.Contains(received, r => r.StartsWith("POST /b") && r.Contains("name=\"username\"") && r.Contains("伍连德"));
+                Assert.Contains(server.Requests, r => r.StartsWith("POST /b") && r.Contains("name=\"username\"") && r.Contains("伍连德"));
             }
-            finally { listener.Stop(); }
         }
 
         [Fact]

@@ -55,7 +55,7 @@ namespace Game.Tests
             try { process.Kill(); process.WaitForExit(); } catch (InvalidOperationException) { }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();

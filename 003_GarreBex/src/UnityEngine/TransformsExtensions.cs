@@ -862,15 +862,18 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// 克隆对象。
+        /// 复制对象状态（见 VisualTransform.CopyState）。
         /// </summary>
-        /// <param name="transform">This transform.</param>
-        /// <remarks>关于克隆请看：<seealso cref="GameObjectExtensions.Clone"/></remarks>
         public static Transform CopyState(this Transform transform)
         {
             return VisualTransform.CopyState(transform);
         }
 
+        /// <summary>
+        /// 克隆对象。
+        /// </summary>
+        /// <param name="transform">This transform.</param>
+        /// <remarks>关于克隆请看：<seealso cref="GameObjectExtensions.Clone"/></remarks>
         public static Transform Clone(this Transform transform)
         {
             // Null gives null with no warning, unlike the Gracefully methods.

@@ -244,7 +244,8 @@ namespace GarreBex.Unity
         {
             if (eventDict.Count > 0)
             {
-                eventDict.ForEach(x => x.Value.ForEach(u => u.Update()));
+                // Each list is walked as a copy: a one-shot unit removes itself from it while it runs.
+                eventDict.ForEach(x => new List<ClickListenerUnit>(x.Value).ForEach(u => u.Update()));
             
                 eventDict.ForEach(x => x.Value == null, x =>
                 {

@@ -23,7 +23,7 @@ namespace GarreBex.Unity
         /// </summary>
         public static void StopBillBoard(GameObject go, bool isDestoryScript = true)
         {
-            var mono = Unity3DUtility.GetComponent<BillBoard>(null);
+            var mono = Unity3DUtility.GetComponent<BillBoard>(go);
             if (mono != null)
             { mono.StopBillBoard(isDestoryScript); }
 

@@ -119,7 +119,7 @@ namespace GarreBex.Unity
             Camera dragCamera = null;//摄像机
             float colorAlpha = 0.3f;//透明度
 
-            Component[] noCopy = null;
+            Component[] noCopy = new Component[0];
 
             Action onCompleted_Void = null;
             Action<string> onCompleted_String = null;
@@ -293,8 +293,7 @@ namespace GarreBex.Unity
                     if (x.GetComponent<Collider>()) Destroy(x.GetComponent<Collider>());
 
 
-                    // noCopy must not be null here; the params arrays from the public entry points
-                    // are empty when nothing is passed.
+                    // noCopy is empty unless the entry point was given components to leave out.
                     for (int i = 0, length = noCopy.Length; i < length; i++)
                     {
                         if (x.GetComponent(noCopy[i].GetType()))

@@ -30,7 +30,7 @@ namespace GarreBex.Unity
         /// <param name="isDestoryScript">是否销毁脚本.</param>
         public static void StopDrag(GameObject go, bool isDestoryScript = true)
         {
-            var mono = Unity3DUtility.GetComponent<DragObject3D>(null);
+            var mono = Unity3DUtility.GetComponent<DragObject3D>(go);
             if (mono != null)
             { mono.StopDrag(isDestoryScript); }
         }

@@ -42,9 +42,8 @@ namespace GarreBex.Unity
         {
             int count=0;
             List<Vector3> pointArray=new List<Vector3>();
-            // Each step adds intervalAngle / 360 to the angle, so intervalAngle must be positive.
-            // For example, 36 gives steps of 0.1 and about 63 points.
-            for (float batrian = 0; batrian <= Mathf.PI*2; batrian += intervalAngle / 360)
+            // Each step adds intervalAngle degrees, as Circle3D does, so intervalAngle must be positive.
+            for (float batrian = 0; batrian <= Mathf.PI*2; batrian += intervalAngle / 180 * Mathf.PI)
             {
                 pointArray.Add(Circle3DPoint(center, radius, batrian, dir, dir2));
                 count++;

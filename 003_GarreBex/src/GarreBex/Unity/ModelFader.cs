@@ -88,9 +88,9 @@ namespace GarreBex.Unity
                         continue;
                     if (Instance.cache.ContainsKey(item))
                     {
-                        // Restores originals but leaves the entries in the cache, so a later fade
-                        // of the same renderer is skipped until UnfadeAll.
+                        // Restores originals and forgets them, so a later fade saves them again.
                         item.materials = Instance.cache[item];
+                        Instance.cache.Remove(item);
                     }
                 }
             }

@@ -170,7 +170,8 @@ namespace GarreBex.Unity
         /// </summary>
         private void UpdateLocalVersionFile()
         {
-            var versionFile = LOCAL_RES_PATH + VERSION_FILE;
+            // Written where LoadLocalVersion reads it.
+            var versionFile = LOCAL_RES_URL + VERSION_FILE;
             if (File.Exists(versionFile))
             {
                 File.Delete(versionFile);

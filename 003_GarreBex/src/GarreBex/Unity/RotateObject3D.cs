@@ -25,7 +25,7 @@ namespace GarreBex.Unity
         /// </summary>
         public static void StopRotate(GameObject go, bool isReset = true, bool isDestoryScript = true)
         {
-            var mono = Unity3DUtility.GetComponent<RotateObject3D>(null);
+            var mono = Unity3DUtility.GetComponent<RotateObject3D>(go);
             if (mono != null)
             { mono.StopRotate(isReset, isDestoryScript); }
 

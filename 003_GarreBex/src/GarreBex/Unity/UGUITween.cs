@@ -437,9 +437,9 @@ namespace GarreBex.Unity
 				//强制执行移除之前的
 				tweens.RemoveAll (x => x is UGUITween.TranslateTween && ((UGUITween.TranslateTween)x).rectTransform == rectTransform);
 			} else {
-				// When not forced and the element is already at the target, nothing starts, null
-				// is returned and onComplete is never called.
-				if (rectTransform.anchoredPosition == desPostion) {
+				// When not forced and the start is already the target, nothing starts, null is
+				// returned and onComplete is never called.
+				if (srcPosition == desPostion) {
 					return null;
 				}
 
@@ -487,7 +487,7 @@ namespace GarreBex.Unity
 			} else {
 				// This compares Euler angles exactly, so an equivalent angle written differently,
 				// such as 360 and 0, is not treated as already reached.
-				if (rectTransform.localEulerAngles == desAngle) {
+				if (srcAngle == desAngle) {
 					return null;
 				}
 
@@ -520,7 +520,7 @@ namespace GarreBex.Unity
 				//强制执行则先移除之前的
 				tweens.RemoveAll (x => x is UGUITween.RotationTween && ((UGUITween.RotationTween)x).rectTransform == rectTransform);
 			} else {
-				if (rectTransform.localRotation == desLocalRotation) {
+				if (srcLocalRotation == desLocalRotation) {
 					return null;
 				}
 
@@ -555,7 +555,7 @@ namespace GarreBex.Unity
 				//强制执行则先移除之前的
 				tweens.RemoveAll (x => x is UGUITween.ScaleTween && ((UGUITween.ScaleTween)x).rectTransform == rectTransform);
 			} else {
-				if (rectTransform.localScale == desScale) {
+				if (srcScale == desScale) {
 					return null;
 				}
 
@@ -596,7 +596,7 @@ namespace GarreBex.Unity
 				//强制执行则先移除之前的
 				tweens.RemoveAll (x => x is UGUITween.ColorTween && ((UGUITween.ColorTween)x).graphic == graphic);
 			} else {
-				if (graphic.color == desColor) {
+				if (srcColor == desColor) {
 					return null;
 				}
 
@@ -629,9 +629,7 @@ namespace GarreBex.Unity
 				//强制执行则先移除之前的
 				tweens.RemoveAll (x => x is UGUITween.SizeTween && ((UGUITween.SizeTween)x).rectTransform == rectTransform);
 			} else {
-				// This compares sizeDelta, while the tween sets size with the current anchors.
-				// Both match only when the anchors do not stretch.
-				if (rectTransform.sizeDelta == desSize) {
+				if (srcSize == desSize) {
 					return null;
 				}
 

@@ -124,8 +124,8 @@ namespace GarreBex.Unity
                     step = -0.1f * Time.deltaTime;
                     break;
                 case TimeType.Hour:
-                    // One turn in 60*3600 seconds as the code is written.
-                    step = -360f / (60 * 3600) * Time.deltaTime;
+                    // One turn in 12 hours.
+                    step = -360f / (12 * 3600) * Time.deltaTime;
                     break;
             }
             pointerImage.transform.RotateAround(center.position, Vector3.forward, step);

@@ -528,7 +528,7 @@ namespace GarreBex.Unity
 
         private UTween2Path DoRotatePrivate(Transform target, Quaternion desQuaternion, float time, MoveType moveType, bool useLocal, Action onComplete)
         {
-            RemoveTweens(typeof(RotatePath), target);
+            RemoveTweens(typeof(Rotate2Path), target);
             var rp = new Rotate2Path(target, desQuaternion, time, moveType, useLocal, onComplete);
             this.tweens.Add(rp);
             return rp;

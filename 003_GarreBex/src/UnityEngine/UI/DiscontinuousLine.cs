@@ -25,21 +25,20 @@ namespace UnityEngine.UI
             Texture2D texture = new Texture2D(width, height);   // 将图片理解成一个方形
             for (int i = 0; i < width; i++)  //对每一列像素设置颜色 (从左侧开始逐列扫描)
             {
-                int segmentCnt = i / segmentLength; //当前所在段的序号
+                int segmentCnt = i / (segmentLength + space); //当前所在段的序号
                 int index = i;                      //i的位置
 
-                // Meant to give the position inside the current period; for segment index 0 or 1,
-                // index stays i.
-                if (segmentCnt > 1)                //扣除前面段的长度
+                // The position inside the current period of a segment and its space.
+                if (segmentCnt > 0)                //扣除前面段的长度
                 {
-                    index -= (segmentCnt - 1) * segmentLength;
+                    index -= segmentCnt * (segmentLength + space);
                 }
 
                 bool isTransparent = false;         //是否处于段间隔
 
-                // Pixels with index in (segmentLength, segmentLength + space] are transparent;
-                // with 100 and 5 that is columns 101 to 105.
-                if (index > segmentLength && index <= segmentLength + space)  //处于段间隔的位置
+                // Pixels with index in [segmentLength, segmentLength + space) are transparent;
+                // with 100 and 5 that is columns 100 to 104 of each period.
+                if (index >= segmentLength)  //处于段间隔的位置
                 {
                     isTransparent = true;
                 }

@@ -1,45 +1,34 @@
-using GarreBex.Unity;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The 003 jobs the game rests on, driven through the engine's frame loop.</summary>
-    public class LibraryCoreTests : EngineTest
+    /// <summary>The extension families on GameObject, Transform and Component, and the small value extensions.</summary>
+    public class ExtensionsTests : EngineTest
     {
         [Fact]
-        public void SmartTimerFiresAfterItsTime()
+        public void CloneCopiesTheHierarchyWithItsComponentSettings()
         {
-            bool fired = false;
-            SmartTimer.Subscribe(0.2).OnComplete(() => fired = true).Start();
-            EngineHost.RunFor(0.1f);
-            Assert.False(fired);
-            Assert.True(EngineHost.RunUntil(() => fired, 1f));
-        }
-
-        [Fact]
-        public void UTween2MoveArrivesAndCompletes()
-        {
-            var go = new GameObject("mover");
-            bool done = false;
-            UTween2.DoMove(go, new Vector3(0, 0, 5), 0.3f, UTween2.MoveType.Linear, false, () => done = true);
-            EngineHost.RunFor(0.1f);
-            Assert.InRange(go.transform.position.z, 0.1f, 4.9f);
-            Assert.True(EngineHost.RunUntil(() => done, 1f));
-            AssertNear(new Vector3(0, 0, 5), go.transform.position);
-        }
-
-        [Fact]
-        public void UGUITweenForcedMoveReplacesTheEarlierOne()
-        {
-            var canvas = new GameObject("Canvas", typeof(Canvas));
-            var rect = new GameObject("panel", typeof(Image)).GetComponent<RectTransform>();
-            rect.SetParent(canvas.transform, false);
-            UGUITween.DoMove(rect, new Vector3(100, 0), 0.4f, null);
-            UGUITween.ForceDoMove(rect, new Vector3(0, 200), 0.1f, null);
-            EngineHost.RunFor(0.6f);
-            Assert.Equal(new Vector2(0, 200), rect.anchoredPosition);
+            var parent = new GameObject("parent");
+            var source = new GameObject("door", typeof(BoxCollider), typeof(MeshRenderer));
+            source.transform.SetParent(parent.transform);
+            source.transform.localPosition = new Vector3(1, 2, 3);
+            var box = source.GetComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.center = new Vector3(0, 1, 0);
+            box.size = new Vector3(2, 2, 2);
+            source.GetComponent<MeshRenderer>().enabled = false;
+            new GameObject("handle").transform.SetParent(source.transform);
+            var copy = source.Clone();
+            Assert.NotSame(source, copy);
+            Assert.Same(parent.transform, copy.transform.parent);
+            AssertNear(new Vector3(1, 2, 3), copy.transform.localPosition);
+            Assert.NotNull(copy.transform.Find("handle"));
+            var copied = copy.GetComponent<BoxCollider>();
+            Assert.True(copied.isTrigger);
+            Assert.Equal(new Vector3(0, 1, 0), copied.center);
+            Assert.Equal(new Vector3(2, 2, 2), copied.size);
+            Assert.False(copy.GetComponent<MeshRenderer>().enabled);
         }
 
         [Fact]
