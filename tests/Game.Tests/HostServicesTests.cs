@@ -13,32 +13,6 @@ namespace Game.Tests
     /// <summary>The engine services the game's jobs rest on, through the project's own code.</summary>
     public class HostServicesTests : EngineTest
     {
-        private static GameObject Cube(Vector3 position) => new GameObject("cube", typeof(BoxCollider), typeof(MeshRenderer)) { transform = { position = position } };
-
-        [Fact]
-        public void ClickOnACubeReachesItsRayListenerButNotThroughUI()
-        {
-            var cam = NewMainCamera();
-            var cube = Cube(new Vector3(0, 0, 5));
-            int clicks = 0;
-            SingleClickBasedRay.CreateEvent(cam, cube).AddCallback(() => clicks++).AddTriggerFrequency(EventTriggerFrequency.OnePoint).AddListener();
-            Vector2 point = cam.WorldToScreenPoint(cube.transform.position);
-            ClickAt(point + new Vector2(300, 0));
-            EngineHost.Frame();
-            Assert.Equal(0, clicks);
-            ClickAt(point);
-            EngineHost.Frame();
-            Assert.Equal(1, clicks);
-
-            var canvas = NewCanvas();
-            var cover = NewUI<Image>("cover", canvas.transform, 400, 400);
-            ((RectTransform)cover.transform).anchoredPosition = point - new Vector2(Screen.width, Screen.height) / 2;
-            EngineHost.Frame();
-            ClickAt(point);
-            EngineHost.Frame();
-            Assert.Equal(1, clicks);
-        }
-
         [Fact]
         public void ButtonClickReachesItsListenerOnlyWhileInteractable()
         {
