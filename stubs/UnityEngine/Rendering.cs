@@ -77,6 +77,8 @@ namespace UnityEngine
 
         public void SetTextureScale(string name, Vector2 value) => m_Properties[name + "_ST_Scale"] = value;
 
+        public Vector2 GetTextureScale(string name) => Get(name + "_ST_Scale", Vector2.one);
+
     }
 
     public class Renderer : Component

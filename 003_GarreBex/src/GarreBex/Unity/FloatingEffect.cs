@@ -45,10 +45,10 @@ namespace GarreBex.Unity
                     currentAngle -= endAngle / 180 * Mathf.PI;
                 else
                 {
-                    // Without loop the object is hidden and put back at its rest position; this
-                    // frame still writes a sine position afterwards.
+                    // Without loop the object is hidden and put back at its rest position.
                     this.Hide();
                     transform.position = startPos;
+                    return;
                 }
             }
 
