@@ -49,6 +49,27 @@ namespace Game.Tests
             Assert.Equal(new[] { 1, 3, 2 }, numbers.Remove(2).ToArray());
             Assert.Equal(new[] { 1, 3 }, numbers.RemoveAll(x => x == 2).ToArray());
             Assert.Equal(new[] { "1", "2", "3", "2" }, numbers.ConvertAll(x => x.ToString()).ToArray());
+            Assert.Equal(new[] { 1, 2, 3, 2, 5, 6 }, IEnumerableExtensions.AddRange(numbers, new[] { 5, 6 }).ToArray());
+            var list = new List<int> { 1, 2 };
+            var lazy = ((IEnumerable<int>)list).RemoveAll(x => x == 2);
+            list.Add(3);
+            Assert.Equal(new[] { 1, 3 }, lazy.ToArray());
+        }
+
+        [Fact]
+        public void ArrayRangesPicksAndOrderFreeEquality()
+        {
+            Assert.Equal(new[] { 2, 3, 2 }, numbers.GetRange(1, -1));
+            Assert.Equal(new[] { 2, 3 }, numbers.GetRange(1, 2));
+            Assert.Equal(new[] { 1, 2 }, numbers.GetFrontInSelect(2, false));
+            var picked = numbers.GetFrontInSelect(3, true);
+            Assert.Equal(3, picked.Length);
+            Assert.All(picked, x => Assert.Contains(x, numbers));
+            Assert.Equal(new[] { 1, 2, 3, 2 }, numbers);
+            Assert.True(new[] { 3, 1 }.OrderEqual(new List<int> { 1, 3 }));
+            Assert.False(new[] { 3, 1 }.OrderEqual(new[] { 1, 3, 3 }));
+            Assert.Equal("1-2-3-2", numbers.ConcatToString("-"));
+            Assert.Throws<ArgumentException>(() => numbers.GetRange(3, 2));
         }
 
         [Fact]
