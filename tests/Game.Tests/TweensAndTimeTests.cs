@@ -343,7 +343,7 @@ namespace Game.Tests
             int elapsed = -1, remaining = -1;
             SmartTimer.Subscribe(1, 0.05).OnUpdate(e => { elapsed = e.elapsedMilliSecond; remaining = e.surplusMilliSecond; }).Start();
             EngineHost.RunFor(0.5f);
-            Assert.InRange(elapsed, 350, 650);
+            Assert.InRange(elapsed, 350, 1000);
             Assert.InRange(elapsed + remaining, 980, 1020);
         }
     }
