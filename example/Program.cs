@@ -190,7 +190,7 @@ namespace Example
                 Console.WriteLine("  panel   " + panel.name + " at " + panel.position + " (can be dragged)");
             foreach (var line in UnityEngine.Object.FindObjectsOfType<DrawLine>())
             {
-                var points = typeof(DrawLine).GetField("line", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(line) as Vectrosity.VectorLine;
+                var points = EngineHost.GetField(line, "line") as Vectrosity.VectorLine;
                 if (points != null && points.drawnPoints.Length > 0) Console.WriteLine("  line    " + line.name + " from " + points.drawnPoints[0] + " to " + points.drawnPoints[points.drawnPoints.Length - 1]);
             }
             var cam = Camera.main;

@@ -124,15 +124,7 @@ namespace Example
         }
 
         /// <summary>A serialized field's value, as the scene file holds it.</summary>
-        public static T Get<T>(this Component target, string field)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return (T)f.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().FullName, field);
-        }
+        public static T Get<T>(this Component target, string field) => (T)EngineHost.GetField(target, field);
 
         private static bool IsGameType(Type t) => t.Assembly.GetName().Name == "Game";
 

@@ -10,14 +10,6 @@ namespace Game.Tests
     /// <summary>The library's effects, following helpers and geometry, on objects made in code.</summary>
     public class EffectsTests : EngineTest
     {
-        private static GameObject Model(string name, Transform parent = null)
-        {
-            var go = new GameObject(name, typeof(MeshRenderer));
-            go.transform.SetParent(parent, false);
-            go.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = name };
-            return go;
-        }
-
         private static string ShaderOf(GameObject go) => go.GetComponent<Renderer>().sharedMaterial.shader.name;
 
         [Fact]
@@ -59,12 +51,6 @@ namespace Game.Tests
             AssertNear(new Vector3(1, 1, 3), points[1]);
             AssertNear(new Vector3(-1, 1, 1), points[2]);
             AssertNear(new Vector3(1, 1, -1), points[3]);
-        }
-
-        private static T Set<T>(T component, string field, object value) where T : Component
-        {
-            EngineHost.SetField(component, field, value);
-            return component;
         }
 
         private static float Alpha(GameObject go) => go.GetComponent<Renderer>().material.color.a;

@@ -54,15 +54,57 @@ namespace Game.Tests
             return (corners[0] + corners[2]) / 2;
         }
 
-        /// <summary>A left click at a screen point: move, press for a frame, release.</summary>
-        protected static void ClickAt(Vector2 point)
+        /// <summary>A click at a screen point (the left button unless given): move, press for a frame, release.</summary>
+        protected static void ClickAt(Vector2 point, int button = 0)
         {
             Input.SetMousePosition(point.x, point.y);
             EngineHost.Frame();
+            Input.PressMouse(button);
+            EngineHost.Frame();
+            Input.ReleaseMouse(button);
+            EngineHost.Frame();
+        }
+
+        /// <summary>A key pressed for a frame, then released.</summary>
+        protected static void PressKey(KeyCode key)
+        {
+            Input.PressKey(key);
+            EngineHost.Frame();
+            Input.ReleaseKey(key);
+            EngineHost.Frame();
+        }
+
+        /// <summary>Press on the point, move to the end over ten frames, release; the first step starts the drag.</summary>
+        protected static void DragMouse(Vector2 from, Vector2 to)
+        {
+            Input.SetMousePosition(from.x, from.y);
+            EngineHost.Frame();
             Input.PressMouse(0);
             EngineHost.Frame();
+            for (int i = 1; i <= 10; i++)
+            {
+                var p = Vector2.Lerp(from, to, i / 10f);
+                Input.SetMousePosition(p.x, p.y);
+                EngineHost.Frame();
+            }
             Input.ReleaseMouse(0);
             EngineHost.Frame();
+        }
+
+        /// <summary>A serialized field set as a scene file would set it; the component for chaining.</summary>
+        protected static T Set<T>(T component, string field, object value) where T : Component
+        {
+            EngineHost.SetField(component, field, value);
+            return component;
+        }
+
+        /// <summary>A model: a renderer with its own Standard material named after it.</summary>
+        protected static GameObject Model(string name, Transform parent = null)
+        {
+            var go = new GameObject(name, typeof(MeshRenderer));
+            go.transform.SetParent(parent, false);
+            go.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = name };
+            return go;
         }
 
         /// <summary>The question panel prefab: topic, kind, four options in a toggle group, an answer field, submit and continue.</summary>

@@ -16,37 +16,7 @@ namespace Game.Tests
         /// <summary>A click with the given mouse button, then the frame in which the listeners run.</summary>
         private static void ClickWith(int button, Vector2 point)
         {
-            Input.SetMousePosition(point.x, point.y);
-            EngineHost.Frame();
-            Input.PressMouse(button);
-            EngineHost.Frame();
-            Input.ReleaseMouse(button);
-            EngineHost.Frame();
-            EngineHost.Frame();
-        }
-
-        private static void Key(KeyCode key)
-        {
-            Input.PressKey(key);
-            EngineHost.Frame();
-            Input.ReleaseKey(key);
-            EngineHost.Frame();
-        }
-
-        /// <summary>Press on the point, move to the end over ten frames, release.</summary>
-        private static void DragMouse(Vector2 from, Vector2 to)
-        {
-            Input.SetMousePosition(from.x, from.y);
-            EngineHost.Frame();
-            Input.PressMouse(0);
-            EngineHost.Frame();
-            for (int i = 1; i <= 10; i++)
-            {
-                var p = Vector2.Lerp(from, to, i / 10f);
-                Input.SetMousePosition(p.x, p.y);
-                EngineHost.Frame();
-            }
-            Input.ReleaseMouse(0);
+            ClickAt(point, button);
             EngineHost.Frame();
         }
 
@@ -329,12 +299,12 @@ namespace Game.Tests
             foreach (var f in fields) f.gameObject.AddComponent<InputNavigator>();
             ClickAt(Center((RectTransform)fields[0].transform));
             EngineHost.Frame();
-            Key(KeyCode.Tab);
+            PressKey(KeyCode.Tab);
             EngineHost.Frame();
             Assert.True(fields[1].isFocused);
             Assert.False(fields[0].isFocused);
             Input.PressKey(KeyCode.LeftShift);
-            Key(KeyCode.Tab);
+            PressKey(KeyCode.Tab);
             EngineHost.Frame();
             Input.ReleaseKey(KeyCode.LeftShift);
             Assert.True(fields[0].isFocused);
@@ -345,10 +315,10 @@ namespace Game.Tests
         {
             int submits = 0;
             InputFieldAuxiliary.RegisterSubmitEvent(() => submits++);
-            Key(KeyCode.Return);
-            Key(KeyCode.KeypadEnter);
+            PressKey(KeyCode.Return);
+            PressKey(KeyCode.KeypadEnter);
             InputFieldAuxiliary.UnregisterSubmitEvent();
-            Key(KeyCode.Return);
+            PressKey(KeyCode.Return);
             Assert.Equal(2, submits);
         }
 

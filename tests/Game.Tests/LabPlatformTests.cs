@@ -119,9 +119,7 @@ namespace Game.Tests
 
             ClickAt(Center((RectTransform)GameObject.Find("Password").transform));
             EngineHost.Frame();
-            Input.PressKey(KeyCode.Backspace);
-            EngineHost.Frame();
-            Input.ReleaseKey(KeyCode.Backspace);
+            PressKey(KeyCode.Backspace);
             type("Password", "0");
             ClickAt(Center((RectTransform)GameObject.Find("Login").transform));
             Assert.True(EngineHost.RunUntil(() => U3DToWebGL.UserName == "wu", 5f));

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Vectrosity;
@@ -10,8 +9,6 @@ namespace Game.Tests
     /// <summary>Jobs that run through the store-package stand-ins and the array helpers, from the game's own code.</summary>
     public class PackageJobsTests : EngineTest
     {
-        private static T Private<T>(object target, string field) => (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
-
         [Fact]
         public void BezierLineRunsThroughItsEndsAndBendsTowardTheControls()
         {
@@ -22,7 +19,7 @@ namespace Game.Tests
             draw.canvas = canvas.transform;
             draw.newLineOnAwake = true;
             EngineHost.RunFor(0.1f);
-            var points = Private<VectorLine>(draw, "line").drawnPoints;
+            var points = ((VectorLine)EngineHost.GetField(draw, "line")).drawnPoints;
             Assert.Equal(61, points.Length);
             Vector2 start = new Vector2(Screen.width * 0.25f, Screen.height * 0.25f), end = new Vector2(Screen.width * 0.75f, Screen.height * 0.75f);
             Assert.True(Vector2.Distance(start, points[0]) < 0.01f);
@@ -32,7 +29,7 @@ namespace Game.Tests
             Assert.True(Mathf.Abs(chord.x * quarter.y - chord.y * quarter.x) > 5f);
             Assert.True(Vector2.Distance((start + end) / 2, points[30]) < 0.01f);
             draw.DestroyLine();
-            Assert.Null(Private<VectorLine>(draw, "line"));
+            Assert.Null(EngineHost.GetField(draw, "line"));
         }
 
         [Fact]

@@ -167,9 +167,7 @@ namespace Game.Tests
             Assert.True(EngineHost.RunUntil(() => Shown("按空格键发送电报"), 10f));
             for (int presses = 0; presses < 20 && content.text != "奏请准予焚烧疫尸以绝病源"; presses++)
             {
-                Input.PressKey(KeyCode.Space);
-                EngineHost.Frame();
-                Input.ReleaseKey(KeyCode.Space);
+                PressKey(KeyCode.Space);
                 EngineHost.RunFor(0.4f);
             }
             Assert.Equal("奏请准予焚烧疫尸以绝病源", content.text);
@@ -252,23 +250,6 @@ namespace Game.Tests
             Assert.False(lid.GetBool("Open"));
         }
 
-        /// <summary>Press on the point, move the mouse by the offset over ten frames, release; the first step starts the drag.</summary>
-        private static void Drag(Vector2 point, Vector2 offset)
-        {
-            Input.SetMousePosition(point.x, point.y);
-            EngineHost.Frame();
-            Input.PressMouse(0);
-            EngineHost.Frame();
-            for (int i = 1; i <= 10; i++)
-            {
-                var p = point + offset * i / 10f;
-                Input.SetMousePosition(p.x, p.y);
-                EngineHost.Frame();
-            }
-            Input.ReleaseMouse(0);
-            EngineHost.Frame();
-        }
-
         [Fact]
         public void BookAndYearPanelAreDraggedWithTheMouse()
         {
@@ -278,8 +259,9 @@ namespace Game.Tests
             var book = GameObject.Find("书").transform;
             var panel = GameObject.Find("年份").transform;
             Vector2 bookOnScreen = cam.WorldToScreenPoint(book.position), panelAt = panel.position;
-            Drag(Program.ScreenPoint("书").Value, new Vector2(200, 0));
-            Drag(Program.ScreenPoint("年份").Value, new Vector2(-300, -100));
+            Vector2 onBook = Program.ScreenPoint("书").Value, onPanel = Program.ScreenPoint("年份").Value;
+            DragMouse(onBook, onBook + new Vector2(200, 0));
+            DragMouse(onPanel, onPanel + new Vector2(-300, -100));
             AssertNear(bookOnScreen + new Vector2(180, 0), (Vector2)cam.WorldToScreenPoint(book.position), 0.5f);
             Assert.Equal(0f, book.position.z, 3);
             AssertNear(panelAt + new Vector2(-270, -90), panel.position, 0.5f);
@@ -291,7 +273,7 @@ namespace Game.Tests
             EngineHost.LoadScene(12);
             EngineHost.RunFor(0.1f);
             var draw = UnityEngine.Object.FindObjectOfType<DrawLine>();
-            var line = (Vectrosity.VectorLine)typeof(DrawLine).GetField("line", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(draw);
+            var line = (Vectrosity.VectorLine)EngineHost.GetField(draw, "line");
             var marker = UnityEngine.Object.FindObjectOfType<LineControlPoint>().transform;
             var book = GameObject.Find("书").transform;
             book.position += new Vector3(1, 0.5f, 0);

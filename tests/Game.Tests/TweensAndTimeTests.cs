@@ -108,19 +108,11 @@ namespace Game.Tests
             Assert.Equal(Vector3.one * 2, go.transform.localScale);
         }
 
-        private static GameObject Painted(string name, Transform parent = null)
-        {
-            var go = new GameObject(name, typeof(MeshRenderer));
-            go.transform.SetParent(parent, false);
-            go.GetComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Standard")) { color = Color.white };
-            return go;
-        }
-
         [Fact]
         public void UTween2ColoursMaterialsOfAnObjectItsChildrenOrAnArray()
         {
-            var root = Painted("root");
-            var child = Painted("child", root.transform);
+            var root = Model("root");
+            var child = Model("child", root.transform);
             root.DoMaterialColor(Color.red, 0.1f, UTween2.MoveType.Linear);
             child.DoMaterialColor(0.25f, 0.1f, UTween2.MoveType.Linear, true);
             var loose = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) };
@@ -136,8 +128,8 @@ namespace Game.Tests
         [Fact]
         public void UTween2FadesARendererTreeWithItsShader()
         {
-            var root = Painted("root");
-            var child = Painted("child", root.transform);
+            var root = Model("root");
+            var child = Model("child", root.transform);
             bool done = false;
             root.transform.DoFade(1, 0, 0.2f, UTween2.MoveType.Linear, () => done = true);
             Assert.True(EngineHost.RunUntil(() => done, 1f));

@@ -44,12 +44,6 @@ namespace Game.Tests
             Assert.Equal(360f - 0.75f, hands[TimeType.Hour].eulerAngles.z, 1);
         }
 
-        private static T Set<T>(T component, string field, object value) where T : Component
-        {
-            EngineHost.SetField(component, field, value);
-            return component;
-        }
-
         private static Sprite Sprite(string name) => UnityEngine.Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), Vector2.zero);
 
         private static void Click(Component ui) => ClickAt(Center((RectTransform)ui.transform));
