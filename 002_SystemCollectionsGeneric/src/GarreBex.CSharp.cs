@@ -97,7 +97,7 @@ namespace System.Collections.Generic
 			Check(source, value, selector);
 
 			foreach (TSource element in source)
-				if (selector(element).Equals(value))
+				if (EqualityComparer<TResult>.Default.Equals(selector(element), value))
 					return true;
 
 			return false;
@@ -152,7 +152,7 @@ namespace System.Collections.Generic
 			Check(source);
 
 			foreach (KeyValuePair<TKey, TValue> element in source)
-				if (element.Value.Equals(value))
+				if (EqualityComparer<TValue>.Default.Equals(element.Value, value))
 					return true;
 
 			return false;
@@ -653,7 +653,8 @@ namespace System.Collections.Generic
 
 		/// <summary>
 		/// Only the first item equal to element is skipped; later equal items are kept. Example:
-		/// [1,2,1] with element 1 yields 2, 1. Equality is the item's own Equals.
+		/// [1,2,1] with element 1 yields 2, 1. Equality is the default comparer's, so null items are
+		/// compared too.
 		/// </summary>
 		private static IEnumerable<TSource> RemoveIterator<TSource>(IEnumerable<TSource> source, TSource element)
 		{
@@ -663,7 +664,7 @@ namespace System.Collections.Generic
 			foreach (TSource i in source)
 			{
 				if (!result)
-					if (i.Equals(element))
+					if (EqualityComparer<TSource>.Default.Equals(i, element))
 					{
 						result = true;
 						continue;

@@ -20,6 +20,8 @@ namespace Game.Tests
             Assert.False(numbers.Contains(new[] { 4 }));
             Assert.True(ages.ContainsKey<string, int>("b"));
             Assert.True(ages.ContainsValue<string, int>(2));
+            Assert.True(new Dictionary<string, string> { { "a", null }, { "b", "x" } }.ContainsValue<string, string>("x"));
+            Assert.True(new[] { null, "b" }.Contains("b", s => s));
         }
 
         [Fact]
@@ -47,6 +49,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 0, 1, 2, 3, 2, 9 }, numbers.AddFirst(0).AddLast(9).ToArray());
             Assert.Equal(new[] { 1, 7, 2, 8, 3, 2 }, numbers.Alternate(new[] { 7, 8 }).ToArray());
             Assert.Equal(new[] { 1, 3, 2 }, numbers.Remove(2).ToArray());
+            Assert.Equal(new[] { null, "b" }, new[] { null, "a", "b" }.Remove("a").ToArray());
             Assert.Equal(new[] { 1, 3 }, numbers.RemoveAll(x => x == 2).ToArray());
             Assert.Equal(new[] { "1", "2", "3", "2" }, numbers.ConvertAll(x => x.ToString()).ToArray());
             Assert.Equal(new[] { 1, 2, 3, 2, 5, 6 }, IEnumerableExtensions.AddRange(numbers, new[] { 5, 6 }).ToArray());
