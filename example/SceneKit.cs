@@ -114,7 +114,7 @@ namespace Example
         public static TextAsset Dialog(params string[] speakers)
         {
             if (speakers.Length == 0) speakers = Speakers;
-            return new TextAsset(string.Join("\r\n", speakers.Select((s, i) => s + "：（第" + (i + 1) + "句对白）")) + "\r");
+            return new TextAsset(string.Join("\n", speakers.Select((s, i) => s + "：（第" + (i + 1) + "句对白）")) + "\n");
         }
 
         public static T Set<T>(this T target, string field, object value) where T : Component

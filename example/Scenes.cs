@@ -283,7 +283,7 @@ namespace Example
             open.onClick.AddPersistentListener(new UnityAction(lid.Open));
             wear.onClick.AddPersistentListener(new UnityAction(lid.Close));
             var burn = new GameObject("BurnBodies").AddComponent<BurnBodies>().Set("audioSource", new GameObject("人声", typeof(AudioSource)).GetComponent<AudioSource>());
-            var pour = new GameObject("PourKerosene").AddComponent<PourKerosene>().Set("time_left", 1f).Set("time_right", 1f);
+            var pour = new GameObject("PourKerosene").AddComponent<PourKerosene>().Set("time_left", 1.5f).Set("time_right", 1f);
             pour.transform.SetParent(burn.transform);
             Fill(pour);
             var worker = Box("点火工人");

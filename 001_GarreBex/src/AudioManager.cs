@@ -215,8 +215,9 @@ public class AudioManager : MonoBehaviour
 
 	private static void ApplySoundVolume(float volume)
 	{
+		// While sound is off the sources stay muted; the new volume applies when it is turned on.
 		foreach (var audioSource in Instance.sounds) {
-			audioSource.volume = volume;
+			audioSource.volume = state_sound ? volume : 0.0f;
 		}
 	}
 

@@ -239,12 +239,31 @@ public class BasePanel : MonoBehaviour
                 }
             }
                 break;
+            case DisplayMode.SlideInLeft:
+            case DisplayMode.SlideInRight:
+            case DisplayMode.SlideOutLeft:
+            case DisplayMode.SlideOutRight:
+            {
+                // Slides from off the side the mode names to where the panel was placed.
+                this.transform.position = SlidePos();
+                UTween2.DoMove(this.gameObject, showPos, 0.2f, UTween2.MoveType.Linear, false, OnPanelShown_);
+            }
+                break;
             case DisplayMode.Custom:
             {
                 CustomShowTween();
             }
                 break;
         }
+    }
+
+    /// <summary>
+    /// A slide's end off the screen: one screen width left or right of where the panel shows.
+    /// </summary>
+    private Vector3 SlidePos()
+    {
+        bool left = displayMode == DisplayMode.SlideInLeft || displayMode == DisplayMode.SlideOutLeft;
+        return showPos + (left ? Vector3.left : Vector3.right) * Screen.width;
     }
 
     private void OnPanelShown_()
@@ -393,6 +412,14 @@ public class BasePanel : MonoBehaviour
                         tween.StartTweenReserve(null);
                     }
                 }
+            }
+                break;
+            case DisplayMode.SlideInLeft:
+            case DisplayMode.SlideInRight:
+            case DisplayMode.SlideOutLeft:
+            case DisplayMode.SlideOutRight:
+            {
+                UTween2.DoMove(this.gameObject, SlidePos(), 0.2f, UTween2.MoveType.Linear, false, OnPanelHidden_);
             }
                 break;
             case DisplayMode.Custom:

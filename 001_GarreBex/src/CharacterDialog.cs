@@ -141,8 +141,8 @@ public class CharacterDialog : MonoBehaviour {
 
 	private IEnumerator ContentTypewriter(string characterName,string text, AudioClip clip){
 		int _index = 1;
-		// Text before "<a" is typed one character at a time. At the character before that marker,
-		// the index jumps to the end so the tag is never shown half typed.
+		// Text before "<a" is typed one character at a time, up to the whole line. At the character
+		// before that marker, the index jumps to the end so the tag is never shown half typed.
 		int _startIndex = text.IndexOf ("<a");
 		float _time = clip != null ? clip.length : 0f;
 		float _unitTime = _startIndex > 0 ? _time / _startIndex : _time / text.Length;
@@ -152,7 +152,7 @@ public class CharacterDialog : MonoBehaviour {
 		}
 		source.clip = clip;
 		source.Play ();
-		while (_index < text.Length) {
+		while (_index <= text.Length) {
 			text_content.text = "　　" + text.Substring (0, _index);
 			if (clip == null) {
 				yield return new WaitForEndOfFrame ();
@@ -162,7 +162,7 @@ public class CharacterDialog : MonoBehaviour {
 				yield return new WaitForSeconds (0.1f);
 			}
 			if (_index == _startIndex - 1) {
-				_index = text.Length - 1;
+				_index = text.Length;
 			} else {
 				_index++;
 			}
@@ -179,6 +179,10 @@ public class CharacterDialog : MonoBehaviour {
 			Init ();
 		} else {
 			this.transform.localScale = Vector3.zero;
+			// The talk handlers are cleared before the callback, so one that starts the next
+			// dialog keeps the handlers it sets.
+			onTalkStart = null;
+			onTalkEnd = null;
 			if (onComplete != null) {
 				// The callback is cleared before it is invoked, so it runs once, and a handler set
 				// during the call is not wiped.
@@ -186,9 +190,6 @@ public class CharacterDialog : MonoBehaviour {
 				onComplete = null;
 				a ();
 			}
-
-			onTalkStart = null;
-			onTalkEnd = null;
 		}
 
 	}

@@ -201,6 +201,20 @@ public class ChoiceQuestion : BasePanel
             userAnswers[i] = currentData.options[choosedIndexs[i]];
         }
 
+        // onJudge and the knowledge text come before InitCom, which clears the answers and the text.
+        onJudge.InvokeGracefully(currentData.title, rightAnswers, userAnswers, pass);
+
+        if (currentData.rightIndexs.Length == 1)
+        {
+            // Single choice shows the knowledge text of the chosen option. Multiple choice uses
+            // entry 0 on a pass and entry 1 on a fail.
+            Find<Text>("RightAnswers").text = currentData.knowledge[choosedIndexs[0]];
+        }
+        else if (currentData.rightIndexs.Length > 1)
+        {
+            Find<Text>("RightAnswers").text = currentData.knowledge[pass == true ? 0 : 1];
+        }
+
         // A wrong answer locks the toggles and shows Continue, and recording and closing wait for
         // that click. A right answer adds the score and closes at once.
         if (pass == false)
@@ -213,19 +227,6 @@ public class ChoiceQuestion : BasePanel
             U3DToWebGL.AddScore(currentData.score);
 
             InitCom();
-        }
-
-        onJudge.InvokeGracefully(currentData.title, rightAnswers, userAnswers, pass);
-
-        if (currentData.rightIndexs.Length == 1)
-        {
-            // Single choice shows the knowledge text of the chosen option. Multiple choice uses
-            // entry 0 on a pass and entry 1 on a fail.
-            Find<Text>("RightAnswers").text = currentData.knowledge[choosedIndexs[0]];
-        }
-        else if (currentData.rightIndexs.Length > 1)
-        {
-            Find<Text>("RightAnswers").text = currentData.knowledge[pass == true ? 0 : 1];
         }
     }
 

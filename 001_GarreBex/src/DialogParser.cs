@@ -15,15 +15,16 @@ public class DialogParser {
 		dialog.onTalkStart = onTalkStart;
 		dialog.onTalkEnd = onTalkEnd;
 		dialog.StartDialog (units,clips).onComplete = delegate {
-			if (onComplete != null) {
-				onComplete ();
-			}
-			// When the dialog ends, each portrait camera is parented back under its character.
+			// When the dialog ends, each portrait camera is parented back under its character,
+			// before onComplete, so a dialog that it starts finds the cameras again.
 			if (_left.Key && _left.Value) {
 				_left.Value.transform.parent = _left.Key.transform;
 			}
 			if (_right.Key && _right.Value) {
 				_right.Value.transform.parent = _right.Key.transform;
+			}
+			if (onComplete != null) {
+				onComplete ();
 			}
 		};
 	}
@@ -49,14 +50,15 @@ public class DialogParser {
 	}
 
 	public static CharacterDialog.DialogUnit[] Parse(TextAsset textAsset, GameObject[] characters){
-		var lines = textAsset.text.Split (new string[]{ "\n" }, StringSplitOptions.None);
+		// Empty lines, such as the one after a trailing newline, are skipped.
+		var lines = textAsset.text.Split (new string[]{ "\n" }, StringSplitOptions.RemoveEmptyEntries);
 		var units = new CharacterDialog.DialogUnit[lines.Length];
 		var list = new List<GameObject> ();
 		for (int i = 0; i < lines.Length; i++) {
 			string str = lines [i];
-			// Each line must contain the full-width colon "：", or strs[1] throws. Text after a
-			// second colon is dropped.
-			string[] strs = str.Split (new string[]{ "：" }, StringSplitOptions.None);
+			// Each line must contain the full-width colon "："; the name ends at the first one, and
+			// any later colon stays in the content.
+			string[] strs = str.Split (new string[]{ "：" }, 2, StringSplitOptions.None);
 			var unit = new CharacterDialog.DialogUnit ();
 			unit.characterName = strs [0];
 			unit.content = strs [1];

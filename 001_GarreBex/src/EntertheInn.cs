@@ -118,20 +118,16 @@ public class EntertheInn : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Hides the markers of the dialog 1 models although the dialog 0 models were the speakers, so
-    /// dialog 0 markers stay as they were.
-    /// </summary>
     private void OnDialogEnd(string characterName)
     {
         //隐藏全部圆圈
-        Array.ForEach(characters_dialog1, x => x.GetComponentInChildren<HuffEffect>(true).HideEffect());
+        Array.ForEach(characters_dialog0, x => x.GetComponentInChildren<HuffEffect>(true).HideEffect());
     }
 
     private void DialogWithAssistantComplete()
     {
         //头顶圆圈
-        Array.ForEach(characters_dialog1, x => x.GetComponentInChildren<HuffEffect>(true).HideEffect());
+        Array.ForEach(characters_dialog0, x => x.GetComponentInChildren<HuffEffect>(true).HideEffect());
 
         //伍连德关门前往里走几步
         Animator animator = go_wuliande_outdoor_anim.GetComponent<Animator>();

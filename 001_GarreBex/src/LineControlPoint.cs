@@ -9,7 +9,8 @@ public class LineControlPoint : MonoBehaviour
     public RectTransform canvas;
     void OnMouseDrag()
     {
-        transform.position = DrawLine.cam.ScreenToViewportPoint(Input.mousePosition);
+        // A canvas marker's position is in screen pixels, as DrawLine reads it.
+        transform.position = Input.mousePosition;
     }
     // Use this for initialization
     void Start()

@@ -29,10 +29,12 @@ public class PourKerosene : MonoBehaviour
     {
         U3DToWebGL.WriteExpRecord("工人往尸体堆上倒煤油", true);
 
-        // Both workers animate at the same time, and each hides itself when it finishes.
+        // Both workers animate at the same time, and each hides itself when it finishes; whichever
+        // finishes last calls the callback.
         DllWraper.SyncStatesAnime(go_worker_left, states_worker_left, time_left, () =>
         {
             go_worker_left.Hide();
+            OnEnd();
         });
         DllWraper.SyncStatesAnime(go_worker_right, states_worker_right, time_right, () =>
         {

@@ -45,8 +45,8 @@ public class ThrowTorch : MonoBehaviour
     /// </summary>
     public ThrowTorch Throw()
     {
-        // Nothing happens until the torch is clicked, and each click adds another run of the whole
-        // sequence.
+        // Nothing happens until the torch is clicked. The listener fires once (DllWraper's default),
+        // so a click while the sequence runs does not start it again.
         DllWraper.AddListener(go_torch, OnClick);
         return this;
     }

@@ -17,7 +17,7 @@ public class TrainDeparture : MonoBehaviour
         {
             // speed is added each frame without deltaTime, so the distance moved per second
             // depends on frame rate.
-            transform.Translate(transform.forward*speed);
+            transform.Translate(transform.forward*speed, Space.World);
             // Speed grows by acceleration per second, about 0.05 per second with the default.
             speed += acceleration * Time.deltaTime;
             if(source_moving)

@@ -124,6 +124,8 @@ public class TweenBase : MonoBehaviour
 
     private void MarkSelectable(bool addOrRemove)
     {
+        if (!selectableInTween)
+            return;
         // The true argument also includes Selectables on inactive children.
         var selectables = GetComponentsInChildren<Selectable>(true);
         foreach (var selectable in selectables)

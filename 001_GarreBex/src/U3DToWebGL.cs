@@ -315,27 +315,31 @@ public class U3DToWebGL : MonoBehaviour
     private void WriteExpRecordImpl(string message,bool isTrue)
     {
         //普通的交互写入方式
+        // The values go as separate fields; the platform inserts them into OprLogs as SQL parameters.
         string judge = isTrue ? "T" : "F";
-        string sqlValues = "insert into OprLogs values('" + expName + "','"
-        + EscapeSql(U3DToWebGL.UserName) + "','"
-        + EscapeSql(U3DToWebGL.StartDate) + "','"
-        + recordID++ + "','"
-        + EscapeSql(message) +"','"
-        + judge + "','"
-        + taskType + "')";
         var formBodyData = new List<IMultipartFormSection>();
         formBodyData.Add(new MultipartFormDataSection("msg_type", "step"));
-        formBodyData.Add(new MultipartFormDataSection("m_sql", sqlValues));
+        formBodyData.Add(new MultipartFormDataSection("table", "OprLogs"));
+        AddValue(formBodyData, "exp_name", expName);
+        AddValue(formBodyData, "user", U3DToWebGL.UserName);
+        AddValue(formBodyData, "start_time", U3DToWebGL.StartDate);
+        AddValue(formBodyData, "record_id", recordID++);
+        AddValue(formBodyData, "message", message);
+        AddValue(formBodyData, "judge", judge);
+        AddValue(formBodyData, "task_type", taskType);
 
         SimpleWebRequest.Instance.Post(U3DToWebGL.url_Prefix + "/RecordExpInfo.ashx", formBodyData, delegate (string stringValue)
         {
         });
     }
 
-    // 转义SQL字符串中的单引号
-    private static string EscapeSql(string value)
+    // A form section can't be empty, so an empty value is left out and the platform stores it as empty.
+    private static void AddValue(List<IMultipartFormSection> formBodyData, string name, object value)
     {
-        return value == null ? null : value.Replace("'", "''");
+        if (value != null && value.ToString().Length > 0)
+        {
+            formBodyData.Add(new MultipartFormDataSection(name, value.ToString()));
+        }
     }
 
     public static void InitIlabTime()
@@ -352,17 +356,28 @@ public class U3DToWebGL : MonoBehaviour
         long endTime = ConvertDateTimeToInt(DateTime.Now); //结束时间
         float workTime = (endTime - startTime_ilab) / 1000F; //用时
 
-        var sqlValues = string.Format( "insert into StepLogs values('{0}',{1},{2},'{3}'", EscapeSql(UserName), StartDate, recordID++, EscapeSql(message))
-        + string.Format(  ",{0},{1},{2},{3},{4},{5},", startTime_ilab, endTime, workTime, expectTime, maxScore, score)
-        + string.Format( "{0},'{1}','{2}','{3}')",taskTime,taskResult,EscapeSql(scoringModel),taskLevel);
-        // insert into StepLogs values(StuName, ExpGid, CharacterID, Step, StartTime, EndTime, WorkTime,ExpectedTime,AbilityMax,AbilityRes, TaskTime, TaskResult, ExpectMData, TaskLevel)
-
+        // StepLogs(StuName, ExpGid, CharacterID, Step, StartTime, EndTime, WorkTime,ExpectedTime,AbilityMax,AbilityRes, TaskTime, TaskResult, ExpectMData, TaskLevel)
+        // The values go as separate fields; the platform inserts them into StepLogs as SQL parameters.
         var formBodyData = new List<IMultipartFormSection>();
         formBodyData.Add(new MultipartFormDataSection("msg_type", "step"));
-        formBodyData.Add(new MultipartFormDataSection("m_sql", sqlValues));
+        formBodyData.Add(new MultipartFormDataSection("table", "StepLogs"));
+        AddValue(formBodyData, "user", UserName);
+        AddValue(formBodyData, "start_time", StartDate);
+        AddValue(formBodyData, "record_id", recordID++);
+        AddValue(formBodyData, "message", message);
+        AddValue(formBodyData, "step_start", startTime_ilab);
+        AddValue(formBodyData, "step_end", endTime);
+        AddValue(formBodyData, "work_time", workTime);
+        AddValue(formBodyData, "expect_time", expectTime);
+        AddValue(formBodyData, "max_score", maxScore);
+        AddValue(formBodyData, "score", score);
+        AddValue(formBodyData, "task_time", taskTime);
+        AddValue(formBodyData, "task_result", taskResult);
+        AddValue(formBodyData, "scoring_model", scoringModel);
+        AddValue(formBodyData, "task_level", taskLevel);
 
 
-        Debug.Log("ilabRecord: " + sqlValues);//测试用
+        Debug.Log("ilabRecord: " + message);//测试用
 
         SimpleWebRequest.Instance.Post(U3DToWebGL.url_Prefix + "/RecordExpInfo.ashx", formBodyData, delegate (string stringValue)
         {
@@ -684,8 +699,11 @@ public class U3DToWebGL : MonoBehaviour
 
     private void Awake()
     {
+        // Windows and Mac players read the host address from PostUrl.json (see url_Prefix).
         if (Application.platform == RuntimePlatform.WindowsPlayer ||
-            Application.platform == RuntimePlatform.WindowsEditor)
+            Application.platform == RuntimePlatform.WindowsEditor ||
+            Application.platform == RuntimePlatform.OSXPlayer ||
+            Application.platform == RuntimePlatform.OSXEditor)
         {
             LoadStringFromStreamingAssets("Jsons/PostUrl.json", delegate (string value)
             {

@@ -54,6 +54,12 @@ public class LabState
     public readonly List<string> Records = new List<string>();
     public readonly List<string> Scores = new List<string>();
 
+    private static readonly Dictionary<string, string[]> Columns = new Dictionary<string, string[]>
+    {
+        ["OprLogs"] = new[] { "exp_name", "user", "start_time", "record_id", "message", "judge", "task_type" },
+        ["StepLogs"] = new[] { "user", "start_time", "record_id", "message", "step_start", "step_end", "work_time", "expect_time", "max_score", "score", "task_time", "task_result", "scoring_model", "task_level" },
+    };
+
     public LabState(Dictionary<string, string> users) { this.users = users; }
 
     public string Answer(string endpoint, Func<string, string> field, IFormFile file, string pictures)
@@ -72,9 +78,14 @@ public class LabState
                 case "ExpStart.ashx":
                     return DateTime.Now.ToString("yyyyMMddHHmmss");
                 case "RecordExpInfo.ashx":
-                    Records.Add(field("msg_type") == "data"
-                        ? "data " + field("user") + " " + field("start_time") + " " + field("data_name") + "=" + field("data_value")
-                        : "step " + field("m_sql"));
+                    if (field("msg_type") == "data")
+                    {
+                        Records.Add("data " + field("user") + " " + field("start_time") + " " + field("data_name") + "=" + field("data_value"));
+                        return "True";
+                    }
+                    // A step row goes into a known table, one parameter per column; a missing field is stored empty.
+                    if (!Columns.TryGetValue(field("table") ?? "", out var columns)) return "False";
+                    Records.Add("step " + field("table") + " " + string.Join(" | ", columns.Select(c => field(c) ?? "")));
                     return "True";
                 case "RankInfo.ashx":
                     Scores.Add(field("userName") + " " + field("score"));

@@ -131,6 +131,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SlidingPanelSlidesInAndOutAgainAndAgain()
+        {
+            var panel = Set(Set(NewUI<RectTransform>("Panel", NewCanvas().transform).gameObject.AddComponent<BasePanel>(), "displayMode", BasePanel.DisplayMode.SlideInLeft), "addScreenMask", false);
+            EngineHost.Frame();
+            var shown = panel.transform.position;
+            for (int i = 0; i < 2; i++)
+            {
+                panel.ShowPanel();
+                EngineHost.RunFor(0.4f);
+                AssertNear(shown, panel.transform.position);
+                panel.HidePanel();
+                EngineHost.RunFor(0.4f);
+                AssertNear(shown + Vector3.left * Screen.width, panel.transform.position);
+            }
+        }
+
+        [Fact]
         public void ClosingAnOpenDoorByClickReportsOnClose()
         {
             var cam = NewMainCamera();
@@ -226,26 +243,47 @@ namespace Game.Tests
             EngineHost.RunFor(1.7f);
             Assert.Equal(100f, corpse.GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0));
         }
+
+        /// <summary>The dialog panel prefab: a portrait, name and content on each side.</summary>
+        private static GameObject DialogPanel()
+        {
+            var panel = new GameObject("Dialog Panel", typeof(RectTransform), typeof(Image));
+            var sides = new RectTransform[2];
+            for (int i = 0; i < 2; i++)
+            {
+                sides[i] = NewUI<RectTransform>(i == 0 ? "Left" : "Right", panel.transform);
+                NewUI<RawImage>("Head", sides[i]).texture = new RenderTexture(64, 64, 0);
+                NewUI<Text>("Name", sides[i]);
+            }
+            var dialog = panel.AddComponent<CharacterDialog>();
+            EngineHost.SetField(dialog, "left", sides[0]);
+            EngineHost.SetField(dialog, "right", sides[1]);
+            EngineHost.SetField(dialog, "text_content", NewUI<Text>("Content", panel.transform));
+            return panel;
+        }
+
+        [Fact]
+        public void DialogStartedWhenTheLastOneEndsKeepsItsTalkHandlers()
+        {
+            EngineHost.RegisterResource("Prefabs/Dialog Panel", EngineHost.BuildAsset(DialogPanel));
+            NewMainCamera();
+            CommonUI(NewCanvas());
+            var speaker = new GameObject("伍连德") { transform = { position = new Vector3(0, 0, 5) } };
+            new GameObject("Portrait", typeof(Camera)).transform.SetParent(speaker.transform);
+            var talks = new System.Collections.Generic.List<string>();
+            DialogParser.Dialog(new TextAsset("伍连德：一。"), new AudioClip[0], new[] { speaker }, null, null, () =>
+                DialogParser.Dialog(new TextAsset("伍连德：二。"), new AudioClip[0], new[] { speaker }, talks.Add, n => talks.Add("end"), null));
+            EngineHost.RunFor(0.3f);
+            ClickAt(new Vector2(5, 5));
+            EngineHost.RunFor(0.3f);
+            Assert.Equal(new[] { "伍连德", "end" }, talks);
+        }
+
         [Fact]
         public void StreetSpeechShowsTheSpeakersHuffThenFirecrackersThenQuestionSix()
         {
             EngineHost.RegisterResource("Prefabs/Question Panel", EngineHost.BuildAsset(QuestionPanel));
-            EngineHost.RegisterResource("Prefabs/Dialog Panel", EngineHost.BuildAsset(() =>
-            {
-                var panel = new GameObject("Dialog Panel", typeof(RectTransform), typeof(Image));
-                var sides = new RectTransform[2];
-                for (int i = 0; i < 2; i++)
-                {
-                    sides[i] = NewUI<RectTransform>(i == 0 ? "Left" : "Right", panel.transform);
-                    NewUI<RawImage>("Head", sides[i]).texture = new RenderTexture(64, 64, 0);
-                    NewUI<Text>("Name", sides[i]);
-                }
-                var dialog = panel.AddComponent<CharacterDialog>();
-                EngineHost.SetField(dialog, "left", sides[0]);
-                EngineHost.SetField(dialog, "right", sides[1]);
-                EngineHost.SetField(dialog, "text_content", NewUI<Text>("Content", panel.transform));
-                return panel;
-            }));
+            EngineHost.RegisterResource("Prefabs/Dialog Panel", EngineHost.BuildAsset(DialogPanel));
             bool next = false;
             GameObject huff = null;
             EngineHost.RegisterScene(6, "Street", () =>
@@ -273,7 +311,7 @@ namespace Game.Tests
                 var street = new GameObject("Street").AddComponent<StreetTalking>();
                 EngineHost.SetField(street, "state_cam_talk", new GameObject("talk view").transform);
                 EngineHost.SetField(street, "state_cam_firecrackers", new GameObject("firecracker view").transform);
-                EngineHost.SetField(street, "textAsset_talk", new TextAsset("伍连德：鼠疫已经过去了。\r\n百姓：谢谢伍博士！\r"));
+                EngineHost.SetField(street, "textAsset_talk", new TextAsset("伍连德：鼠疫已经过去了。\n百姓：谢谢伍博士！\n"));
                 EngineHost.SetField(street, "clips_talk", new AudioClip[0]);
                 EngineHost.SetField(street, "characters_dialog", characters);
                 EngineHost.SetField(street, "go_firecrackers", crackers);
@@ -286,7 +324,7 @@ namespace Game.Tests
             Assert.True(EngineHost.RunUntil(() => content.text.EndsWith("鼠疫已经过去了。"), 5f));
             EngineHost.RunFor(0.2f);
             ClickAt(new Vector2(5, 5));
-            Assert.True(EngineHost.RunUntil(() => content.text.Contains("谢谢伍博士！"), 5f));
+            Assert.True(EngineHost.RunUntil(() => content.text.EndsWith("谢谢伍博士！"), 5f));
             Assert.False(huff.activeSelf);
             EngineHost.RunFor(0.2f);
             ClickAt(new Vector2(5, 5));

@@ -133,14 +133,16 @@ namespace Game.Tests
         [Fact]
         public void RecordsAndScoresReachThePlatform()
         {
+            // A Mac player reads the server address from PostUrl.json as a Windows one does.
+            Application.Configure(RuntimePlatform.OSXPlayer, Path.GetDirectoryName(lab.StreamingAssets), lab.StreamingAssets);
             lab.ConnectClient();
             U3DToWebGL.StartDate = "20261213190000";
-            U3DToWebGL.WriteExpRecord("使用手术刀划开女尸胸腔", true);
-            Assert.True(ServerPrinted("msg_type=step m_sql=insert into OprLogs"));
-            Assert.Single(lab.Received("使用手术刀划开女尸胸腔','T'"));
+            U3DToWebGL.WriteExpRecord("划开女尸's胸腔", true);
+            Assert.True(ServerPrinted("msg_type=step table=OprLogs user=guest start_time=20261213190000 record_id=0 message=划开女尸's胸腔 judge=T"));
             U3DToWebGL.InitIlabTime();
             U3DToWebGL.WriteIlab("解除隔离", "解除隔离", 600, 10, 8);
-            Assert.True(ServerPrinted("insert into StepLogs values('guest',20261213190000,"));
+            Assert.True(ServerPrinted("table=StepLogs user=guest start_time=20261213190000 record_id=1 message=解除隔离"));
+            Assert.Empty(lab.Received("m_sql"));
             U3DToWebGL.AddScore(30);
             bool ended = false;
             U3DToWebGL.ExpEnd(() => ended = true);
@@ -205,6 +207,7 @@ namespace Game.Tests
         [Fact]
         public void BackgroundMusicLoadsPlaysAndFollowsItsSettings()
         {
+            var effect = new GameObject("Effect", typeof(AudioSource)).GetComponent<AudioSource>();
             new GameObject("Audio").AddComponent<AudioManager>();
             Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectsOfType<AudioSource>().Any(a => a.isPlaying), 5f));
             var music = GameObject.Find("Bg Music").GetComponent<AudioSource>();
@@ -213,6 +216,11 @@ namespace Game.Tests
             Assert.Equal(0.5f, music.volume);
             AudioManager.SetBgMusicState(false);
             Assert.False(music.isPlaying);
+            AudioManager.SetSoundState(false);
+            AudioManager.SetSoundVolume(0.6f);
+            Assert.Equal(0f, effect.volume);
+            AudioManager.SetSoundState(true);
+            Assert.Equal(0.6f, effect.volume);
         }
 
         [Fact]
@@ -225,7 +233,8 @@ namespace Game.Tests
 
             bool submitted = false;
             bool? passed = null;
-            ChoiceQuestion.Instance.onJudge = (title, right, user, pass) => passed = pass;
+            string[] judged = null;
+            ChoiceQuestion.Instance.onJudge = (title, right, user, pass) => { passed = pass; judged = right.Concat(user).ToArray(); };
             ChoiceQuestion.Instance.ShowQuestion(2, () => submitted = true);
             EngineHost.RunFor(0.5f);
             Assert.Equal("多选题", GameObject.Find("Title").GetComponent<Text>().text);
@@ -249,6 +258,8 @@ namespace Game.Tests
             click("Submit");
             Assert.True(passed);
             Assert.True(submitted);
+            Assert.Equal(new[] { "呼吸道飞沫", "呼吸道飞沫" }, judged);
+            Assert.Equal("", GameObject.Find("RightAnswers").GetComponent<Text>().text);
             Assert.Equal(10, U3DToWebGL.Score);
         }
         [Fact]

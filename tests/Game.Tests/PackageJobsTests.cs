@@ -69,9 +69,11 @@ namespace Game.Tests
             departure.StartMove();
             EngineHost.RunFor(1f);
             Assert.All(train.GetComponentsInChildren<TrainDoor>(), d => Assert.Equal(0f, d.transform.localPosition.z, 1));
-            float z = train.transform.position.z;
+            train.transform.rotation = Quaternion.Euler(0, 90, 0);
+            var from = train.transform.position;
             EngineHost.RunFor(0.2f);
-            Assert.True(train.transform.position.z > z);
+            var moved = train.transform.position - from;
+            Assert.True(moved.x > 0 && Mathf.Abs(moved.z) < 1e-4f, "moved " + moved);
         }
 
         [Fact]

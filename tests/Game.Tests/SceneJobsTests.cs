@@ -61,7 +61,7 @@ namespace Game.Tests
         /// <summary>Clicks an object once the game has recorded the step that asks for it.</summary>
         private void ClickWhenAsked(string step, string name)
         {
-            Assert.True(ServerPrinted("'" + step + "','T'"), step);
+            Assert.True(ServerPrinted("message=" + step + " judge=T"), step);
             ClickWhenShown(name);
         }
 
@@ -95,7 +95,7 @@ namespace Game.Tests
             Assert.True(FirstPersonController.Instance.isActiveAndEnabled);
             Walk(KeyCode.W, () => Shown("第1句对白"));
             AnswerThenNextScene(3);
-            Assert.Single(lab.Received("'在火车站，伍连德和接站人员对话','T'"));
+            Assert.Single(lab.Received("message=在火车站，伍连德和接站人员对话 judge=T"));
             Assert.Single(lab.Received("到达疫区"));
         }
 
@@ -104,6 +104,7 @@ namespace Game.Tests
         {
             EngineHost.LoadScene(4);
             Assert.True(ClickThrough(() => Shown("请转身关闭屋门"), 30f));
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<HuffEffect>());
             var block = GameObject.Find("挡板").GetComponent<BoxCollider>();
             Assert.True(ClickThrough(() => FirstPersonController.Instance.isActiveAndEnabled, 5f));
             Assert.True(block.enabled);
@@ -142,7 +143,7 @@ namespace Game.Tests
             ClickWhenAsked("将载玻片放在显微镜下", "Slide");
             Assert.True(EngineHost.RunUntil(() => Shown("鼠疫杆菌"), 10f));
             Assert.True(ClickThrough(() => Loaded(7), 30f));
-            Assert.Single(lab.Received("'伍连德发现疫情原因','T'"));
+            Assert.Single(lab.Received("message=伍连德发现疫情原因 judge=T"));
         }
 
         [Fact]
@@ -181,7 +182,7 @@ namespace Game.Tests
             EngineHost.LoadScene(9);
             ClickWhenAsked("伍连德戴防护口罩", "口罩");
             ClickWhenShown("戴上口罩");
-            Assert.True(ServerPrinted("'工人往尸体堆上倒煤油','T'"));
+            Assert.True(ServerPrinted("message=工人往尸体堆上倒煤油 judge=T"));
             var worker = GameObject.Find("点火工人").GetComponent<Animator>();
             for (int tries = 0; tries < 20 && !worker.GetBool("walk"); tries++)
             {

@@ -7,7 +7,7 @@ namespace UIFrame
 {
     /// <summary>
     /// Counts the tweens that are currently disabling this Selectable. When the count drops to
-    /// zero, it restores the enabled state captured on the first AddTween.
+    /// zero, it restores the enabled state captured on the first AddTween since the last restore.
     /// </summary>
     public class SelectableTweenMark:MonoBehaviour
     {
@@ -38,6 +38,8 @@ namespace UIFrame
             {
                 // Calling this before any AddTween throws, because isEnable has no value yet.
                 GetComponent<Selectable>().enabled = isEnable.Value;
+                // The next AddTween captures the state afresh.
+                isEnable = null;
             }
         }
     }
