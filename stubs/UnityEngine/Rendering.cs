@@ -254,8 +254,9 @@ namespace UnityEngine
                 for (int x = 0; x < (int)source.width; x++)
                 {
                     int dx = destX + x, dy = destY + y;
-                    if (dx < 0 || dy < 0 || dx >= width || dy >= height) continue;
-                    m_Pixels[dy * width + dx] = rt != null ? rt.Pixel((int)source.x + x, (int)source.y + y) : screen;
+                    int sx = (int)source.x + x, sy = (int)source.y + y;
+                    if (dx < 0 || dy < 0 || dx >= width || dy >= height || rt != null && (sx >= rt.width || sy >= rt.height)) continue;
+                    m_Pixels[dy * width + dx] = rt != null ? rt.Pixel(sx, sy) : screen;
                 }
         }
 

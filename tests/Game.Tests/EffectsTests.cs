@@ -109,6 +109,9 @@ namespace Game.Tests
             EngineHost.Frame();
             EngineHost.Frame();
             Assert.InRange(ring.transform.childCount, 8, 9);
+            ring.intervalAngle = 0;
+            Assert.True(System.Threading.Tasks.Task.Run(() => EngineHost.Frame()).Wait(2000), "a zero interval hangs the frame");
+            Assert.InRange(ring.transform.childCount, 8, 9);
         }
 
         [Fact]
@@ -373,6 +376,12 @@ namespace Game.Tests
             ((RectTransform)marker.transform).anchoredPosition = new Vector2(2000, 0);
             EngineHost.RunFor(0.1f);
             Assert.False(visible.IsVisible);
+            NewMainCamera();
+            var aside = Model("aside");
+            aside.transform.position = new Vector3(100, 0, 10);
+            var seen = aside.AddComponent<ObjectVisible>();
+            EngineHost.RunFor(0.1f);
+            Assert.False(seen.IsVisible);
         }
 
         [Fact]
@@ -457,6 +466,9 @@ namespace Game.Tests
             AutoLocation.SetCamera(wide, player);
             AssertNear(position, player.transform.position);
             AssertNear(Vector3.back, player.transform.forward);
+            wide.transform.localScale = new Vector3(4, 1, 4);
+            AutoLocation.SetCamera(wide, cam);
+            AssertNear(new Vector3(0, 0, 2 + 4 * Mathf.Cos(30 * Mathf.Deg2Rad)), cam.transform.position);
         }
     }
 }

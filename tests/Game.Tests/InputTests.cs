@@ -89,6 +89,11 @@ namespace Game.Tests
             Assert.Null(b.GetComponent<RotateObject3D>());
             Assert.Equal(turned, a.transform.rotation);
             Assert.NotNull(a.GetComponent<RotateObject3D>());
+            var c = Cube("c", new Vector3(0, 0, 5));
+            c.transform.rotation = Quaternion.Euler(0, 90, 0);
+            RotateObject3D.StartRotate(c, 5);
+            DragMouse(new Vector2(100, 100), new Vector2(100, 100));
+            Assert.Equal(90f, c.transform.eulerAngles.y, 1);
         }
 
         [Fact]
@@ -177,8 +182,8 @@ namespace Game.Tests
             p = cam.WorldToScreenPoint(onDefault.transform.position);
             Input.SetMousePosition(p.x, p.y);
             EngineHost.Frame();
-            Assert.Null(RayHelper.RayCheck(cam));
-            Assert.Same(onDefault.transform, RayHelper.RayCheck(cam, 1));
+            Assert.Same(onDefault.transform, RayHelper.RayCheck(cam));
+            Assert.Null(RayHelper.RayCheck(cam, 1 << 8));
         }
 
         [Fact]
@@ -273,13 +278,14 @@ namespace Game.Tests
         {
             GameObject a = new GameObject("a"), b = new GameObject("b");
             int done = 0;
-            RotateController.Rotate(a.transform, Vector3.up, 90, 0.5f, () => done++);
+            RotateController.Rotate(a.transform, Vector3.up, 90, 0.5f, () => RotateController.Rotate(a.transform, Vector3.up, 90, 0.2f, () => done++));
             RotateController.Rotate(b.transform, Vector3.up, 90, 0.5f, () => done++);
             EngineHost.RunFor(0.25f);
             RotateController.StopRotate(b.transform);
-            EngineHost.RunFor(0.5f);
+            EngineHost.RunFor(0.8f);
             Assert.Equal(1, done);
-            Assert.InRange(a.transform.eulerAngles.y, 89f, 93f);
+            Assert.InRange(a.transform.eulerAngles.y, 178f, 194f);
+            AssertNoExceptions();
             Assert.InRange(b.transform.eulerAngles.y, 30f, 60f);
         }
 

@@ -33,7 +33,7 @@ namespace Game.Tests
             var target = new GameObject("target") { transform = { position = new Vector3(1, 2, 3) } };
             go.DoMove(Vector3.up, 2, 0.1f, UTween2.MoveType.Linear, true);
             EngineHost.RunFor(0.2f);
-            AssertNear(new Vector3(10, 2, 0), go.transform.position);
+            AssertNear(new Vector3(10, 2, 5), go.transform.position);
             UTween2.DoMove(go, target.transform, 0.1f, UTween2.MoveType.Linear, false);
             EngineHost.RunFor(0.2f);
             AssertNear(target.transform.position, go.transform.position);
@@ -65,6 +65,13 @@ namespace Game.Tests
             UGUITween.ForceDoMove(rect, new Vector3(0, 200), 0.1f, null);
             EngineHost.RunFor(0.6f);
             Assert.Equal(new Vector2(0, 200), rect.anchoredPosition);
+            bool chained = false;
+            UGUITween.DoMove(rect, new Vector3(10, 0), 0.1f, () => UGUITween.DoMove(rect, new Vector3(20, 0), 0.1f, () => chained = true));
+            Assert.True(EngineHost.RunUntil(() => chained, 1f));
+            UGUITween.DoMove(rect, new Vector3(30, 0), 0.1f, UGUITween.RemoveAllTweens);
+            UGUITween.DoScale(rect, Vector3.one * 2, 0.5f, null);
+            EngineHost.RunFor(0.3f);
+            AssertNoExceptions();
         }
 
         [Fact]
@@ -237,6 +244,8 @@ namespace Game.Tests
             rect.DoFade(1, 0, 0.1f, () => hidden = true);
             Assert.True(EngineHost.RunUntil(() => hidden, 1f));
             Assert.False(group.blocksRaycasts);
+            Assert.Null(rect.DoFade(0, 0, 0.1f, null));
+            Assert.False(group.blocksRaycasts);
         }
 
         [Fact]
@@ -327,6 +336,10 @@ namespace Game.Tests
             SmartTimer.DestoryAllTimerEvent();
             EngineHost.RunFor(0.4f);
             Assert.Equal(0, fired);
+            var far = SmartTimer.Subscribe(10).Start();
+            SmartTimer.Subscribe(0.1).OnComplete(() => SmartTimer.DestroyTimeEvent(far)).Start();
+            SmartTimer.Subscribe(0.3).OnComplete(() => fired++).Start();
+            Assert.True(EngineHost.RunUntil(() => fired == 1, 1f));
         }
 
         [Fact]

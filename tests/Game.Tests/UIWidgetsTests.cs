@@ -119,7 +119,10 @@ namespace Game.Tests
             button.GetText().text = "旧";
             var seen = new List<string>();
             button.AddListener(() => seen.Add("old"));
+            var text = button.GetText().gameObject;
+            text.SetActive(false);
             button.RemoveThenAddListener((string label) => seen.Add(label));
+            text.SetActive(true);
             button.GetText().text = "新";
             Click(button);
             Assert.Equal(new[] { "旧" }, seen);
@@ -206,10 +209,13 @@ namespace Game.Tests
         [Fact]
         public void CustomMaterialImageRendersWithItsFloats()
         {
-            var image = NewUI<CustomMaterailImage>("glow", NewCanvas().transform);
+            var canvas = NewCanvas();
+            var image = NewUI<CustomMaterailImage>("glow", canvas.transform);
+            var plain = NewUI<Image>("plain", canvas.transform);
             image.SetFloat("_Glow", 0.7f);
             Assert.Equal(0.7f, image.GetFloat("_Glow"));
             Assert.Equal(0.7f, image.materialForRendering.GetFloat("_Glow"));
+            Assert.Equal(0f, plain.materialForRendering.GetFloat("_Glow"));
             Assert.Throws<KeyNotFoundException>(() => image.GetFloat("_Missing"));
         }
 
@@ -414,6 +420,8 @@ namespace Game.Tests
             var canvas = NewCanvas();
             var box = NewUI<Image>("box", canvas.transform, 192, 108);
             Assert.Equal(new Rect(0.45f, 0.45f, 0.1f, 0.1f).ToString(), UGUIUtility.UIRect2ScreenRect((RectTransform)box.transform, canvas).ToString());
+            canvas.gameObject.AddComponent<CanvasScaler>().scaleFactor = 2;
+            Assert.Equal(new Rect(0.4f, 0.4f, 0.2f, 0.2f).ToString(), UGUIUtility.UIRect2ScreenRect((RectTransform)box.transform, canvas).ToString());
         }
     }
 }

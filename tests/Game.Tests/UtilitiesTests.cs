@@ -27,21 +27,26 @@ namespace Game.Tests
             Directory.CreateDirectory(Path.Combine(data, "Res", "ResAssets"));
             Application.Configure(RuntimePlatform.WindowsPlayer, data, Path.Combine(data, "StreamingAssets"));
             string versions = "/a.txt,1\n/b.txt,1";
-            using (var server = new LocalHttp((path, body) => LocalHttp.Ok(path == "/Res/version.txt" ? versions : "content of " + path)))
+            bool failing = false;
+            using (var server = new LocalHttp((path, body) => failing && path != "/Res/version.txt" ? new KeyValuePair<int, string>(404, "") : LocalHttp.Ok(path == "/Res/version.txt" ? versions : "content of " + path)))
             {
                 var updater = new GameObject("updater").AddComponent<ResourceUpdater>();
-                Func<bool> update = () =>
+                Func<float, bool> update = timeout =>
                 {
                     bool done = false;
                     updater.UpdateResources("version.txt", Application.dataPath + "/Res/", Application.dataPath + "/Res/ResAssets", server.Url + "/Res/", server.Url + "/Res/ResAssets", () => done = true);
-                    return EngineHost.RunUntil(() => done, 5f);
+                    return EngineHost.RunUntil(() => done, timeout);
                 };
-                Assert.True(update());
+                Assert.True(update(5f));
                 Assert.Equal("content of /Res/ResAssets/b.txt", File.ReadAllText(Path.Combine(data, "Res", "ResAssets", "b.txt")));
                 versions = "/a.txt,2\n/b.txt,1";
                 server.Clear();
-                Assert.True(update());
+                Assert.True(update(5f));
                 Assert.Equal(new[] { "GET /Res/version.txt", "GET /Res/ResAssets/a.txt" }, server.Requests);
+                versions = "/a.txt,3\n/b.txt,1";
+                failing = true;
+                Assert.False(update(1f));
+                Assert.Contains("/a.txt,2", File.ReadAllText(Path.Combine(data, "Res", "version.txt")));
             }
         }
 
@@ -109,6 +114,8 @@ namespace Game.Tests
             Assert.Equal(Color.red, texture.GetPixel(10, 10));
             Assert.Equal(16, sprite.texture.height);
             Assert.Null(cam.targetTexture);
+            ScreenShotHelper.CameraShot(cam, 100, 50, 64, 32, (Texture2D t) => texture = t);
+            Assert.Equal(Color.red, texture.GetPixel(10, 10));
         }
 
         [Fact]

@@ -185,10 +185,11 @@ namespace UnityEngine
             if (wireframeTex == null)
             {
                 wireframeTex = new Texture2D(1, 1);
-                // The texture is 1x1, so the only valid pixel is (0,0).
-                wireframeTex.SetPixel(1, 1, color);
-                wireframeTex.Apply();
             }
+            // Coloured on every call, so each call draws in its own colour. The texture is 1x1, so
+            // the only valid pixel is (0,0).
+            wireframeTex.SetPixel(1, 1, color);
+            wireframeTex.Apply();
 
             //Top
             GUI.DrawTexture(new Rect(screenRect.x, Screen.height - screenRect.y - screenRect.height, screenRect.width, 1), wireframeTex);
@@ -207,20 +208,22 @@ namespace UnityEngine
         public class CircleData
         {
             /// <summary>
-            /// A cache entry is matched on centre and both radii only, never on colour.
+            /// The texture does not depend on the centre, so an entry is matched on both radii
+            /// (and, by DrawCircle, on its colour) wherever the circle is drawn.
             /// </summary>
             public Vector2 center;
             public int rx, ry;
+            public Color color;
             public Texture2D texture;
 
             public bool isSame( Vector2 screenCenter ,int rx,int ry) 
             {
-                return this.center == screenCenter  && this.rx == rx && this.ry == ry;
+                return this.rx == rx && this.ry == ry;
             }
         }
 
         /// <summary>
-        /// Entries are never removed, so each distinct centre or radius pair adds a texture that
+        /// Entries are never removed, so each distinct radius pair and colour adds a texture that
         /// stays in memory.
         /// </summary>
         private static List<CircleData> circleDatas = new List<CircleData>();
@@ -243,7 +246,7 @@ namespace UnityEngine
                 return;
             }
             // 查找是否有可用的 缓存圆数据 
-            CircleData hit = circleDatas.Find(x => x.isSame(screenCenter,rx,ry));
+            CircleData hit = circleDatas.Find(x => x.isSame(screenCenter,rx,ry) && x.color == color);
             Texture2D texture = null;
             if (hit == null)  //没有的话 将 圆 绘制至 texture 中
             {
@@ -274,7 +277,7 @@ namespace UnityEngine
                 texture.Apply();
 
                 // 缓存 圆数据
-                circleDatas.Add(new CircleData() { center = screenCenter, rx = rx, ry = ry, texture = texture });
+                circleDatas.Add(new CircleData() { center = screenCenter, rx = rx, ry = ry, color = color, texture = texture });
             }
             else
             {

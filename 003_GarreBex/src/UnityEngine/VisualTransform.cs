@@ -49,21 +49,21 @@ namespace UnityEngine
             {
                 CopyTransformAttribute copyTransform = filedInfo.FindAttribute<CopyTransformAttribute>();
                 FieldInfo findField = obj.GetType().GetField(copyTransform.FieldName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-                // A missing field name returns at once, so marked fields after it are left unset.
+                // A missing field name is logged and skipped; the marked fields after it are still set.
                 if (findField == null)
                 {
                     Debug.Log("Filed Named : " + copyTransform.FieldName + " is Non-existent");
-                    return;
+                    continue;
                 }
                 object findFieldObj = findField.GetValue(obj);
                 if (findFieldObj is GameObject)
                 {
                     // Uses Unity's overloaded null check, so a destroyed GameObject also counts as
-                    // null and stops the loop.
+                    // null and is skipped.
                     if ((findFieldObj as GameObject) == null)
                     {
                         Debug.Log("Field Named : " + findField.Name + " is Null");
-                        return;
+                        continue;
                     }
                     Transform visualTransform = CopyState((findFieldObj as GameObject).transform);
                     // The marked field must be able to hold a Transform, or SetValue throws.

@@ -301,6 +301,7 @@ namespace GarreBex.Unity
             System.IO.BinaryReader br = new System.IO.BinaryReader(new System.IO.FileStream(path, System.IO.FileMode.Open));
             byte[] bytes = new byte[br.BaseStream.Length];
             br.Read(bytes, 0, Convert.ToInt32(br.BaseStream.Length));
+            br.Close();
             return "data:image/png;base64," + Convert.ToBase64String(bytes);
         }
         

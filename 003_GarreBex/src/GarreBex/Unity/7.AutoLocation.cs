@@ -16,8 +16,8 @@ namespace GarreBex.Unity
             Renderer render   = orientGo.GetComponent<Renderer>();
             float cosHalfDist = Mathf.Cos((viewCam.fieldOfView / 2f) / 180f * Mathf.PI);
 
-            // X最大
-            if (render.bounds.size.x > render.bounds.size.y && render.bounds.size.x > render.bounds.size.z)
+            // X最大 (a tie with Z, such as a square plane, frames the X side)
+            if (render.bounds.size.x > render.bounds.size.y && render.bounds.size.x >= render.bounds.size.z)
             {
                 viewCam.transform.position = orientGo.transform.position + new Vector3(0, 0, render.bounds.extents.z + render.bounds.size.x * cosHalfDist);
             }
@@ -48,8 +48,8 @@ namespace GarreBex.Unity
             // child camera tilts toward the real centre.
             Vector3 a = new Vector3(orientGo.transform.position.x, fpsGo.transform.position.y, orientGo.transform.position.z);
 
-            // X最大
-            if (render.bounds.size.x > render.bounds.size.y && render.bounds.size.x > render.bounds.size.z)
+            // X最大 (a tie with Z, such as a square plane, frames the X side)
+            if (render.bounds.size.x > render.bounds.size.y && render.bounds.size.x >= render.bounds.size.z)
             {
                 fpsGo.transform.position = a + new Vector3(0, 0, render.bounds.extents.z + render.bounds.size.x * cosHalfDist);
             }
@@ -83,8 +83,8 @@ namespace GarreBex.Unity
 
             Vector3 a = new Vector3(orientGo.transform.position.x, fpsGo.transform.position.y, orientGo.transform.position.z);
 
-            // X最大
-            if (render.bounds.size.x > render.bounds.size.y && render.bounds.size.x > render.bounds.size.z)
+            // X最大 (a tie with Z, such as a square plane, frames the X side)
+            if (render.bounds.size.x > render.bounds.size.y && render.bounds.size.x >= render.bounds.size.z)
             {
                 fpsPosition = a + new Vector3(0, 0, render.bounds.extents.z + render.bounds.size.x * cosHalfDist);
             }

@@ -30,6 +30,11 @@ namespace GarreBex.Unity
 
         private void UpdatePoints()
         {
+            // A step of zero or less never reaches a full turn, so nothing changes until it is
+            // positive again.
+            if (intervalAngle <= 0)
+                return;
+
             // The basis is rebuilt only when normalDir changes, and the points only when
             // intervalAngle changes.
             if (lastNormalDir != normalDir)

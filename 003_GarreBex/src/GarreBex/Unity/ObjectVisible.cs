@@ -20,9 +20,9 @@ namespace GarreBex.Unity
             count++;
             if (count % 5 == 0)
             {
-                // With no camera passed, the point is projected as if already in screen space;
-                // points behind a camera are not told apart.
-                var pos = RectTransformUtility.WorldToScreenPoint(null, transform.position);
+                // The point is projected by the main camera, or taken as already in screen space
+                // when there is none; points behind the camera are not told apart.
+                var pos = RectTransformUtility.WorldToScreenPoint(Camera.main, transform.position);
                 rect = new Rect(0, 0, Screen.width, Screen.height);
                 IsVisible = rect.Contains(pos);
             }

@@ -111,7 +111,9 @@ namespace GarreBex.Unity
             {
                 if (!hitInfos.Exists(x => x.collider.gameObject == cacheGos[i]))
                 {
-                    cacheDic[cacheGos[i]].render.material.shader = cacheDic[cacheGos[i]].shader;
+                    // A destroyed obstacle has nothing to restore; its entry is just dropped.
+                    if (cacheDic[cacheGos[i]].render)
+                        cacheDic[cacheGos[i]].render.material.shader = cacheDic[cacheGos[i]].shader;
                     cacheDic.Remove(cacheGos[i]);
                 }
             }

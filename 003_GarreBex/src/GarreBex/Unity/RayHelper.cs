@@ -17,7 +17,7 @@ namespace GarreBex.Unity
         /// <returns>
         /// true 命中 false 没命中
         /// </returns>
-        public static bool RayCheck(Camera camera, out RaycastHit hitInfo, int layerMask = -8)
+        public static bool RayCheck(Camera camera, out RaycastHit hitInfo, int layerMask = Physics.DefaultRaycastLayers)
         {
             if (camera == null) camera = Camera.main;
 
@@ -36,7 +36,7 @@ namespace GarreBex.Unity
         /// <returns>
         /// true 命中 false 没命中
         /// </returns>
-        public static bool RayCheck(out RaycastHit hitInfo, int layerMask = -8)
+        public static bool RayCheck(out RaycastHit hitInfo, int layerMask = Physics.DefaultRaycastLayers)
         {
             return RayCheck(null, out hitInfo, layerMask);
         }
@@ -49,7 +49,7 @@ namespace GarreBex.Unity
         /// <returns>
         /// 命中点的Transform 没命中时为null
         /// </returns>
-        public static Transform RayCheck(Camera camera, int layerMask = -8)
+        public static Transform RayCheck(Camera camera, int layerMask = Physics.DefaultRaycastLayers)
         {
             RaycastHit hitInfo;
             if (RayCheck(camera, out hitInfo, layerMask))

@@ -14,15 +14,24 @@ namespace GarreBex.Unity
         #region 变量
 
         private string VERSION_FILE = "version.txt";                                             //版本控制文件名
-        private string LOCAL_RES_URL = Application.dataPath + "/Res/";                           //本地资源地址
+        private string LOCAL_RES_URL;                                                            //本地资源地址
         private string SERVER_RES_URL = "http://localhost/Res/";                                 //服务器资源的地址
         private string SERVER_RES_PATH = "http://localhost/Res/ResAssets";                       //服务器资源地址
-        private string LOCAL_RES_PATH = Application.dataPath + "/Res/ResAssets";                 //本地资源地址
+        private string LOCAL_RES_PATH;                                                           //本地资源地址
 
         private Dictionary<string, string> localResVersions;                                     //本地资源列表
         private Dictionary<string, string> serverResVersions;                                    //服务器资源列表
         private Dictionary<string, bool> needDownResources;                                      //需要下载的资源列表，bool为true表示新资源，false表示要更新的资源
 #endregion
+
+        private void Awake()
+        {
+            // The engine refuses Application.dataPath in a field initializer, so the local
+            // defaults are set here.
+            LOCAL_RES_URL = Application.dataPath + "/Res/";
+            LOCAL_RES_PATH = Application.dataPath + "/Res/ResAssets";
+        }
+
         /// <summary>
         /// 启动资源更新
         /// </summary>
@@ -138,7 +147,12 @@ namespace GarreBex.Unity
                 }
                 StartCoroutine(DownLoad(SERVER_RES_PATH + _fileName, (www) =>
                 {
-                    CreateLocalResource(_fileName, www.bytes, onUpdateComplete);
+                    // A failed download saves nothing, so the version file is not marked up to
+                    // date and the next run fetches it again.
+                    if (string.IsNullOrEmpty(www.error))
+                    {
+                        CreateLocalResource(_fileName, www.bytes, onUpdateComplete);
+                    }
                 }));
             }
         }

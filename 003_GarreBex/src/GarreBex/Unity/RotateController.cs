@@ -14,9 +14,12 @@ namespace GarreBex.Unity
 
         void Update()
         {
-            infos.ForEach(x =>
+            // A copy is walked, so a completion action may start or stop rotations; a stopped one
+            // does not run.
+            new List<RotateInfo>(infos).ForEach(x =>
             {
-                x.Update();
+                if (infos.Contains(x))
+                    x.Update();
             });
             // Finished entries are removed after all updates, never while the list is walked.
             infos.RemoveAll(x => x.IsComplete);

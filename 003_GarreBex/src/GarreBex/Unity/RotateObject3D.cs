@@ -49,11 +49,14 @@ namespace GarreBex.Unity
         private bool isRotate;
 
         /// <summary>
-        /// Saves the current rotation as the target for a later reset.
+        /// Saves the current rotation as the target for a later reset, and as the angles the mouse
+        /// turns from.
         /// </summary>
         private void StartRotate(float _lerpSpeed)
         {
             srcRotation = transform.rotation;
+            angle_X = transform.eulerAngles.y;
+            angle_Y = transform.eulerAngles.x;
 
             isRotate = true;
             isReset = false;

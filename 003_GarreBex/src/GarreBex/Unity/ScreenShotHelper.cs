@@ -95,6 +95,7 @@ namespace GarreBex.Unity
                 StartCoroutine(GetScreenShot(capx, capy, capWidth, capHeight, tex =>
                 {
                     var bytes = tex.EncodeToPNG();
+                    Destroy(tex);
                     // The file is named after the seconds since startup, so two shots in the same
                     // frame overwrite each other.
                     System.IO.File.WriteAllBytes((path == null ? Application.dataPath : path) + "/" + Time.time + ".png", bytes);
@@ -142,9 +143,9 @@ namespace GarreBex.Unity
 
             private Texture2D CaptureCamera(Camera camera, Rect rect)
             {
-                // The render texture is only as large as rect, while rect's x and y are still used
-                // when reading, so offsets outside that size read outside it.
-                RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 0);
+                // The camera renders the whole screen, so rect picks the same part of it as a screen
+                // capture does.
+                RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 0);
                 //设置摄像机的target为自定义的RenderTexture  
                 camera.targetTexture = rt;
                 //强制渲染  

@@ -44,10 +44,14 @@ namespace GarreBex.Unity {
         private void FixedUpdate() {
             if (mTimeMonitors.Count > 0) {
                 for (int i = 0; i < mTimeMonitors.Count; i++) {
-                    // Finished entries are nulled and removed after the loop, so indices stay
-                    // valid while iterating.
-                    if (mTimeMonitors[i].Execute()) {
-                        mTimeMonitors[i] = null;
+                    // Finished entries are nulled and removed after the loop. A callback may add or
+                    // destroy events, so the finished one is looked up again before it is nulled.
+                    var timeEvent = mTimeMonitors[i];
+                    if (timeEvent.Execute()) {
+                        int index = mTimeMonitors.IndexOf(timeEvent);
+                        if (index >= 0) {
+                            mTimeMonitors[index] = null;
+                        }
                     }
                 }
                 mTimeMonitors.RemoveAll(x => x == null);

@@ -21,7 +21,7 @@ namespace GarreBex.Unity
 
             if (scriptPool.ContainsKey(type))
             {
-                if (scriptPool[type].Equals(default(T)))
+                if (scriptPool[type] == null || scriptPool[type].Equals(default(T)))
                 {
                     Singleton_.GetInstance<T>(ref instance);
                     scriptPool[type] = instance;
@@ -74,7 +74,7 @@ namespace GarreBex.Unity
 
                 if (scriptPool.ContainsKey(type))
                 {
-                    if (scriptPool[type].Equals(default(T)))
+                    if (scriptPool[type] == null || scriptPool[type].Equals(default(T)))
                     {
                         Singleton_.GetInstance<T>(ref instance);
                         scriptPool[type] = instance;
@@ -99,7 +99,7 @@ namespace GarreBex.Unity
 
                 if (scriptPool.ContainsKey(type))
                 {
-                    if (scriptPool[type].Equals(type.DefaultValue()))
+                    if (scriptPool[type] == null || scriptPool[type].Equals(type.DefaultValue()))
                     {
                         Singleton_.GetInstance(type, ref ret);
                         scriptPool[type] = ret;

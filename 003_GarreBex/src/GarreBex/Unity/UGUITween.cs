@@ -443,9 +443,10 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				// Only one tween of each kind may run per element. Different kinds, such as a move
+				// Only one tween of each kind may run per element; a finished one still in the list
+				// does not count, so its callback can start the next. Different kinds, such as a move
 				// and a scale, can run together.
-				if (tweens.Exists (x => x is TranslateTween && ((TranslateTween)x).rectTransform == rectTransform)) {
+				if (tweens.Exists (x => !x.isComplete && x is TranslateTween && ((TranslateTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoTranslate, Object : " + rectTransform);
 					return null;
 				}
@@ -491,7 +492,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => x is AngleTween && ((AngleTween)x).rectTransform == rectTransform)) {
+				if (tweens.Exists (x => !x.isComplete && x is AngleTween && ((AngleTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoAngle, Object : " + rectTransform);
 					return null;
 				}
@@ -524,7 +525,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => x is RotationTween && ((RotationTween)x).rectTransform == rectTransform)) {
+				if (tweens.Exists (x => !x.isComplete && x is RotationTween && ((RotationTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoRotation, Object : " + rectTransform);
 					return null;
 				}
@@ -559,7 +560,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => x is ScaleTween && ((ScaleTween)x).rectTransform == rectTransform)) {
+				if (tweens.Exists (x => !x.isComplete && x is ScaleTween && ((ScaleTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoScale, Object : " + rectTransform);
 					return null;
 				}
@@ -600,7 +601,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => x is ColorTween && ((ColorTween)x).graphic == graphic)) {
+				if (tweens.Exists (x => !x.isComplete && x is ColorTween && ((ColorTween)x).graphic == graphic)) {
 					Debug.LogError ("Tween Repetition! Type : DoColor, Object : " + graphic);
 					return null;
 				}
@@ -633,7 +634,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => x is SizeTween && ((SizeTween)x).rectTransform == rectTransform)) {
+				if (tweens.Exists (x => !x.isComplete && x is SizeTween && ((SizeTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoSize, Object : " + rectTransform);
 					return null;
 				}
@@ -671,10 +672,6 @@ namespace GarreBex.Unity
 			// to a single Graphic.
 			CanvasGroup canvasGroup = rectTransform.GetOrAddComponent<CanvasGroup> ();
 			canvasGroup.alpha = srcAlpha;
-			// While fading, the group still catches raycasts but is not interactable. This stops
-			// clicks from reaching elements underneath or the panel itself mid-fade.
-			canvasGroup.blocksRaycasts = true;
-			canvasGroup.interactable = false;
 
 			if (forceFade) {
 				//强制执行则先移除之前的
@@ -686,7 +683,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => x is FadeTween && ((FadeTween)x).canvasGroup == canvasGroup)) {
+				if (tweens.Exists (x => !x.isComplete && x is FadeTween && ((FadeTween)x).canvasGroup == canvasGroup)) {
 					// The duplicate is reported only in the editor. In a build it is refused
 					// silently.
 					if (Application.isEditor) {
@@ -695,6 +692,12 @@ namespace GarreBex.Unity
 					return null;
 				}
 			}
+
+			// While fading, the group still catches raycasts but is not interactable. This stops
+			// clicks from reaching elements underneath or the panel itself mid-fade. A refused fade
+			// leaves both as they were.
+			canvasGroup.blocksRaycasts = true;
+			canvasGroup.interactable = false;
 
 			FadeTween tween = new FadeTween ();
 			tween.canvasGroup = canvasGroup;
@@ -738,7 +741,7 @@ namespace GarreBex.Unity
 			if (force) {
 				//强制执行则先移除之前的
 				tweens.RemoveAll (x => x is UGUITween.TextClearTween && ((UGUITween.TextClearTween)x).text == text);
-			} else if (tweens.Exists (x => x is TextClearTween && ((TextClearTween)x).text == text)) {
+			} else if (tweens.Exists (x => !x.isComplete && x is TextClearTween && ((TextClearTween)x).text == text)) {
 				// The duplicate is reported only in the editor. In a build it is refused silently.
 				if (Application.isEditor) {
 					Debug.LogError ("UGUITween.TextClearTween Repetition! From Object : " + text);
@@ -765,15 +768,17 @@ namespace GarreBex.Unity
 		/// </summary>
 		private void FixedUpdate ()
 		{
-			// The count is read once, so tweens added by completion callbacks during this loop
-			// wait until the next step. Finished tweens are dropped only after every tween has
-			// run.
+			// A copy is walked, so completion callbacks may add or remove tweens: added ones wait
+			// until the next step, and removed ones do not run. Finished tweens are dropped only
+			// after every tween has run.
 			int count = tweens.Count;
 			if (count == 0)
 				return;
 
-			for (int i = 0; i < count; ++i) {
-				tweens [i].Run ();
+			foreach (var tween in tweens.ToArray ()) {
+				if (tweens.Contains (tween)) {
+					tween.Run ();
+				}
 			}
 
 			// Finished tweens are removed here, after their callbacks have run.

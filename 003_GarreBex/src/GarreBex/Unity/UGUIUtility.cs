@@ -192,10 +192,11 @@ namespace GarreBex.Unity
         {
             Vector2 positionInScreen = RectTransformUtility.WorldToScreenPoint(canvas.worldCamera, rectTransform.position);
             Rect originRect = rectTransform.rect;
-            // The rect is centred on the position, which assumes a centre pivot, and its size is
-            // not scaled by the canvas.
-            Rect curRect = new Rect(positionInScreen.x - originRect.width * 0.5f, positionInScreen.y - originRect.height * 0.5f,
-                originRect.width, originRect.height);     
+            // The rect is centred on the position, which assumes a centre pivot; its size is
+            // scaled by the canvas into screen pixels.
+            Vector2 size = originRect.size * canvas.scaleFactor;
+            Rect curRect = new Rect(positionInScreen.x - size.x * 0.5f, positionInScreen.y - size.y * 0.5f,
+                size.x, size.y);     
             // Divided by the screen size, so a rect within the screen gives values from 0 to 1,
             // with y measured from the bottom.
             float x = curRect.x / Screen.width;

@@ -496,10 +496,10 @@ namespace GarreBex.Unity
 
         private UTween2Path DoMovePrivate(Transform target, Vector3 direction, float distance, float time, MoveType moveType, bool useLocal, Action onComplete)
         {
-            // The product is used as an absolute destination, not as an offset from the current
-            // position. Direction (0,1,0) with distance 3 moves the target to (0,3,0) wherever it
-            // started.
-            return DoMovePrivate(target, direction * distance, time, moveType, useLocal, onComplete);
+            // The move is an offset from the current position: direction (0,1,0) with distance 3
+            // moves a target at (1,0,0) to (1,3,0).
+            Vector3 from = useLocal ? target.localPosition : target.position;
+            return DoMovePrivate(target, from + direction * distance, time, moveType, useLocal, onComplete);
         }
 
         private UTween2Path DoMovePrivate(Transform target, Vector3 desPosition, float time, MoveType moveType, bool useLocal, Action onComplete)
@@ -870,10 +870,9 @@ namespace GarreBex.Unity
                     }
                     else
                     {
-                        // Each Euler component is interpolated separately with no wrap-around, so
-                        // going from 350 to 10 on one axis turns through 340 degrees rather than
-                        // 20.
-                        target.localEulerAngles = new Vector3(Mathf.Lerp(src.x, des.x, radio), Mathf.Lerp(src.y, des.y, radio), Mathf.Lerp(src.z, des.z, radio));
+                        // Each Euler component takes the short way round, so going from 350 to 10
+                        // on one axis turns through 20 degrees rather than 340.
+                        target.localEulerAngles = new Vector3(Mathf.LerpAngle(src.x, des.x, radio), Mathf.LerpAngle(src.y, des.y, radio), Mathf.LerpAngle(src.z, des.z, radio));
                     }
                 }
                 else
@@ -884,7 +883,7 @@ namespace GarreBex.Unity
                     }
                     else
                     {
-                        target.eulerAngles = new Vector3(Mathf.Lerp(src.x, des.x, radio), Mathf.Lerp(src.y, des.y, radio), Mathf.Lerp(src.z, des.z, radio));
+                        target.eulerAngles = new Vector3(Mathf.LerpAngle(src.x, des.x, radio), Mathf.LerpAngle(src.y, des.y, radio), Mathf.LerpAngle(src.z, des.z, radio));
                     }
                 }
             }

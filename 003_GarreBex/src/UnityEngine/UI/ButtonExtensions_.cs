@@ -180,7 +180,7 @@ namespace UnityEngine.UI
         {
             btn.onClick.RemoveAllListeners();
             // Text is read once here, so later changes to the label are not seen by the callback.
-            string temp = btn.GetComponentInChildren<Text>().text;
+            string temp = btn.GetComponentInChildren<Text>(true).text;
             btn.onClick.AddListener(() => action.InvokeGracefully(temp));
         }
         /// <summary>
@@ -225,9 +225,9 @@ namespace UnityEngine.UI
         public static void SetColors(this Button btn, Color normalColor, Color highlightedColor, Color pressedColor, Color disabledColor)
         {
             ButtonExtensionsAuxiliary.CheckArgumentNull(btn, "SetColors");
-            // Built from scratch, so fadeDuration is left at its default rather than kept;
+            // Starts from the button's colours, so fadeDuration and the other states are kept;
             // colorMultiplier is set to 1.
-            ColorBlock colorBlock = new ColorBlock();
+            ColorBlock colorBlock = btn.colors;
             colorBlock.normalColor = normalColor;
             colorBlock.highlightedColor = highlightedColor;
             colorBlock.pressedColor = pressedColor;

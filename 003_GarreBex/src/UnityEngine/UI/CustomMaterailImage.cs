@@ -10,10 +10,22 @@ namespace UnityEngine.UI
     public class CustomMaterailImage : Image
     {
         private Dictionary<string, float> floatValues = new Dictionary<string, float>();
+        private Material copy, copiedFrom;
 
         public override Material GetModifiedMaterial(Material baseMaterial)
         {
             Material material = base.GetModifiedMaterial(baseMaterial);
+            // The base material is shared with other graphics, so the values go on this image's
+            // own copy of it.
+            if (material == baseMaterial)
+            {
+                if (copiedFrom != baseMaterial)
+                {
+                    copy = new Material(baseMaterial);
+                    copiedFrom = baseMaterial;
+                }
+                material = copy;
+            }
             // Applied on top of the base result, so these values win over the same properties set
             // on the source material.
             foreach (var keyValuePair in floatValues)
@@ -27,9 +39,10 @@ namespace UnityEngine.UI
         public void SetFloat(string name, float value)
         {
             floatValues[name] = value;
-            // Forces a material rebuild so the new value shows; with no Mask in a parent the
-            // argument is null.
-            MaskUtilities.NotifyStencilStateChanged(GetComponentInParent<Mask>());
+            // Forces a material rebuild so the new value shows: from the Mask in a parent down, or
+            // from this image when there is none.
+            Mask mask = GetComponentInParent<Mask>();
+            MaskUtilities.NotifyStencilStateChanged(mask != null ? (Component)mask : this);
         }
         public float GetFloat(string name)
         {
