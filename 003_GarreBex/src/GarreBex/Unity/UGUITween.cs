@@ -443,10 +443,9 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				// Only one tween of each kind may run per element; a finished one still in the list
-				// does not count, so its callback can start the next. Different kinds, such as a move
+				// Only one tween of each kind may run per element. Different kinds, such as a move
 				// and a scale, can run together.
-				if (tweens.Exists (x => !x.isComplete && x is TranslateTween && ((TranslateTween)x).rectTransform == rectTransform)) {
+				if (IsRunning (x => x is TranslateTween && ((TranslateTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoTranslate, Object : " + rectTransform);
 					return null;
 				}
@@ -492,7 +491,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => !x.isComplete && x is AngleTween && ((AngleTween)x).rectTransform == rectTransform)) {
+				if (IsRunning (x => x is AngleTween && ((AngleTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoAngle, Object : " + rectTransform);
 					return null;
 				}
@@ -525,7 +524,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => !x.isComplete && x is RotationTween && ((RotationTween)x).rectTransform == rectTransform)) {
+				if (IsRunning (x => x is RotationTween && ((RotationTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoRotation, Object : " + rectTransform);
 					return null;
 				}
@@ -560,7 +559,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => !x.isComplete && x is ScaleTween && ((ScaleTween)x).rectTransform == rectTransform)) {
+				if (IsRunning (x => x is ScaleTween && ((ScaleTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoScale, Object : " + rectTransform);
 					return null;
 				}
@@ -601,7 +600,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => !x.isComplete && x is ColorTween && ((ColorTween)x).graphic == graphic)) {
+				if (IsRunning (x => x is ColorTween && ((ColorTween)x).graphic == graphic)) {
 					Debug.LogError ("Tween Repetition! Type : DoColor, Object : " + graphic);
 					return null;
 				}
@@ -634,7 +633,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => !x.isComplete && x is SizeTween && ((SizeTween)x).rectTransform == rectTransform)) {
+				if (IsRunning (x => x is SizeTween && ((SizeTween)x).rectTransform == rectTransform)) {
 					Debug.LogError ("Tween Repetition! Type : DoSize, Object : " + rectTransform);
 					return null;
 				}
@@ -683,7 +682,7 @@ namespace GarreBex.Unity
 					return null;
 				}
 
-				if (tweens.Exists (x => !x.isComplete && x is FadeTween && ((FadeTween)x).canvasGroup == canvasGroup)) {
+				if (IsRunning (x => x is FadeTween && ((FadeTween)x).canvasGroup == canvasGroup)) {
 					// The duplicate is reported only in the editor. In a build it is refused
 					// silently.
 					if (Application.isEditor) {
@@ -741,7 +740,7 @@ namespace GarreBex.Unity
 			if (force) {
 				//强制执行则先移除之前的
 				tweens.RemoveAll (x => x is UGUITween.TextClearTween && ((UGUITween.TextClearTween)x).text == text);
-			} else if (tweens.Exists (x => !x.isComplete && x is TextClearTween && ((TextClearTween)x).text == text)) {
+			} else if (IsRunning (x => x is TextClearTween && ((TextClearTween)x).text == text)) {
 				// The duplicate is reported only in the editor. In a build it is refused silently.
 				if (Application.isEditor) {
 					Debug.LogError ("UGUITween.TextClearTween Repetition! From Object : " + text);
@@ -771,8 +770,7 @@ namespace GarreBex.Unity
 			// A copy is walked, so completion callbacks may add or remove tweens: added ones wait
 			// until the next step, and removed ones do not run. Finished tweens are dropped only
 			// after every tween has run.
-			int count = tweens.Count;
-			if (count == 0)
+			if (tweens.Count == 0)
 				return;
 
 			foreach (var tween in tweens.ToArray ()) {
@@ -783,6 +781,15 @@ namespace GarreBex.Unity
 
 			// Finished tweens are removed here, after their callbacks have run.
 			tweens.RemoveAll (x => x.isComplete);
+		}
+
+		/// <summary>
+		/// Whether a tween that match picks is still running. A finished one waiting to be dropped
+		/// does not count, so its completion callback can start the next tween of its kind.
+		/// </summary>
+		private bool IsRunning (Predicate<Tween> match)
+		{
+			return tweens.Exists (x => !x.isComplete && match (x));
 		}
 
 		#endregion
