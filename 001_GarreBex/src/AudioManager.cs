@@ -246,11 +246,11 @@ public class AudioManager : MonoBehaviour
 
     private void InitBgMusic()
     {
-      U3DToWebGL.LoadAudioFromStreamingAssets("Audios/背景音乐.ogg", new System.Action<AudioClip>((clip) => {
+      U3DToWebGL.LoadAudioFromStreamingAssets("Audios/背景音乐.ogg", clip => {
           BgMusic.clip = clip;
           // State is read when loading finishes, so a switch made during loading is honored.
           if (state_bgMusic == true)
               BgMusic.Play();
-      }));
+      });
     }
 }

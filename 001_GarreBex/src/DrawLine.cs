@@ -140,7 +140,7 @@ public class DrawLine : MonoBehaviour
     {
         // pointIndex is never assigned here, so the marker spawns at the start point.
         // LineControlPoint then moves it onto pivot.
-        GameObject go = Instantiate(anchorPoint, controlLine.points2[pointIndex], Quaternion.identity, canvas) as GameObject;
+        GameObject go = Instantiate(anchorPoint, controlLine.points2[pointIndex], Quaternion.identity, canvas);
         go.GetComponent<LineControlPoint>().fllowTarget = pivot;
         anchorObjects.Add(go);
     }

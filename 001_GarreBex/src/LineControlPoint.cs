@@ -40,7 +40,6 @@ public class LineControlPoint : MonoBehaviour
         Vector3 screenPoint = Vector3.zero;
         if (go.gameObject.layer == LayerMask.NameToLayer("UI"))
         {
-            Transform temp = go;
             while (go != canvas.transform)
             {
                 screenPoint += go.localPosition;

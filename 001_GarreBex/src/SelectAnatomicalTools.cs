@@ -15,10 +15,7 @@ public class SelectAnatomicalTools : MonoBehaviour
     {
         foreach (var tool in tools)
         {
-            var _tool = tool;
-            // A local copy is made so each listener refers to its own tool and not to the shared
-            // loop variable.
-            DllWraper.AddListener(_tool, () => OnClick(_tool), EventTriggerFrequency.OnePoint);
+            DllWraper.AddListener(tool, () => OnClick(tool), EventTriggerFrequency.OnePoint);
         }
         CameraLocalizer.MainCameraAnime(state_takeToolView);
     }

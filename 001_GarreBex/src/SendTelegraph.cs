@@ -37,7 +37,7 @@ public class SendTelegraph : MonoBehaviour
         ChoiceLoader.Init();
 
         //位置状态
-        var t = go_wuliande.CopyState();
+        go_wuliande.CopyState();
         // Alternates between the first two send poses: 4 entries give two strokes, 6 give three;
         // state_sends needs at least two elements.
         for (int i = 0; i < states_send_2.Length; i++)

@@ -175,8 +175,7 @@ public class StoryEnd : MonoBehaviour
             yield return new WaitUntil(() => autoFlip.IsPageFlipped);
         }
         AudioManager.StopSound(clip_flip);
-        var t = onFlipEnd;
-        t.InvokeGracefully();
+        onFlipEnd.InvokeGracefully();
         onFlipEnd = null;
     }
 

@@ -19,7 +19,7 @@ public class UIDragSelf : BaseDrag
         // 当鼠标放在控件内部按下的时候，返回的world坐标转化为ugui坐标，返回给localPoint
         Vector3 worldPoint;
         // If the projection fails, offset keeps its value from the previous drag.
-        if (m_isPrecision && RectTransformUtility.ScreenPointToWorldPointInRectangle(m_rt.transform as RectTransform, eventData.position, eventData.pressEventCamera, out worldPoint))
+        if (m_isPrecision && RectTransformUtility.ScreenPointToWorldPointInRectangle(m_rt, eventData.position, eventData.pressEventCamera, out worldPoint))
         {
             this.offset = transform.position - worldPoint;
         }

@@ -12,7 +12,7 @@ public class UpdateCenter : MonoBehaviour
 
     public static void Register(MonoBehaviour owner, Action update)
     {
-        Unity3DUtility.GetOrAddComponent<UpdateCenter>((Action<UpdateCenter>)null).updates[owner] = update;
+        Unity3DUtility.GetOrAddComponent<UpdateCenter>().updates[owner] = update;
     }
 
     public static void Unregister(MonoBehaviour owner)
