@@ -391,8 +391,7 @@ public class U3DToWebGL : MonoBehaviour
     public static long ConvertDateTimeToInt(DateTime time)
     {
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
-        long t = (time.Ticks - startTime.Ticks) / 10000;            //除10000调整为13位 
-        return t;
+        return (time.Ticks - startTime.Ticks) / TimeSpan.TicksPerMillisecond;            //除10000调整为13位 
     }
 
     /// <summary>
@@ -669,8 +668,8 @@ public class U3DToWebGL : MonoBehaviour
     {
         SimpleWebRequest.Instance.DownloadAssetBundle(url, onProgress, delegate (AssetBundle assetBundle)
         {
-            UnityEngine.GameObject[] allSprites = assetBundle.LoadAllAssets<UnityEngine.GameObject>();
-            if (allSprites == null || allSprites.Length == 0)
+            UnityEngine.GameObject[] allGameObjects = assetBundle.LoadAllAssets<UnityEngine.GameObject>();
+            if (allGameObjects == null || allGameObjects.Length == 0)
             {
                 if (onDownloadComplete != null)
                 {
@@ -681,7 +680,7 @@ public class U3DToWebGL : MonoBehaviour
             assetBundle.Unload(false);
             if (onDownloadComplete != null)
             {
-                onDownloadComplete(allSprites[0]);
+                onDownloadComplete(allGameObjects[0]);
             }
         });
     }
