@@ -93,7 +93,7 @@ public class BasePanel : MonoBehaviour
         }
 
         GameObject prefab = Resources.Load<GameObject>(prefabPath);
-        GameObject go = Instantiate(prefab, ScreenText.GetMainCanavs.transform);
+        GameObject go = Instantiate(prefab, ScreenText.GetMainCanvas.transform);
         go.SyncTransform(prefab);
         go.GetRectTransform().anchoredPosition = Vector2.zero;
         go.transform.localScale = Vector3.one;
@@ -432,10 +432,9 @@ public class BasePanel : MonoBehaviour
         // 固定视角
         if (fixedViewOnPanelOpened)
         {
-            // This is true only when no fixed-view panel is shown. This panel's isShow is already
-            // false, so the view is freed when the last one closes.
-            bool hasOtherPanelShow = panels_viewFixed.TrueForAll(x => x.isShow == false);
-            if (hasOtherPanelShow)
+            // This panel's isShow is already false, so the view is freed when the last one closes.
+            bool noPanelShown = panels_viewFixed.TrueForAll(x => x.isShow == false);
+            if (noPanelShown)
             {
                 onViewFree.InvokeGracefully();
             }

@@ -13,7 +13,7 @@ public class BlackMask : MonoBehaviour
     private static BlackMask InitMask()
     { 
         var go = new GameObject(typeof(BlackMask).FullName, new Type[] { typeof(Image), typeof(BlackMask) });
-        go.transform.SetParent(GetMainCanavs.transform);
+        go.transform.SetParent(GetMainCanvas.transform);
         go.transform.localPosition = UnityEngine.Vector3.zero;
         go.transform.localEulerAngles = UnityEngine.Vector3.zero;
         // Zero scale keeps the mask invisible until shown. It also starts transparent so the first
@@ -30,7 +30,7 @@ public class BlackMask : MonoBehaviour
         return Instance = go.GetComponent<BlackMask>();
     }
 
-    public static Canvas GetMainCanavs
+    public static Canvas GetMainCanvas
     {
         get
         {

@@ -21,7 +21,7 @@ public class CharacterDialog : MonoBehaviour {
 			// the panel is centred horizontally.
 			if (instance == null) {
 				var prefab = Resources.Load<GameObject> ("Prefabs/Dialog Panel");
-				var panel = GameObject.Instantiate(prefab, GetMainCanavs.transform.Find("CommonUI"));
+				var panel = GameObject.Instantiate(prefab, GetMainCanvas.transform.Find("CommonUI"));
 				panel.transform.localEulerAngles = prefab.transform.localEulerAngles;
 				panel.transform.localScale = prefab.transform.localScale;
 				var rt = panel.transform as RectTransform;
@@ -36,7 +36,7 @@ public class CharacterDialog : MonoBehaviour {
 	/// <summary>
 	/// Returns the first root canvas in screen-space overlay mode, or null if there is none.
 	/// </summary>
-	public static Canvas GetMainCanavs{
+	public static Canvas GetMainCanvas{
 		get{ 
 			return Array.Find (GameObject.FindObjectsOfType<Canvas> (), delegate(Canvas x) {
 				return x.renderMode == RenderMode.ScreenSpaceOverlay && x.rootCanvas == x ;

@@ -22,7 +22,7 @@ public class ChoiceQuestion : BasePanel
             if (instance == null)
             {
                 GameObject _prefab = Resources.Load<GameObject>("Prefabs/Question Panel");
-                GameObject _instance = Instantiate(_prefab, GetMainCanavs.transform.Find("CommonUI"));
+                GameObject _instance = Instantiate(_prefab, GetMainCanvas.transform.Find("CommonUI"));
 
                 // Position and scale are reset after parenting, so the panel sits centred at unit
                 // scale whatever its parent is.
@@ -37,7 +37,7 @@ public class ChoiceQuestion : BasePanel
         }
     }
 
-    public static Canvas GetMainCanavs
+    public static Canvas GetMainCanvas
     {
         get
         {

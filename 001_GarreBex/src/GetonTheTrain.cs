@@ -48,14 +48,14 @@ public class GetonTheTrain : MonoBehaviour
     {
         CameraLocalizer.MainCameraAnime(state_cam_zoomin, time_toZoomin);
         Array.ForEach(navFindings, x => x.StartNav());
-        // Every walker reports on arrival; OnBorad waits until all have arrived, so the train
+        // Every walker reports on arrival; OnBoard waits until all have arrived, so the train
         // leaves only once.
-        Array.ForEach(navFindings, x => x.onTarget += OnBorad);
+        Array.ForEach(navFindings, x => x.onTarget += OnBoard);
         var peopleNav = peopleGetOff.GetComponentsInChildren<NavFinding>();
         Array.ForEach(peopleNav, x => x.StartNav());
     }
 
-    private void OnBorad()
+    private void OnBoard()
     {
         // The train starts only when every walker in navFindings has reached its target, whatever
         // order they arrive in.

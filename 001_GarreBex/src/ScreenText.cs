@@ -22,23 +22,23 @@ public class ScreenText : BasePanel
             // to fill the main overlay canvas.
             if (instance == null)
             {
-                GameObject emptyPref = Resources.Load<GameObject>("Prefabs/ScreenText");
-                GameObject empty = Instantiate(emptyPref, GetMainCanavs.transform);
-                empty.SyncTransform(emptyPref);
-                RectTransform emptyRect = empty.GetRectTransform();
-                emptyRect.anchoredPosition = Vector2.zero;
-                emptyRect.anchorMin = Vector2.zero;
-                emptyRect.anchorMax = Vector2.one;
-                emptyRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, Screen.width);
-                emptyRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, Screen.height);
-                empty.transform.localScale = Vector3.one;
-                instance = empty.GetComponent<ScreenText>();
+                GameObject prefab = Resources.Load<GameObject>("Prefabs/ScreenText");
+                GameObject panel = Instantiate(prefab, GetMainCanvas.transform);
+                panel.SyncTransform(prefab);
+                RectTransform rect = panel.GetRectTransform();
+                rect.anchoredPosition = Vector2.zero;
+                rect.anchorMin = Vector2.zero;
+                rect.anchorMax = Vector2.one;
+                rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, Screen.width);
+                rect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, Screen.height);
+                panel.transform.localScale = Vector3.one;
+                instance = panel.GetComponent<ScreenText>();
             }
             return instance;
         }
     }
 
-    public static Canvas GetMainCanavs
+    public static Canvas GetMainCanvas
     {
         get
         {

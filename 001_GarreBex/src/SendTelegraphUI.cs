@@ -29,7 +29,7 @@ public class SendTelegraphUI : BasePanel
     private int index = 1;
     private int sendLength = 2;
 
-    private bool isFisrtPlayAudio = true;
+    private bool isFirstPlayAudio = true;
 
     private void Start()
     {
@@ -85,10 +85,10 @@ public class SendTelegraphUI : BasePanel
     {
         isSendEnd = false;
 
-        if (isFisrtPlayAudio)
+        if (isFirstPlayAudio)
         {
             AudioManager.PlaySound(clip, true);
-            isFisrtPlayAudio = false;
+            isFirstPlayAudio = false;
         }
         else
             AudioManager.UnPauseSound(clip);

@@ -19,8 +19,8 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
             // so a scene change may destroy it and the next access makes a new one.
             if (instance == null)
             {
-                var goNewGameJson = new UnityEngine.GameObject(typeof(SimpleWebRequest).FullName);
-                instance = goNewGameJson.AddComponent<SimpleWebRequest>();
+                var go = new UnityEngine.GameObject(typeof(SimpleWebRequest).FullName);
+                instance = go.AddComponent<SimpleWebRequest>();
             }
             return instance;
         }
@@ -34,7 +34,7 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     /// <param name="actionResult"></param>
     public void Get(string url, Action<string> actionResult)
     {
-        StartCoroutine(GetStringCorutine(url, actionResult));
+        StartCoroutine(GetStringCoroutine(url, actionResult));
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     /// <param name="actionResult"></param>
     public void DownloadFile(string url, string saveFilePathAndName, Action<UnityWebRequest> actionResult)
     {
-        StartCoroutine(DownloadFileCorutine(url, saveFilePathAndName, actionResult));
+        StartCoroutine(DownloadFileCoroutine(url, saveFilePathAndName, actionResult));
     }
 
     /// <summary>
@@ -66,7 +66,7 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     /// <param name="actionResult"></param>
     public void DownloadString(string url, List<IMultipartFormSection> lstformData, Action<string> actionResult)
     {
-        StartCoroutine(GetStringCorutine(url, lstformData, actionResult));
+        StartCoroutine(GetStringCoroutine(url, lstformData, actionResult));
     }
 
     /// <summary>
@@ -76,7 +76,7 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     /// <param name="actionResult"></param>
     public void DownloadTexture(string url, Action<UnityEngine.Texture2D> actionResult)
     {
-        StartCoroutine(GetTextureCorutine(url, actionResult));
+        StartCoroutine(GetTextureCoroutine(url, actionResult));
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     /// <param name="actionResult"></param>
     public void DownloadAssetBundle(string url, Action<float> onProgress, Action<UnityEngine.AssetBundle> actionResult)
     {
-        StartCoroutine(GetAssetBundleCorutine(url, onProgress, actionResult));
+        StartCoroutine(GetAssetBundleCoroutine(url, onProgress, actionResult));
     }
 
     /// <summary>
@@ -97,7 +97,7 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     /// <param name="audioType"></param>
     public void DownloadAudioClip(string url, Action<UnityEngine.AudioClip> actionResult, UnityEngine.AudioType audioType = UnityEngine.AudioType.WAV)
     {
-        StartCoroutine(GetAudioClipCorutine(url, actionResult, audioType));
+        StartCoroutine(GetAudioClipCoroutine(url, actionResult, audioType));
     }
 
     /// <summary>
@@ -142,19 +142,19 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     }
 
     //通过GET方式获取JSON数据
-    IEnumerator GetStringCorutine(string url, Action<string> actionResult)
+    IEnumerator GetStringCoroutine(string url, Action<string> actionResult)
     {
-        using (UnityWebRequest _requset = UnityWebRequest.Get(url))
+        using (UnityWebRequest _request = UnityWebRequest.Get(url))
         {
             DownloadHandlerBuffer _downloadHandler = new DownloadHandlerBuffer();
-            _requset.downloadHandler = _downloadHandler;
+            _request.downloadHandler = _downloadHandler;
 
-            yield return _requset.SendWebRequest();
+            yield return _request.SendWebRequest();
 
             // On network or HTTP failure the callback still fires, with an empty string, so
             // callers cannot tell failure from an empty body.
             string _str = string.Empty;
-            if (!_requset.isNetworkError && !_requset.isHttpError)
+            if (!_request.isNetworkError && !_request.isHttpError)
             {
                 _str = _downloadHandler.text;
             }
@@ -170,42 +170,42 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     /// The callback receives the request itself, so callers must check its error state; it is
     /// disposed as soon as the callback returns.
     /// </summary>
-    IEnumerator DownloadFileCorutine(string url, string saveFilePathAndName, Action<UnityWebRequest> actionResult)
+    IEnumerator DownloadFileCoroutine(string url, string saveFilePathAndName, Action<UnityWebRequest> actionResult)
     {
-        using (UnityWebRequest _requset = new UnityWebRequest(url, "GET"))
+        using (UnityWebRequest _request = new UnityWebRequest(url, "GET"))
         {
-            _requset.downloadHandler = new DownloadHandlerFile(saveFilePathAndName);
-            yield return _requset.SendWebRequest();
+            _request.downloadHandler = new DownloadHandlerFile(saveFilePathAndName);
+            yield return _request.SendWebRequest();
 
             if (actionResult != null)
             {
-                actionResult(_requset);
+                actionResult(_request);
             }
         }
     }
 
     //下载文本，可带参数的方式
-    IEnumerator GetStringCorutine(string url, List<IMultipartFormSection> lstformData, Action<string> actionResult)
+    IEnumerator GetStringCoroutine(string url, List<IMultipartFormSection> lstformData, Action<string> actionResult)
     {
         // Not wrapped in using, so Dispose only runs if the coroutine reaches the end; stopping it
         // early skips the cleanup.
-        UnityWebRequest _requset = null;
+        UnityWebRequest _request = null;
         if (lstformData == null)
         {
-            _requset = new UnityWebRequest(url);
+            _request = new UnityWebRequest(url);
         }
         else
         {
-            _requset = UnityWebRequest.Post(url, lstformData);
+            _request = UnityWebRequest.Post(url, lstformData);
         }
 
         DownloadHandlerBuffer _downloadHandler = new DownloadHandlerBuffer();
-        _requset.downloadHandler = _downloadHandler;
+        _request.downloadHandler = _downloadHandler;
 
-        yield return _requset.SendWebRequest();
+        yield return _request.SendWebRequest();
 
         string _str = string.Empty;
-        if (!_requset.isNetworkError && !_requset.isHttpError)
+        if (!_request.isNetworkError && !_request.isHttpError)
         {
             _str = _downloadHandler.text;
         }
@@ -215,24 +215,24 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
             actionResult(_str);
         }
 
-        _requset.Dispose();
+        _request.Dispose();
     }
 
     //通过GET方式获取Texture类型的数据
-    IEnumerator GetTextureCorutine(string url, Action<UnityEngine.Texture2D> actionResult)
+    IEnumerator GetTextureCoroutine(string url, Action<UnityEngine.Texture2D> actionResult)
     {
-        using (UnityWebRequest _requset = new UnityWebRequest(url))
+        using (UnityWebRequest _request = new UnityWebRequest(url))
         {
             // The true argument keeps the texture readable on the CPU side, at the cost of extra
             // memory.
             DownloadHandlerTexture _downloadTexture = new DownloadHandlerTexture(true);
-            _requset.downloadHandler = _downloadTexture;
+            _request.downloadHandler = _downloadTexture;
 
-            yield return _requset.SendWebRequest();
+            yield return _request.SendWebRequest();
 
             // Stays null on failure, and the callback still runs with it.
             UnityEngine.Texture2D _tex = null;
-            if (!_requset.isNetworkError && !_requset.isHttpError)
+            if (!_request.isNetworkError && !_request.isHttpError)
             {
                 _tex = _downloadTexture.texture;
             }
@@ -245,7 +245,7 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     }
 
     //通过GET方式获取AssetBundle
-    IEnumerator GetAssetBundleCorutine(string url, Action<float> onProgress, Action<UnityEngine.AssetBundle> actionResult)
+    IEnumerator GetAssetBundleCoroutine(string url, Action<float> onProgress, Action<UnityEngine.AssetBundle> actionResult)
     {
         using (UnityWebRequest request = UnityWebRequest.Get(url))
         {
@@ -283,18 +283,18 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     }
 
     //下载声音文件
-    IEnumerator GetAudioClipCorutine(string url, Action<UnityEngine.AudioClip> actionResult, UnityEngine.AudioType audioType = UnityEngine.AudioType.WAV)
+    IEnumerator GetAudioClipCoroutine(string url, Action<UnityEngine.AudioClip> actionResult, UnityEngine.AudioType audioType = UnityEngine.AudioType.WAV)
     {
-        using (UnityWebRequest _requset = UnityWebRequestMultimedia.GetAudioClip(url, audioType))
+        using (UnityWebRequest _request = UnityWebRequestMultimedia.GetAudioClip(url, audioType))
         {
-            yield return _requset.SendWebRequest();
+            yield return _request.SendWebRequest();
 
             // Unlike the string and texture helpers, failure skips the callback entirely.
-            if (!_requset.isNetworkError && !_requset.isHttpError)
+            if (!_request.isNetworkError && !_request.isHttpError)
             {
                 if (actionResult != null)
                 {
-                    actionResult(DownloadHandlerAudioClip.GetContent(_requset));
+                    actionResult(DownloadHandlerAudioClip.GetContent(_request));
                 }
             }
         }
@@ -303,13 +303,13 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     //一个简单的Post方法,主要演示Post在Unity中的用法
     IEnumerator _PostOnly(string serverURL, List<IMultipartFormSection> lstformData, Action<UnityWebRequest> actionResult)
     {
-        using (UnityWebRequest _requset = UnityWebRequest.Post(serverURL, lstformData))
+        using (UnityWebRequest _request = UnityWebRequest.Post(serverURL, lstformData))
         {
-            yield return _requset.SendWebRequest();
+            yield return _request.SendWebRequest();
 
             if (actionResult != null)
             {
-                actionResult(_requset);
+                actionResult(_request);
             }
         }
     }
@@ -317,13 +317,13 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     //post请求数据并返回结果字符串
     IEnumerator _Post(string serverURL, List<IMultipartFormSection> lstformData, Action<string> actionResult)
     {
-        using (UnityWebRequest _requset = UnityWebRequest.Post(serverURL, lstformData))
+        using (UnityWebRequest _request = UnityWebRequest.Post(serverURL, lstformData))
         {
             DownloadHandlerBuffer downloadHandler = new DownloadHandlerBuffer();
-            _requset.downloadHandler = downloadHandler;
+            _request.downloadHandler = downloadHandler;
             // The body text is handed over without any error check, so an error page's body
             // reaches the callback as if it were a result.
-            yield return _requset.SendWebRequest();
+            yield return _request.SendWebRequest();
 
             if (actionResult != null)
             {
@@ -336,19 +336,19 @@ public class SimpleWebRequest : UnityEngine.MonoBehaviour
     /// The request is built with no URL or method set, and contentType is not applied anywhere in
     /// this method.
     /// </summary>
-    IEnumerator UploadByPutCorutine(string url, byte[] contentBytes, Action<bool> actionResult, string contentType = "multipart/form-data")
+    IEnumerator UploadByPutCoroutine(string url, byte[] contentBytes, Action<bool> actionResult, string contentType = "multipart/form-data")
     {
-        using (UnityWebRequest _requset = new UnityWebRequest())
+        using (UnityWebRequest _request = new UnityWebRequest())
         {
             var _uploader = new UploadHandlerRaw(contentBytes);
-            _requset.uploadHandler = _uploader;
+            _request.uploadHandler = _uploader;
 
-            yield return _requset.SendWebRequest();
+            yield return _request.SendWebRequest();
 
             bool _result = true;
-            if (_requset.isNetworkError || _requset.isHttpError)
+            if (_request.isNetworkError || _request.isHttpError)
             {
-                UnityEngine.Debug.Log(_requset.error);
+                UnityEngine.Debug.Log(_request.error);
                 _result = false;
             }
 
