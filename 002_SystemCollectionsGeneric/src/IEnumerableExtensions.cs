@@ -660,13 +660,13 @@ namespace System.Collections.Generic
 		{
 			// Latches after the first match, so Equals is not called again for the remaining
 			// items.
-			bool result = false;
+			bool removed = false;
 			foreach (TSource i in source)
 			{
-				if (!result)
+				if (!removed)
 					if (EqualityComparer<TSource>.Default.Equals(i, element))
 					{
-						result = true;
+						removed = true;
 						continue;
 					}
 
@@ -705,13 +705,13 @@ namespace System.Collections.Generic
 		/// </summary>
 		private static IEnumerable<TSource> RemoveIterator<TSource>(IEnumerable<TSource> source, Predicate<TSource> match)
 		{
-			bool result = false;
+			bool removed = false;
 			foreach (TSource element in source)
 			{
-				if (!result)
+				if (!removed)
 					if (match(element))
 					{
-						result = true;
+						removed = true;
 						continue;
 					}
 
