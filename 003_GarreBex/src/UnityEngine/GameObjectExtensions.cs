@@ -1236,14 +1236,14 @@ namespace UnityEngine
         {
             // The DestroyHelper is found or added through Unity3DUtility, not on go, and it is
             // handed the object to destroy and the callback to run.
-            Unity3DUtility.GetOrAddComponent<DestroyHelper>((Action<DestroyHelper>)null).StartDestroy(go, action);
+            Unity3DUtility.GetOrAddComponent<DestroyHelper>().StartDestroy(go, action);
         }
 
         public static void DestroyComponent<T>(this GameObject go, Action action) where T : Component
         {
             // Destroys only the first component of type T on go. If there is none, null is handed
             // to StartDestroy.
-            Unity3DUtility.GetOrAddComponent<DestroyHelper>((Action<DestroyHelper>)null).StartDestroy(go.GetComponent<T>(), action);
+            Unity3DUtility.GetOrAddComponent<DestroyHelper>().StartDestroy(go.GetComponent<T>(), action);
         }
         #endregion
 

@@ -371,11 +371,9 @@ namespace UnityEngine
         public static Transform SetLocalScaleX(this Transform transform, float localPosX)
         {
             TransformExtensionsAuxiliary.CheckArgumentNull(transform, "SetLocalScaleX");
-            // transform.transform is the same object, so this reads this transform's own
-            // localScale.
-            var scale = transform.transform.localScale;
+            var scale = transform.localScale;
             scale.x = localPosX;
-            transform.transform.localScale = scale;
+            transform.localScale = scale;
             return transform;
         }
 
@@ -387,9 +385,9 @@ namespace UnityEngine
         public static Transform SetLocalScaleY(this Transform transform, float localPosY)
         {
             TransformExtensionsAuxiliary.CheckArgumentNull(transform, "SetLocalScaleY");
-            var scale = transform.transform.localScale;
+            var scale = transform.localScale;
             scale.y = localPosY;
-            transform.transform.localScale = scale;
+            transform.localScale = scale;
             return transform;
         }
 
@@ -401,9 +399,9 @@ namespace UnityEngine
         public static Transform SetLocalScaleZ(this Transform transform, float localPosZ)
         {
             TransformExtensionsAuxiliary.CheckArgumentNull(transform, "SetLocalScaleZ");
-            var scale = transform.transform.localScale;
+            var scale = transform.localScale;
             scale.z = localPosZ;
-            transform.transform.localScale = scale;
+            transform.localScale = scale;
             return transform;
         }
 
@@ -415,7 +413,7 @@ namespace UnityEngine
         {
             // The error names SetLocalScaleIdentity, not this method.
             TransformExtensionsAuxiliary.CheckArgumentNull(transform, "SetLocalScaleIdentity");
-            transform.transform.localScale = Vector3.one;
+            transform.localScale = Vector3.one;
             return transform;
         }
 

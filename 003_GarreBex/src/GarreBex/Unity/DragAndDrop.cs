@@ -263,7 +263,7 @@ namespace GarreBex.Unity
                 GameObject clone;
                 // Instantiate copies this component and every other component, so the loop below
                 // removes those the preview must not have.
-                clone = Instantiate(gameObject, targetPosition, transform.rotation) as GameObject;
+                clone = Instantiate(gameObject, targetPosition, transform.rotation);
                 // Reparents after creation, so the preview keeps the world position it was created
                 // at.
                 clone.transform.parent = gameObject.transform.parent;

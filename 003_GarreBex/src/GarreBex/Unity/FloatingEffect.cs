@@ -53,8 +53,7 @@ namespace GarreBex.Unity
             }
 
             float pos = Mathf.Sin(currentAngle);
-            var p = startPos + pos * Length * direction;
-            transform.position = p;
+            transform.position = startPos + pos * Length * direction;
         }
 
         public void Activate()

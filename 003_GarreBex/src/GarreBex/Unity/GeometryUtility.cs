@@ -40,13 +40,11 @@ namespace GarreBex.Unity
 
         public static List<Vector3> Circle3DPoints(Vector3 center, float radius,float intervalAngle, Vector3 dir, Vector3 dir2)
         {
-            int count=0;
             List<Vector3> pointArray=new List<Vector3>();
             // Each step adds intervalAngle degrees, as Circle3D does, so intervalAngle must be positive.
-            for (float batrian = 0; batrian <= Mathf.PI*2; batrian += intervalAngle / 180 * Mathf.PI)
+            for (float radian = 0; radian <= Mathf.PI*2; radian += intervalAngle / 180 * Mathf.PI)
             {
-                pointArray.Add(Circle3DPoint(center, radius, batrian, dir, dir2));
-                count++;
+                pointArray.Add(Circle3DPoint(center, radius, radian, dir, dir2));
             }
             return pointArray;
         }

@@ -55,7 +55,7 @@ namespace GarreBex.Unity
         public static T GetComponent<T>(GameObject go, Action<T> get = null)
             where T : Component
         {
-            T component = (T)go.GetComponent<T>();
+            T component = go.GetComponent<T>();
 
             if (component)
             {
@@ -142,7 +142,7 @@ namespace GarreBex.Unity
                 return new T[0];
 
             List<T> coms = new List<T>();
-            var com = root.GetComponent<T>() as T;
+            var com = root.GetComponent<T>();
             if (null != com)
                 coms.Add(com);
 
@@ -159,12 +159,11 @@ namespace GarreBex.Unity
         {
             foreach (Transform tr in parent.transform)
             {
-                Component c = tr as Component;
-                var com = c.GetComponent<T>() as T;
+                var com = tr.GetComponent<T>();
                 if (null != com)
                     coms.Add(com);
 
-                FindAllOfTypeImpl<T>(c.gameObject, coms);
+                FindAllOfTypeImpl<T>(tr.gameObject, coms);
             }
         }
         #endregion

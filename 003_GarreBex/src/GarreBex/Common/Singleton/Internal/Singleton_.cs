@@ -47,8 +47,7 @@ namespace GarreBex.Common.Singleton.Internal
                     {
                         // Other classes are created by full name through their parameterless
                         // constructor.
-                        object o = type.Assembly.CreateInstance(type.FullName);
-                        script = o;
+                        script = type.Assembly.CreateInstance(type.FullName);
                     }
                 }
             }
@@ -95,8 +94,7 @@ namespace GarreBex.Common.Singleton.Internal
                     }
                     else
                     {
-                        object o = type.Assembly.CreateInstance(type.FullName);
-                        script = (T)o;
+                        script = (T)type.Assembly.CreateInstance(type.FullName);
                     }
                 }
             }
