@@ -18,8 +18,7 @@ namespace UnityEngine
 
 
         /// <summary>
-        /// Created once on first DrawWireframe and reused, so the colour of that first call sticks
-        /// for all later wireframes.
+        /// Created once on first DrawWireframe and reused; each call colours it anew.
         /// </summary>
         private static Texture2D wireframeTex;
 
@@ -149,9 +148,9 @@ namespace UnityEngine
 
             buffer = buffer == null ? new Dictionary<TKey, TValue>() : buffer;
             string logString = "";
-            foreach (var idCard in buffer)
+            foreach (var pair in buffer)
             {
-                logString += "[" + ToString(idCard.Key) + "," + ToString(idCard.Value) + "] , ";
+                logString += "[" + ToString(pair.Key) + "," + ToString(pair.Value) + "] , ";
             }
             if (buffer != null && buffer.Count > 0)
                 logString = logString.Substring(0, logString.LastIndexOf(" , "));

@@ -1719,12 +1719,12 @@ namespace UnityEngine
         /// <returns>子物体的数组</returns>
         public static Transform[] GetFirstChildren(this GameObject go)
         {
-            List<Transform> cchilds=new List<Transform>();
+            List<Transform> children=new List<Transform>();
             foreach (Transform childNode in go.transform)
             {
-                cchilds.Add(childNode);
+                children.Add(childNode);
             }
-            return cchilds.ToArray();
+            return children.ToArray();
         }
 
         /// <summary>

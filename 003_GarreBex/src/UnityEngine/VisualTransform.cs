@@ -42,12 +42,12 @@ namespace UnityEngine
         public static void InitCopyTransformAttribute(object obj)
         {
             //找在obj字段中是否标记CopyTransformAttribute
-            FieldInfo[] filedInfos = System.Array.FindAll(obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance),
+            FieldInfo[] fieldInfos = System.Array.FindAll(obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance),
                 x => x.HasCustomAttribute<CopyTransformAttribute>());
 
-            foreach (var filedInfo in filedInfos)
+            foreach (var fieldInfo in fieldInfos)
             {
-                CopyTransformAttribute copyTransform = filedInfo.FindAttribute<CopyTransformAttribute>();
+                CopyTransformAttribute copyTransform = fieldInfo.FindAttribute<CopyTransformAttribute>();
                 FieldInfo findField = obj.GetType().GetField(copyTransform.FieldName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
                 // A missing field name is logged and skipped; the marked fields after it are still set.
                 if (findField == null)
@@ -67,7 +67,7 @@ namespace UnityEngine
                     }
                     Transform visualTransform = CopyState((findFieldObj as GameObject).transform);
                     // The marked field must be able to hold a Transform, or SetValue throws.
-                    filedInfo.SetValue(obj, visualTransform);
+                    fieldInfo.SetValue(obj, visualTransform);
                 }
             }
         }

@@ -51,9 +51,8 @@ namespace GarreBex.Unity {
         }
 
         /// <summary>
-        /// Min-max fit: each series is stretched to fill the rect. maxy and maxz hold minimums, and
-        /// maxy2 and maxz2 hold maximums. For example, y from 2 to 6 with size.y 100 maps y=4 to
-        /// (4-2)*100/4 = 50.
+        /// Min-max fit: each series is stretched to fill the rect. For example, y from 2 to 6 with
+        /// size.y 100 maps y=4 to (4-2)*100/4 = 50.
         /// </summary>
         private void ExpandDatas (Dictionary<int, List<Vector3>> datas) {
             // Keys must run 0 to Count-1.
@@ -61,39 +60,39 @@ namespace GarreBex.Unity {
                 var list = datas[k];
 
                 // Find Max && Min
-                float maxy = float.MaxValue;
-                float maxy2 = float.MinValue;
-                float maxz = float.MaxValue;
-                float maxz2 = float.MinValue;
+                float miny = float.MaxValue;
+                float maxy = float.MinValue;
+                float minz = float.MaxValue;
+                float maxz = float.MinValue;
 
                 for (int i = 0; i < list.Count; i++) {
                     var item = list[i];
-                    if (maxy > item.y) {
+                    if (miny > item.y) {
+                        miny = item.y;
+                    }
+
+                    if (maxy < item.y) {
                         maxy = item.y;
                     }
 
-                    if (maxy2 < item.y) {
-                        maxy2 = item.y;
+                    if (minz > item.z) {
+                        minz = item.z;
                     }
 
-                    if (maxz > item.z) {
+                    if (maxz < item.z) {
                         maxz = item.z;
-                    }
-
-                    if (maxz2 < item.z) {
-                        maxz2 = item.z;
                     }
                 }
 
                 // Each series needs two distinct y and z values. With a zero span, every point
                 // divides by zero.
-                float width = Mathf.Abs (maxz2 - maxz);
-                float height = Mathf.Abs (maxy2 - maxy);
+                float width = Mathf.Abs (maxz - minz);
+                float height = Mathf.Abs (maxy - miny);
 
                 // Line Render position
                 for (int i = 0; i < list.Count; i++) {
                     var item = list[i];
-                    list[i] = new Vector3 (0, (item.y - maxy) * size.y / height, (item.z - maxz) * size.x / width);
+                    list[i] = new Vector3 (0, (item.y - miny) * size.y / height, (item.z - minz) * size.x / width);
                 }
 
                 datas[k] = list;

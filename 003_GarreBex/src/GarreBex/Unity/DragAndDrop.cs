@@ -69,21 +69,21 @@ namespace GarreBex.Unity
         {
             go.GetOrAddComponent<DragAndDrop_OneToMore>(x =>
             {
-                x.SeTargetAngle(desAngle);
+                x.SetTargetAngle(desAngle);
             }).StartDragImmediately(dragCamera, new[] { desPosition }, allowMaxErrorDistance, onCompleted_Void, null, null, noCopy);
         }
         public static void StartDragAndDrop(GameObject go, Camera dragCamera, Vector3 desPosition, Vector3 desAngle, float allowMaxErrorDistance, Action<string> onCompleted_String, params Component[] noCopy)
         {
             go.GetOrAddComponent<DragAndDrop_OneToMore>(x =>
             {
-                x.SeTargetAngle(desAngle);
+                x.SetTargetAngle(desAngle);
             }).StartDragImmediately(dragCamera, new[] { desPosition }, allowMaxErrorDistance, null, onCompleted_String, null, noCopy);
         }
         public static void StartDragAndDrop(GameObject go, Camera dragCamera, Vector3 desPosition, Vector3 desAngle, float allowMaxErrorDistance, Action<GameObject> onCompleted_GameObject, params Component[] noCopy)
         {
             go.GetOrAddComponent<DragAndDrop_OneToMore>(x =>
             {
-                x.SeTargetAngle(desAngle);
+                x.SetTargetAngle(desAngle);
             }).StartDragImmediately(dragCamera, new[] { desPosition }, allowMaxErrorDistance, null, null, onCompleted_GameObject, noCopy);
         }
         #endregion
@@ -104,7 +104,7 @@ namespace GarreBex.Unity
         /// </summary>
         private sealed class DragAndDrop_OneToMore : MonoBehaviour
         {
-            Vector3 offsetToMousePositon;//偏移量
+            Vector3 offsetToMousePosition;//偏移量
             Vector3 screenPosition;//屏幕坐标
             Vector3[] targetPositions;//指定
 
@@ -168,7 +168,7 @@ namespace GarreBex.Unity
                 CalculateOffset();
                 return this;
             }
-            internal DragAndDrop_OneToMore SeTargetAngle(Vector3 targetEulerAngles)
+            internal DragAndDrop_OneToMore SetTargetAngle(Vector3 targetEulerAngles)
             {
                 this.targetEulerAngles = targetEulerAngles;
                 setAngle = true;
@@ -217,11 +217,11 @@ namespace GarreBex.Unity
             }
             private void CalculateOffset()
             {
-                offsetToMousePositon = Unity3DUtility.CalculateScreenToWorldOffset(dragCamera, transform.position, out screenPosition);
+                offsetToMousePosition = Unity3DUtility.CalculateScreenToWorldOffset(dragCamera, transform.position, out screenPosition);
             }
             private void UpdatePosition()
             {
-                transform.position = Unity3DUtility.CalculateScreenToWorldPosition(dragCamera, screenPosition, offsetToMousePositon);
+                transform.position = Unity3DUtility.CalculateScreenToWorldPosition(dragCamera, screenPosition, offsetToMousePosition);
             }
 
             /// <summary>

@@ -13,9 +13,9 @@ namespace GarreBex.Unity {
         private Vector3 offset;
 
         private void Awake () {
-            RectTransform _panel = this.FindComponentInParentChain<Canvas> ().transform as RectTransform;
-            this.canvasPos = _panel.transform.position;
-            this.canvasSize = _panel.rect.size;
+            RectTransform canvas = this.FindComponentInParentChain<Canvas> ().transform as RectTransform;
+            this.canvasPos = canvas.position;
+            this.canvasSize = canvas.rect.size;
             this.m_DraggingPanel = GetComponent<RectTransform> ();
         }
 

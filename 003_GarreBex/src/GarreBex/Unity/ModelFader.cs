@@ -39,14 +39,14 @@ namespace GarreBex.Unity
             // Every earlier fade is undone first, so only this hierarchy ends up faded.
             UnfadeAll();
             var include = new List<GameObject>();
-            FindIncude(go, exceptChildren, include);
+            FindInclude(go, exceptChildren, include);
             Fade(include.ToArray());
         }
 
         /// <summary>
         /// An excepted object also stops the walk, so its whole subtree stays unfaded.
         /// </summary>
-        private static void FindIncude(GameObject go, GameObject[] children, List<GameObject> includes)
+        private static void FindInclude(GameObject go, GameObject[] children, List<GameObject> includes)
         {
             if (!Array.Exists(children, x => x == go))
             {
@@ -54,7 +54,7 @@ namespace GarreBex.Unity
                     includes.Add(go);
                 foreach (Transform item in go.transform)
                 {
-                    FindIncude(item.gameObject, children, includes);
+                    FindInclude(item.gameObject, children, includes);
                 }
             }
         }

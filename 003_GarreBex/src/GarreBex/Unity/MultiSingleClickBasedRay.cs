@@ -169,15 +169,15 @@ namespace GarreBex.Unity
                 {
                     // The release hit was checked to be on the listener, so this id matches the
                     // key the unit was registered under.
-                    int hashCode = hitInfo.collider.gameObject.GetInstanceID();
-                    eventDict[hashCode].Remove(this);
+                    int instanceId = hitInfo.collider.gameObject.GetInstanceID();
+                    eventDict[instanceId].Remove(this);
 
-                    if (eventDict[hashCode].Count == 0)
+                    if (eventDict[instanceId].Count == 0)
                     {
                         // The list is set to null, not removed, because removing a key here could
                         // break the dictionary loop in the outer Update; the outer Update removes
                         // null entries afterwards.
-                        eventDict[hashCode] = null;
+                        eventDict[instanceId] = null;
                     }
                 }
             }
@@ -199,11 +199,11 @@ namespace GarreBex.Unity
         /// </summary>
         public ClickListenerUnit CreateEvent(Camera eventCamera, GameObject listener)
         {
-            int hashCode = listener.GetInstanceID();
+            int instanceId = listener.GetInstanceID();
 
-            if (!eventDict.ContainsKey(hashCode))
+            if (!eventDict.ContainsKey(instanceId))
             {
-                eventDict.Add(hashCode, new List<ClickListenerUnit>());
+                eventDict.Add(instanceId, new List<ClickListenerUnit>());
             }
 
             return new ClickListenerUnit(listener, eventCamera != null ? eventCamera : Camera.main);
@@ -225,14 +225,14 @@ namespace GarreBex.Unity
         /// </summary>
         void RemoveAllListener(GameObject listener)
         {
-            int hashCode = listener.GetInstanceID();
+            int instanceId = listener.GetInstanceID();
 
-            if (eventDict.ContainsKey(hashCode))
+            if (eventDict.ContainsKey(instanceId))
             {
-                eventDict[hashCode] = null;
+                eventDict[instanceId] = null;
             }
 
-            eventDict.Remove(hashCode);
+            eventDict.Remove(instanceId);
         }
         
         /// <summary>

@@ -55,7 +55,7 @@ namespace GarreBex.Unity
 
             LoadLocalVersion(() =>
             {
-                LocalServerVersion(() =>
+                LoadServerVersion(() =>
                 {
                     FindNewResources(() => { DownLoadResources(onResourceUpdateComplete); });
                 });
@@ -79,7 +79,7 @@ namespace GarreBex.Unity
         /// 读取服务器版本信息
         /// </summary>
         /// <param name="onLoadComplete">读取完成事件</param>
-        private void LocalServerVersion(System.Action onLoadComplete)
+        private void LoadServerVersion(System.Action onLoadComplete)
         {
             StartCoroutine(DownLoad(SERVER_RES_URL + VERSION_FILE, (serverVersion) =>
             {
@@ -165,8 +165,8 @@ namespace GarreBex.Unity
         /// <param name="onUpdateComplete">更新完成事件</param>
         private void CreateLocalResource(string fileName, byte[] data, System.Action onUpdateComplete)
         {
-            var folderPath = LOCAL_RES_PATH + fileName;
-            FileStream fs = new FileStream(folderPath, FileMode.Create);
+            var filePath = LOCAL_RES_PATH + fileName;
+            FileStream fs = new FileStream(filePath, FileMode.Create);
             fs.Write(data, 0, data.Length);
             fs.Flush();
             fs.Close();

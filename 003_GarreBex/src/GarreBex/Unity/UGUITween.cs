@@ -425,7 +425,7 @@ namespace GarreBex.Unity
 		/// <param name="desAnchoredPostion">目标位置</param>
 		/// <param name="time">移动耗时</param>
 		/// <param name="onComplete">完成回调</param>
-		private Tween DoMoveImpl (RectTransform rectTransform, Vector2 srcPosition, Vector2 desPostion, float time, Action onComplete, bool forceMove)
+		private Tween DoMoveImpl (RectTransform rectTransform, Vector2 srcPosition, Vector2 desPosition, float time, Action onComplete, bool forceMove)
 		{
 			if (rectTransform == null) {
 				return null;
@@ -439,7 +439,7 @@ namespace GarreBex.Unity
 			} else {
 				// When not forced and the start is already the target, nothing starts, null is
 				// returned and onComplete is never called.
-				if (srcPosition == desPostion) {
+				if (srcPosition == desPosition) {
 					return null;
 				}
 
@@ -455,7 +455,7 @@ namespace GarreBex.Unity
 			tween.rectTransform = rectTransform;
 			tween.totalTime = time;
 			tween.srcPosition = srcPosition;
-			tween.desPosition = desPostion;
+			tween.desPosition = desPosition;
 			tween.startTime = Time.time;
 			tween.onComplete = onComplete;
 			// The start value is applied at once, so the element jumps to the source now instead
@@ -510,13 +510,13 @@ namespace GarreBex.Unity
 			return tween;
 		}
 
-		private Tween DoLocalRotationImpl (RectTransform rectTransform, Quaternion srcLocalRotation, Quaternion desLocalRotation, float time, Action onComplete, bool forceLocalRptation)
+		private Tween DoLocalRotationImpl (RectTransform rectTransform, Quaternion srcLocalRotation, Quaternion desLocalRotation, float time, Action onComplete, bool forceLocalRotation)
 		{
 			if (rectTransform == null) {
 				return null;
 			}
 
-			if (forceLocalRptation) {
+			if (forceLocalRotation) {
 				//强制执行则先移除之前的
 				tweens.RemoveAll (x => x is UGUITween.RotationTween && ((UGUITween.RotationTween)x).rectTransform == rectTransform);
 			} else {

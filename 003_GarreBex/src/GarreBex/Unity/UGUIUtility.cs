@@ -30,7 +30,7 @@ namespace GarreBex.Unity
         /// </summary>
         static int srcWidth;
 
-        static int srcHeigh;
+        static int srcHeight;
 
         public static Vector2 CalculateNewSize(Font tempFont, string text, int fontSize, float textWidth, float lineSpacing, ref float stringWidth)
         {
@@ -162,21 +162,21 @@ namespace GarreBex.Unity
             if (!Screen.fullScreen)
             {
                 srcWidth = Screen.width;
-                srcHeigh = Screen.height;
+                srcHeight = Screen.height;
             }
             // Full screen uses the last entry of Screen.resolutions; an empty list would throw.
-            int resolutionLength = resolutions.Length - 1;
+            int lastIndex = resolutions.Length - 1;
             if (isFullScreen)
             {
-                Screen.SetResolution(resolutions[resolutionLength].width, resolutions[resolutionLength].height, true);
+                Screen.SetResolution(resolutions[lastIndex].width, resolutions[lastIndex].height, true);
             }
             else
             {
                 // With no saved size the current size is reused, just switching the mode to
                 // windowed.
-                if (srcWidth != 0 && srcHeigh != 0)
+                if (srcWidth != 0 && srcHeight != 0)
                 {
-                    Screen.SetResolution(srcWidth, srcHeigh, false);
+                    Screen.SetResolution(srcWidth, srcHeight, false);
                 }
                 else
                 {

@@ -275,22 +275,22 @@ namespace GarreBex.Unity
                 return null;
             }
 
-            Material[] colors = null;
+            Material[] mats = null;
             if (containChild)
             {
                 List<Material> matsTmp = new List<Material>();
                 Array.ForEach(target.GetComponentsInChildren<Renderer>(), x => matsTmp.AddRange(x.materials));
-                colors = matsTmp.ToArray();
+                mats = matsTmp.ToArray();
             }
             else
             {
-                colors = target.GetComponent<Renderer>().materials;
+                mats = target.GetComponent<Renderer>().materials;
             }
 
-            var convertToColor = Array.ConvertAll(colors, mat => mat.color);
+            var colors = Array.ConvertAll(mats, mat => mat.color);
             // The same length rule applies: desColors must have at least as many entries as the
             // materials collected.
-            return Unity3DUtility.GetOrAddComponent<UTween2>(null).DoMaterialColorPrivate(target.transform, convertToColor, desColors, time, moveType, containChild, onComplete);
+            return Unity3DUtility.GetOrAddComponent<UTween2>(null).DoMaterialColorPrivate(target.transform, colors, desColors, time, moveType, containChild, onComplete);
         }
 
         public static void DoMaterialColor(Material[] materials, float[] desAlphas, float time, MoveType moveType, Action onComplete)
@@ -443,15 +443,15 @@ namespace GarreBex.Unity
             {
                 return;
             }
-            UTween2 _fadeTweener = Unity3DUtility.GetOrAddComponent<UTween2>(null);
-            if (_fadeTweener == null)
+            UTween2 tweener = Unity3DUtility.GetOrAddComponent<UTween2>(null);
+            if (tweener == null)
             {
                 return;
             }
 
             // Drops every kind of tween on this transform without running their callbacks.
             // Material-only tweens have a null target, so they are not matched here.
-            _fadeTweener.tweens.RemoveAll(x => x.target == source);
+            tweener.tweens.RemoveAll(x => x.target == source);
         }
 
         public static void Remove(GameObject source)
@@ -460,14 +460,14 @@ namespace GarreBex.Unity
             {
                 return;
             }
-            UTween2 _fadeTweener = Unity3DUtility.GetOrAddComponent<UTween2>(null);
-            if (_fadeTweener == null)
+            UTween2 tweener = Unity3DUtility.GetOrAddComponent<UTween2>(null);
+            if (tweener == null)
             {
                 return;
             }
 
             // Same as the Transform overload, matching on the object's transform.
-            _fadeTweener.tweens.RemoveAll(x => x.target == source.transform);
+            tweener.tweens.RemoveAll(x => x.target == source.transform);
         }
 
         /// <summary>
