@@ -26,7 +26,7 @@ public class BlackMask : MonoBehaviour
         rt.anchorMax = UnityEngine.Vector2.one;
         var img = go.GetComponent<Image>();
         img.color = UnityEngine.Color.black.RemoveAlpha();
-        go.gameObject.hideFlags = HideFlags.HideInHierarchy;
+        go.hideFlags = HideFlags.HideInHierarchy;
         return Instance = go.GetComponent<BlackMask>();
     }
 

@@ -37,7 +37,7 @@ public class PanelMask : MonoBehaviour
 
         PanelMask mask = go.GetComponent<PanelMask>();
         mask.SetColor(Color.black);
-        go.gameObject.hideFlags = HideFlags.HideInHierarchy;
+        go.hideFlags = HideFlags.HideInHierarchy;
         return mask;
     }
 
