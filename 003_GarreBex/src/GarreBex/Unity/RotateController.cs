@@ -14,13 +14,9 @@ namespace GarreBex.Unity
 
         void Update()
         {
-            // A copy is walked, so a completion action may start or stop rotations; a stopped one
-            // does not run.
-            new List<RotateInfo>(infos).ForEach(x =>
-            {
-                if (infos.Contains(x))
-                    x.Update();
-            });
+            // ForEach walks a copy, so a completion action may start or stop rotations; a stopped
+            // one does not run.
+            infos.ForEach(infos.Contains, x => x.Update());
             // Finished entries are removed after all updates, never while the list is walked.
             infos.RemoveAll(x => x.IsComplete);
         }

@@ -767,17 +767,13 @@ namespace GarreBex.Unity
 		/// </summary>
 		private void FixedUpdate ()
 		{
-			// A copy is walked, so completion callbacks may add or remove tweens: added ones wait
-			// until the next step, and removed ones do not run. Finished tweens are dropped only
-			// after every tween has run.
+			// ForEach walks a copy, so completion callbacks may add or remove tweens: added ones
+			// wait until the next step, and removed ones do not run. Finished tweens are dropped
+			// only after every tween has run.
 			if (tweens.Count == 0)
 				return;
 
-			foreach (var tween in tweens.ToArray ()) {
-				if (tweens.Contains (tween)) {
-					tween.Run ();
-				}
-			}
+			tweens.ForEach (tweens.Contains, x => x.Run ());
 
 			// Finished tweens are removed here, after their callbacks have run.
 			tweens.RemoveAll (x => x.isComplete);
