@@ -28,13 +28,14 @@ namespace Game.Tests
             Application.Configure(RuntimePlatform.WindowsPlayer, data, Path.Combine(data, "StreamingAssets"));
             string versions = "/a.txt,1\n/b.txt,1";
             bool failing = false;
+            string local = Application.dataPath + "/Res/";
             using (var server = new LocalHttp((path, body) => failing && path != "/Res/version.txt" ? new KeyValuePair<int, string>(404, "") : LocalHttp.Ok(path == "/Res/version.txt" ? versions : "content of " + path)))
             {
                 var updater = new GameObject("updater").AddComponent<ResourceUpdater>();
                 Func<float, bool> update = timeout =>
                 {
                     bool done = false;
-                    updater.UpdateResources("version.txt", Application.dataPath + "/Res/", Application.dataPath + "/Res/ResAssets", server.Url + "/Res/", server.Url + "/Res/ResAssets", () => done = true);
+                    updater.UpdateResources("version.txt", local, Application.dataPath + "/Res/ResAssets", server.Url + "/Res/", server.Url + "/Res/ResAssets", () => done = true);
                     return EngineHost.RunUntil(() => done, timeout);
                 };
                 Assert.True(update(5f));
@@ -47,6 +48,12 @@ namespace Game.Tests
                 failing = true;
                 Assert.False(update(1f));
                 Assert.Contains("/a.txt,2", File.ReadAllText(Path.Combine(data, "Res", "version.txt")));
+                failing = false;
+                local = "file://" + local;
+                Assert.True(update(5f));
+                server.Clear();
+                Assert.True(update(5f));
+                Assert.Equal(new[] { "GET /Res/version.txt" }, server.Requests);
             }
         }
 

@@ -184,8 +184,8 @@ namespace GarreBex.Unity
         /// </summary>
         private void UpdateLocalVersionFile()
         {
-            // Written where LoadLocalVersion reads it.
-            var versionFile = LOCAL_RES_URL + VERSION_FILE;
+            // Written where LoadLocalVersion reads it, whether the local URL is a file:// URL or a plain path.
+            var versionFile = new System.Uri(LOCAL_RES_URL + VERSION_FILE).LocalPath;
             if (File.Exists(versionFile))
             {
                 File.Delete(versionFile);
